@@ -1,0 +1,38 @@
+namespace Raltevio.Processor.Abb.Default.PostProcessor
+{
+    internal static class FormatManagerAbb
+    {
+        #region Fields
+
+        /// <summary>
+        /// Two decimals for feeds, so 12.345 becomes "12.35" (formatted with the current culture).
+        /// </summary>
+        private static string feedFormat = "{0:0.00}";
+        private static string genericFormat = "{0:0.00}";
+        /// <summary>
+        /// Up to seven decimals with trailing zeros dropped, so 0.5 becomes "0.5" and 0.70710678
+        /// becomes "0.7071068".
+        /// </summary>
+        private static string quaternionsOutputFormat = "{0:0.#######}";
+
+        #endregion Fields
+
+        #region Properties
+
+        internal static string MainProgramExtension => ".MOD";
+
+        #endregion Properties
+
+        #region Methods
+
+        internal static string Formatted(this float value) => string.Format(genericFormat, value);
+
+        internal static string Formatted(this double value) => string.Format(genericFormat, value);
+
+        internal static string FeedFormatted(this double value) => string.Format(feedFormat, value);
+
+        internal static string QuaternionsFormatted(this double value) => string.Format(quaternionsOutputFormat, value);
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,32 @@
+using Raltevio.Rise.Event;
+using System.Runtime.Serialization;
+
+
+namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
+{
+    /// <summary>
+    /// Serialized under this contract name, so renaming the class keeps stored events readable;
+    /// changing the name breaks them.
+    /// </summary>
+    [DataContract(Name = "KukaWireArcAdditiveManufacturingArcOff")]
+    public class ArcOff : Event
+    {
+        public ArcOff()
+        {
+            this.EventCalculationType = EventCalculationType.BeforeOrAfter;
+        }
+
+        public override string ToString()
+        {
+            return "Arc Off";
+        }
+
+
+        public override string ToCode()
+        {
+            // Emitted as a KRL comment line, so the robot controller ignores it and the arc is not
+            // switched by this text.
+            return "; Arc Off";
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Raltevio.Rise.Event;
+using System.Runtime.Serialization;
+
+
+
+namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
+{
+    /// <summary>
+    /// Serialized under this contract name, so stored events survive a class rename but not a
+    /// contract rename.
+    /// </summary>
+    [DataContract(Name = "KukaWireArcAdditiveManufacturingArcOn")]
+    public class ArcOn : Event
+    {
+        public ArcOn()
+        {
+            this.EventCalculationType = EventCalculationType.BeforeOrAfter;
+        }
+
+        public override string ToString()
+        {
+            return "Arc On";
+        }
+
+
+        public override string ToCode()
+        {
+            // Written as a KRL comment marker only; no weld instruction is produced.
+            return "; Arc On";
+        }
+    }
+}

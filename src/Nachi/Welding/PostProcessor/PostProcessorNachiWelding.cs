@@ -1,0 +1,24 @@
+using Raltevio.Math.Algebra;
+using Raltevio.PathEngine;
+using Raltevio.ComponentBasedTree;
+
+using Raltevio.Processor.Nachi.Default.PostProcessor;
+using Raltevio.Processor.Slim.Default.ProcessorInstructions;
+using Raltevio.Processor.Slim.Default.UnitConversionLayer;
+using Raltevio.Processor.Slim.Default.PathPointTree;
+using Raltevio.Processor.Slim.Default.ModelFormatter;
+using Raltevio.Rise.ApplicationLayer.Managers;
+using Raltevio.Rise.BaseClasses.Global.Enumerations;
+using Raltevio.Processor.Slim.Default.PostProcessor;
+
+namespace Raltevio.Processor.Nachi.Welding.PostProcessor
+{
+    /// <summary>
+    /// Process post processor class.
+    /// </summary>
+    internal class PostProcessorNachiWelding : PostProcessorNachi
+    {
+        #region New methods
+        #endregion
+    }
+}
