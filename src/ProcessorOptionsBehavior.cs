@@ -8,8 +8,6 @@ namespace Raltevio.Processor
   using System.IO;
   using System.Security.Policy;
   using Wpf;
-  using Wpf.Bindable;
-  using Wpf.Behaviors;
   using Wpf.ViewModels.Form;
   using Microsoft.Win32;
   using Properties;

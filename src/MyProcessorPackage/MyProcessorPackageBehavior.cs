@@ -12,7 +12,6 @@ using Raltevio.Processor.Common.Default.MainProcessor;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Common.Default.PreProcessor;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.BaseClasses.Path;
 using Raltevio.Rise.ProcessorPackage;
 using Raltevio.Wpf.Controls;
 using Raltevio.Processor.Common.Default.Processes;

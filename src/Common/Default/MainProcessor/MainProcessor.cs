@@ -2,43 +2,29 @@ using System.Collections.Generic;
 using System.Linq;
 using NLog;
 using Raltevio.ComponentBasedTree;
-using Raltevio.Rise.BaseClasses.Machine.Types;
 using Raltevio.Rise.BaseClasses.Operation;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
 using Raltevio.Rise.BaseClasses.Setup;
-using Raltevio.Rise.BaseClasses.Subroutine;
 using Raltevio.Rise.BaseClasses.Tool;
-using Raltevio.Rise.BaseClasses.UserFrame.Types;
-using Raltevio.Rise.BaseClasses.WorkObject;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.Event;
-using Raltevio.Rise.FeatureLayer.Processing;
 using Raltevio.Rise.ProcessorPackage;
-using Raltevio.Rise.SerializableParameters;
 using Raltevio.Processor.Common.Default.DeviceMenus.ToolingActivationSettings;
 using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Common.Default.Processes.Events;
 using Raltevio.Processor.MyProcessorPackage;
 using Raltevio.Math.Algebra;
-using MotionType = Raltevio.PathEngine.Types.MotionType;
 using PathNode = Raltevio.PathEngine.PathNode;
 using Raltevio.Device.Path;
 using PathSetting = Raltevio.PathEngine.PathSetting;
 using Raltevio.PathEngine.Core.Helpers;
 using Raltevio.Rise.BaseClasses.Application;
 using Raltevio.PathEngine;
-using Raltevio.Resource.MachineGroup;
 using Raltevio.Rise.BaseClasses.Application.Types;
-using Raltevio.ComponentBasedTree.Serialization;
-using Raltevio.FrameHierarchy;
 using Raltevio.Device;
-using Raltevio.Math.Kinematics;
 using Ookii.Dialogs.Wpf;
 using Raltevio.Device.Path.Types;
-using Raltevio.PathEngine.Task;
-using Raltevio.Rise.ApplicationLayer.DataManipulation;
-using Point = Raltevio.PathEngine.Point;
 #pragma warning disable 1587
 
 /// <summary>
@@ -822,9 +808,9 @@ namespace Raltevio.Processor.Common.Default.MainProcessor
                 currentToolDirection = point.TcpOrientation() * toolMountingOrientation.GetRow(2);
 
             // A retract needs the current move to travel against the tool axis, within 0.1. Its
-            // direction must also differ from the previous move by more than 5. A zero current
-            // move direction makes the result false.
-            if (previousMoveDirection != default && previousMoveDirection != default && currentMoveDirection != default)
+            // direction must also differ from the previous move by more than 5. Any zero (default)
+            // direction makes the result false.
+            if (previousMoveDirection != default && currentToolDirection != default && currentMoveDirection != default)
                 return Vector3.AngleBetween(-currentMoveDirection, currentToolDirection) < 0.1 && Vector3.AngleBetween(currentMoveDirection, previousMoveDirection) > 5;
             return false;
         }

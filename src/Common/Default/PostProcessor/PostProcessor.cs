@@ -14,7 +14,6 @@ namespace Raltevio.Processor.Common.Default.PostProcessor {
     using Device.Path.Types;
     using Rise.Event;
     using Math.Algebra;
-    using Math.Geometry;
     using MyProcessorPackage;
     using NLog;
     using PathEngine;

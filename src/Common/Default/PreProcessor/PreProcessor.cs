@@ -4,7 +4,6 @@ using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Robot;
 using Raltevio.Rise.ProcessorPackage;
 using Raltevio.Processor.MyProcessorPackage;
-using Raltevio.Processor.MyProcessorPackage.ProgramEditors;
 using NLog;
 
 namespace Raltevio.Processor.Common.Default.PreProcessor

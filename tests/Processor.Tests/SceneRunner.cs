@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Raltevio.Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Processor.Tests
+{
+    /// <summary>Runs a scene through the start's pipeline in a fresh folder and keeps what it printed.</summary>
+    public class SceneRun
+    {
+        public StartResult Result { get; private set; }
+        public string Output { get; private set; }
+        public string Folder { get; private set; }
+
+        public static SceneRun Run(string scene, Action<XElement> edit = null, string folder = null)
+        {
+            var xml = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenes", scene));
+            edit?.Invoke(xml);
+            var run = new SceneRun { Folder = folder ?? Path.Combine(Path.GetTempPath(), "processor-tests", Guid.NewGuid().ToString("N")) };
+            Directory.CreateDirectory(run.Folder);
+            var path = Path.Combine(run.Folder, scene);
+            xml.Save(path);
+            var console = Console.Out;
+            var writer = new StringWriter();
+            var directory = Environment.CurrentDirectory;
+            try
+            {
+                Console.SetOut(writer);
+                Environment.CurrentDirectory = run.Folder;
+                run.Result = Start.Run(path);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+                Console.SetOut(console);
+                run.Output = writer.ToString();
+            }
+            return run;
+        }
+
+        /// <summary>Sets an option of the scene by its caption.</summary>
+        public static Action<XElement> Option(string caption, string value) => xml =>
+        {
+            var options = xml.Element("Options") ?? new XElement("Options");
+            if (options.Parent == null) xml.AddFirst(options);
+            options.Elements("Option").Where(o => (string)o.Attribute("name") == caption).Remove();
+            options.Add(new XElement("Option", new XAttribute("name", caption), new XAttribute("value", value)));
+        };
+    }
+}
