@@ -7,13 +7,13 @@ using System.Reflection;
 namespace Raltevio.Behavior
 {
     [AttributeUsage(AttributeTargets.Method)]
-    public class MessageHandlerAttribute : Attribute
+    public partial class MessageHandlerAttribute : Attribute
     {
         public MessageHandlerAttribute(string message) { Message = message; }
         public string Message { get; }
     }
 
-    public class Behavior
+    public partial class Behavior
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
@@ -84,7 +84,7 @@ namespace Raltevio.Behavior
 
 namespace Raltevio.Bootstrap.Option
 {
-    public class OptionDescription
+    public partial class OptionDescription
     {
         public object Settings { get; set; }
         public string Category { get; set; }
@@ -95,25 +95,25 @@ namespace Raltevio.Bootstrap.Option
 
 namespace Raltevio.Wpf.ViewModels.Form
 {
-    public class FormItemViewModel
+    public partial class FormItemViewModel
     {
         public string Name { get; set; }
         public string ToolTip { get; set; }
     }
 
-    public class StringTextBoxFormItemViewModel : FormItemViewModel
+    public partial class StringTextBoxFormItemViewModel : FormItemViewModel
     {
         public string Value { get; set; }
         public Action<string> Callback { get; set; }
     }
 
-    public class CheckBoxFormItemViewModel : FormItemViewModel
+    public partial class CheckBoxFormItemViewModel : FormItemViewModel
     {
         public bool Value { get; set; }
         public Action<bool> Callback { get; set; }
     }
 
-    public class FilePickerFormItemViewModel : FormItemViewModel
+    public partial class FilePickerFormItemViewModel : FormItemViewModel
     {
         public Microsoft.Win32.OpenFileDialog OpenFileDialog { get; set; }
     }
@@ -124,7 +124,7 @@ namespace Raltevio.Wpf.Controls
     public enum MessageWindowResult { OK, CANCEL }
 
     /// <summary>No UI here: the text is printed and the answer is that of a user who confirms.</summary>
-    public static class MessageWindow
+    public static partial class MessageWindow
     {
         public static MessageWindowResult Show(string message, string caption, bool isSticky)
         {
@@ -137,7 +137,7 @@ namespace Raltevio.Wpf.Controls
 namespace Ookii.Dialogs.Wpf
 {
     /// <summary>Stand-in folder dialog: no UI here, so it answers as a user who cancels.</summary>
-    public class VistaFolderBrowserDialog
+    public partial class VistaFolderBrowserDialog
     {
         public string Description { get; set; }
         public bool UseDescriptionForTitle { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Raltevio.ComponentBasedTree
 {
-    public class CbtNode
+    public partial class CbtNode
     {
         public CbtNode(string name) { Name = name; }
 

@@ -10,7 +10,7 @@ using Raltevio.Rise.BaseClasses.Operation;
 
 namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
 {
-    public class ExternalMenuField
+    public partial class ExternalMenuField
     {
         public string Guid { get; set; }
         public string Name { get; set; }
@@ -18,7 +18,7 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
     }
 
     /// <summary>A menu file: the menu id and one entry per field (GUID, name, default).</summary>
-    public class ExternalMenuDefinition
+    public partial class ExternalMenuDefinition
     {
         public string FileName { get; set; }
         public string Id { get; set; }
@@ -33,7 +33,7 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
         }
     }
 
-    public static class ExternalMenuManager
+    public static partial class ExternalMenuManager
     {
         /// <summary>The menus loaded, by file name.</summary>
         public static Dictionary<string, ExternalMenuDefinition> Menus { get; } = new Dictionary<string, ExternalMenuDefinition>();
@@ -94,7 +94,7 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
     }
 
     /// <summary>Values read from menus, kept per field and node.</summary>
-    public class SmsValueCache
+    public partial class SmsValueCache
     {
         private readonly Dictionary<(string, CbtNode), object> values = new Dictionary<(string, CbtNode), object>();
 
@@ -103,14 +103,14 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
         public void Clear() => values.Clear();
     }
 
-    public class ExternalMenuUiHandlerBehavior : Behavior.Behavior
+    public partial class ExternalMenuUiHandlerBehavior : Behavior.Behavior
     {
         protected virtual void SetupViewModel()
         {
         }
     }
 
-    public class ExternalMenuUiHandlerViewModel : INotifyPropertyChanged
+    public partial class ExternalMenuUiHandlerViewModel : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -125,12 +125,12 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
 
 namespace Raltevio.Rise.ApplicationLayer.ExternalMenu.Model
 {
-    public class TextParameter
+    public partial class TextParameter
     {
         public string UserValue { get; set; }
     }
 
-    public class ListParameter
+    public partial class ListParameter
     {
         public int SelectedIndex { get; set; }
     }

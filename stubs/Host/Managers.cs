@@ -16,7 +16,7 @@ using Raltevio.Rise.Event;
 
 namespace Raltevio.Rise.BaseClasses.Setup
 {
-    public class SetupConfiguration
+    public partial class SetupConfiguration
     {
         public ProcessorPackage.Process Process { get; set; }
         public bool InversePointCoordinates { get; set; }
@@ -28,7 +28,7 @@ namespace Raltevio.Rise.BaseClasses.Setup
 
 namespace Raltevio.Rise.BaseClasses.Operation
 {
-    public class OperationData
+    public partial class OperationData
     {
         public OperationType Type { get; set; } = OperationType.Task;
         public ApplicationType ApplicationType { get; set; }
@@ -43,7 +43,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
 {
     using Raltevio.Rise.BaseClasses.Operation;
 
-    public static class OperationManager
+    public static partial class OperationManager
     {
         static OperationData Data(CbtNode op) => op.Get<OperationData>("Operation");
         public static CbtNode GetProgramNode(CbtNode op) => op.Parent;
@@ -73,21 +73,21 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         }
     }
 
-    public static class ProgramManager
+    public static partial class ProgramManager
     {
         public static IEnumerable<CbtNode> GetOperationNodes(CbtNode program) => program.Children.Where(c => c.HasComponent("Operation")).ToList();
         public static CbtNode GetSetupNode(CbtNode program) => program.FindUp("Setup");
         public static string GetProgramName(CbtNode program) => program.Name;
     }
 
-    public static class SetupManager
+    public static partial class SetupManager
     {
         public static SetupConfiguration GetConfiguration(CbtNode setup) => setup.Get<SetupConfiguration>("Setup");
         public static Dictionary<string, int> GetJointFormat(CbtNode setup) => new Dictionary<string, int>(GetConfiguration(setup).JointFormat);
         public static bool IsRtcp(CbtNode setup) => GetConfiguration(setup).IsRtcp;
     }
 
-    public static class CellManager
+    public static partial class CellManager
     {
         public static CbtNode GetCellSettingsNode(CbtNode root) => root.Children.First(c => c.HasComponent("Cell"));
 
@@ -104,24 +104,24 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         }
     }
 
-    public static class SceneManager
+    public static partial class SceneManager
     {
         /// <summary>The stand-in holds one layer, so there is nothing to switch.</summary>
         public static void SetLayer(CbtNode operation, CbtNode scene) { }
     }
 
-    public static class EntitySettingManager
+    public static partial class EntitySettingManager
     {
         public static T GetSettingObject<T>(CbtNode node) where T : class => node.FindUp(typeof(T).Name)?.Get<T>(typeof(T).Name);
     }
 
-    public static class HomePositionManager
+    public static partial class HomePositionManager
     {
         public static bool ShouldOutputHomeOperation(CbtNode operation, CbtNode root) =>
             EntitySettingManager.GetSettingObject<Rise.BaseClasses.Settings.HomePositionData>(operation)?.OutputHome ?? true;
     }
 
-    public static class PointManager
+    public static partial class PointManager
     {
         /// <summary>Files the event in the point's list before it, inline, or after it, as the index says.</summary>
         public static PathNode AddEventToPathPoint(Rise.Event.Event e, EventIndex index, PathNode point, CbtNode operation)
@@ -145,7 +145,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         public static Vector3 Position(PathNode point) => point.Frame.Position;
     }
 
-    public static class PathNodeExtensions
+    public static partial class PathNodeExtensions
     {
         public static PathNode NextPoint(this PathNode point, CbtNode operation, int offset = 1) => PointManager.NextPoint(point, operation, offset);
         public static PathNode PreviousPoint(this PathNode point, CbtNode operation, int offset = -1) => PointManager.PreviousPoint(point, operation, offset);
@@ -156,7 +156,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         public static PathFlag PathFlag(this PathNode point) => point.Flag;
     }
 
-    public static class PathImporter
+    public static partial class PathImporter
     {
         /// <summary>Writes the operation's points, one line each: position then joints.</summary>
         public static void ExportPath(string fileName, int index, PathType pathType, PathEngine.PathEngine pathEngine) =>

@@ -39,7 +39,7 @@ namespace Raltevio.Math.Algebra
     }
 
     /// <summary>A 3x3 matrix, a reference type: Identity returns a new instance each time.</summary>
-    public class Matrix3X3
+    public partial class Matrix3X3
     {
         public double E11 { get; set; } public double E12 { get; set; } public double E13 { get; set; }
         public double E21 { get; set; } public double E22 { get; set; } public double E23 { get; set; }
@@ -111,7 +111,7 @@ namespace Raltevio.Math.Algebra
     }
 
     /// <summary>A frame: orientation and position. Its parts are copied in and out, so a returned frame can be changed freely.</summary>
-    public class Matrix4X4
+    public partial class Matrix4X4
     {
         private Matrix3X3 orientation = Matrix3X3.Identity;
 

@@ -8,7 +8,7 @@ using Raltevio.Rise.Event;
 namespace Raltevio.PathEngine
 {
     /// <summary>One path point: its frame in the user frame, joints, move and the three event lists.</summary>
-    public class PathNode : Rise.BaseClasses.Settings.IWeldingWithTouchSensing
+    public partial class PathNode : Rise.BaseClasses.Settings.IWeldingWithTouchSensing
     {
         internal PathEngine Engine { get; set; }
         public MoveType Move { get; set; } = MoveType.LINEAR;
@@ -34,18 +34,18 @@ namespace Raltevio.PathEngine
         }
     }
 
-    public class PathSetting
+    public partial class PathSetting
     {
         public Vector3 PathDirection { get; set; }
         public DeviceMotionType MotionType { get; set; }
     }
 
-    public class Feedrate
+    public partial class Feedrate
     {
         public double LinearFeedrate { get; set; }
     }
 
-    public class PathEngine
+    public partial class PathEngine
     {
         public List<PathNode> Points { get; } = new List<PathNode>();
 
@@ -64,7 +64,7 @@ namespace Raltevio.PathEngine
 
 namespace Raltevio.PathEngine.Core.Helpers
 {
-    public static class PathNodeEnumerableExtensions
+    public static partial class PathNodeEnumerableExtensions
     {
         public static IEnumerable<PathNode> ToIEnumerable(this IEnumerable<PathNode> nodes) => nodes.ToList();
     }
@@ -72,12 +72,12 @@ namespace Raltevio.PathEngine.Core.Helpers
 
 namespace Raltevio.Device.Path
 {
-    public static class PathStageKeys
+    public static partial class PathStageKeys
     {
         public const string Edit = "Edit";
     }
 
-    public static class PathStageOrder
+    public static partial class PathStageOrder
     {
         /// <summary>The scene holds one stage, so the last valid stage at or before the one asked is that one.</summary>
         public static string GetLastValidExistingStageKey(string stageKey, PathEngine.PathEngine pathEngine) => stageKey;

@@ -9,7 +9,7 @@ using Raltevio.Rise.BaseClasses.Robot;
 
 namespace Raltevio.Rise.BaseClasses.Robot
 {
-    public class RobotFormatter
+    public partial class RobotFormatter
     {
         public string Brand { get; set; }
         public string BrandSubType { get; set; }
@@ -31,7 +31,7 @@ namespace Raltevio.Rise.BaseClasses.Robot
 namespace Raltevio.Rise.ProcessorPackage
 {
     [DataContract(Name = "Process")]
-    public class Process
+    public partial class Process
     {
         public string Name { get; set; }
         public string Id { get; set; }
@@ -42,7 +42,7 @@ namespace Raltevio.Rise.ProcessorPackage
     }
 
     [DataContract(Name = "AuxiliaryMenu")]
-    public class AuxiliaryMenu
+    public partial class AuxiliaryMenu
     {
         public string Name { get; set; }
         public ApplicationType ApplicationType { get; set; }
@@ -50,7 +50,7 @@ namespace Raltevio.Rise.ProcessorPackage
     }
 
     /// <summary>What a package registers when it is plugged.</summary>
-    public class ProcessorPackageDefinition
+    public partial class ProcessorPackageDefinition
     {
         public Action<CbtNode> PreProcessorDelegate { get; set; }
         public Action<Process, CbtNode> MainProcessorDelegate { get; set; }
@@ -65,7 +65,7 @@ namespace Raltevio.Rise.ProcessorPackage
         public void AddAuxiliaryMenu(Type auxiliaryMenuType) => AuxiliaryMenus.Add(auxiliaryMenuType);
     }
 
-    public class ProcessorPackageBehavior : Behavior.Behavior
+    public partial class ProcessorPackageBehavior : Behavior.Behavior
     {
         public ProcessorPackageDefinition ProcessorPackage { get; } = new ProcessorPackageDefinition();
         public CbtNode OperationCbtRoot { get; set; }

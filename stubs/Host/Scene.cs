@@ -19,7 +19,7 @@ using Raltevio.Rise.BaseClasses.Tool;
 
 namespace Raltevio.Host
 {
-    public class Scene
+    public partial class Scene
     {
         public static Scene Current { get; private set; }
 

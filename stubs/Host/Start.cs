@@ -19,7 +19,7 @@ using Raltevio.Wpf.ViewModels.Form;
 namespace Raltevio.Host
 {
     /// <summary>The host's root behavior: holds the option list and the settings files, prints the package's messages.</summary>
-    public class HostBehavior : Behavior.Behavior
+    public partial class HostBehavior : Behavior.Behavior
     {
         public List<OptionDescription> OptionList { get; } = new List<OptionDescription>();
         public List<ApplicationSettingsBase> SettingFiles { get; } = new List<ApplicationSettingsBase>();
@@ -43,7 +43,7 @@ namespace Raltevio.Host
         }
     }
 
-    public class StartResult
+    public partial class StartResult
     {
         public Scene Scene { get; set; }
         public ProcessorPackageBehavior Package { get; set; }
@@ -51,7 +51,7 @@ namespace Raltevio.Host
         public List<string> Files { get; } = new List<string>();
     }
 
-    public static class Start
+    public static partial class Start
     {
         public static int Main(string[] args)
         {

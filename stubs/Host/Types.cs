@@ -24,7 +24,7 @@ namespace Raltevio.Rise.Event
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
-    public class Event
+    public partial class Event
     {
         public EventCalculationType EventCalculationType { get; set; }
         public EventIndex ValidEventIndexes { get; set; }
@@ -32,7 +32,7 @@ namespace Raltevio.Rise.Event
     }
 
     [AttributeUsage(AttributeTargets.Property)]
-    public class MetEventPropertyAttribute : Attribute
+    public partial class MetEventPropertyAttribute : Attribute
     {
         public MetEventPropertyAttribute(bool isVisible) { IsVisible = isVisible; }
         public bool IsVisible { get; }
@@ -57,7 +57,7 @@ namespace Raltevio.Device.Component
 {
     using Raltevio.Device.Component.Types;
 
-    public class Joint
+    public partial class Joint
     {
         public string Name { get; set; }
         public AxisType AxisType { get; set; }
@@ -69,7 +69,7 @@ namespace Raltevio.Device.Component
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
-    public class RobotConfiguration
+    public partial class RobotConfiguration
     {
         public string Value { get; set; }
         public override string ToString() => Value;
@@ -88,7 +88,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
 
 namespace Raltevio.Rise.BaseClasses.Tool
 {
-    public class Tool
+    public partial class Tool
     {
         public int Number { get; set; }
         public string Name { get; set; }
@@ -103,7 +103,7 @@ namespace Raltevio.Rise.BaseClasses.Settings
     }
 
     /// <summary>The program's home position settings, as the scene gives them.</summary>
-    public class HomePositionData
+    public partial class HomePositionData
     {
         public bool OutputHome { get; set; } = true;
     }
@@ -111,12 +111,12 @@ namespace Raltevio.Rise.BaseClasses.Settings
 
 namespace Raltevio.Rise.BaseClasses.Application.Data
 {
-    public class ApplicationData
+    public partial class ApplicationData
     {
         public object Data { get; set; } = new Dictionary<string, object>();
     }
 
-    public class WeldingWithTouchSensingApplicationData : ApplicationData
+    public partial class WeldingWithTouchSensingApplicationData : ApplicationData
     {
     }
 }
