@@ -14,6 +14,7 @@ using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Operation;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
+using Raltevio.Rise.BaseClasses.Settings;
 using Raltevio.Rise.BaseClasses.Setup;
 using Raltevio.Rise.BaseClasses.Tool;
 
@@ -47,6 +48,13 @@ namespace Raltevio.Host
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
             e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
 
+        /// <summary>A frame from pos (x,y,z) and rot (degrees about the fixed X, Y and Z axes).</summary>
+        static Matrix4X4 Frame(XElement e)
+        {
+            var rotation = Numbers(Attr(e, "rot", "0,0,0"));
+            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) };
+        }
+
         public static Scene Load(string path)
         {
             var scene = new Scene { Xml = XElement.Load(path) };
@@ -68,6 +76,7 @@ namespace Raltevio.Host
                 }).ToList();
                 if (Attr(m, "robot") == "true") manipulator.Components["Robot"] = true;
             }
+            var userFrames = cellXml.Elements("UserFrame").Select(u => new UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
             scene.ReadMenus(cellXml, cell);
 
             foreach (var s in xml.Elements("Setup"))
@@ -97,6 +106,7 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrame = userFrames.TryGetValue(int.Parse(Attr(o, "userFrame", "0")), out var userFrame) ? userFrame : new UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
@@ -119,13 +129,12 @@ namespace Raltevio.Host
             PathNode previous = null;
             foreach (var p in operation.Elements("Point"))
             {
-                var rotation = Numbers(Attr(p, "rot", "0,0,0"));
                 var point = new PathNode
                 {
                     Move = Enum(p, "move", MoveType.LINEAR),
                     Motion = Enum(p, "motion", DeviceMotionType.LINEAR),
                     Space = Enum(p, "space", MoveSpace.CARTESIAN),
-                    Frame = new Matrix4X4 { Position = Vector(Attr(p, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) },
+                    Frame = Frame(p),
                     Joints = Numbers(Attr(p, "joints")),
                     Feed = double.Parse(Attr(p, "feed", "0"), CultureInfo.InvariantCulture),
                     Configuration = Attr(p, "config"),

@@ -16,7 +16,11 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
+        During = BEFORE_POINT,
+        // KUKA CNC: the post's before and after point hooks.
+        BeforePoint = BEFORE_POINT,
+        AfterPoint = AFTER_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
     }
 
@@ -41,7 +45,19 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        // KUKA CNC and Siemens Sinumerik.
+        PointToPoint = JOINT,
+        Linear = LINEAR,
+        Circular = CIRCULAR,
+        Arc = CIRCULAR,
+    }
     public enum MoveSpace { CARTESIAN, Joint }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
     public enum PathFlag { None, Contact }
@@ -63,6 +79,30 @@ namespace Raltevio.Device.Component
         public AxisType AxisType { get; set; }
         public bool IsVisible { get; set; } = true;
         public int Group { get; set; }
+    }
+}
+
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles.
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
     }
 }
 

@@ -1,6 +1,5 @@
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
-using Raltevio.PathEngine.Core.Filters.PathNodeFilters;
 using Raltevio.PathEngine.Core.Helpers;
 using Raltevio.Processor.Gcode.KukaCnc.Events;
 using Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches;

@@ -24,6 +24,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.Processes
             // Menu settings files are added in this order to the inherited list.
             ProcessMenuFileNames.Add("KukaCncProcessorSwitches");
             ProcessMenuFileNames.Add("CommonToolingActivationSettings");
+            ProcessMenuFileNames.Add("KukaCncSpindleParameters");
         }
     }
 }

@@ -2,22 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows;
 using Raltevio.ComponentBasedTree;
-using Raltevio.Device.Attribute;
 using Raltevio.Device.Component;
 using Raltevio.Device.Path.Types;
 using Raltevio.Math.Algebra;
 using Raltevio.Math.Interpolator;
 using Raltevio.PathEngine;
-using Raltevio.Processor.Common.Default.BehaviorModels;
 using Raltevio.Processor.Common.Default.PostProcessor;
-using Raltevio.Processor.Gcode.SiemensSinumerik.BehaviorModels;
 using Raltevio.Processor.Gcode.SiemensSinumerik.DeviceMenus.ProcessorSwitches;
-using Raltevio.Processor.Gcode.SiemensSinumerik.VisualRecognition;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.NodeDependentMethodHolders;
-using Raltevio.Rise.RootClasses;
 
 namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 {
@@ -217,7 +210,14 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
                     CallPostFileIntoParent(CurrentPostFile,operation,point);
                 }
             }
+            OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.BEFORE_POINT);
         }
+
+        internal override void RunAfterPointOutput(PathNode point, CbtNode operation) => OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.AFTER_POINT);
+
+        internal override void OutputBeforePointEvent(Rise.Event.Event beforePointEvent, PathNode point, CbtNode operation) => Moves.WriteLine(FormatBlockNumberAddress() + @" " + beforePointEvent.ToCode());
+
+        internal override void OutputAfterPointEvent(Rise.Event.Event afterPointEvent, PathNode point, CbtNode operation) => Moves.WriteLine(FormatBlockNumberAddress() + @" " + afterPointEvent.ToCode());
 
         internal override void RunAfterOperationOutput(CbtNode operation)
         {
@@ -418,7 +418,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
         {
             // TRAFOOF is written only when entering joint space, not for consecutive joint-space
             // points.
-            if (CachedPreviousOperation == null || PointManager.MoveSpace(CachedPreviousPoint) != MoveSpace.Joint)
+            if (CachedPreviousPoint == null || PointManager.MoveSpace(CachedPreviousPoint) != MoveSpace.Joint)
             {
                 Moves.WriteLine(FormatBlockNumberAddress() + @" TRAFOOF ; Deactivate all active transformations and frames to program in machine axis coordinate system");
             }
@@ -545,7 +545,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
         internal virtual string FormatExternalAxesValues(PathNode point)
         {
-            if ( ExternalAxesJoints.Any() ) return ("X1=0.0000 X2=0.0000 Y1=0.0000 Y2=0.0000 Y3=0.0000 ");
+            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => $@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} "));
 
 
             return string.Empty;
@@ -553,7 +553,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
         internal virtual string FormatModalExternalAxesValues(PathNode point)
         {
-            if ( ExternalAxesJoints.Any() ) return ("X1=0.0000 X2=0.0000 Y1=0.0000 Y2=0.0000 Y3=0.0000 ");
+            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => $@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} "));
 
             return string.Empty;
         }

@@ -1,10 +1,6 @@
 using System.Runtime.Serialization;
 
-using Raltevio.Processor.Common.Default.Attributes;
 using Raltevio.Processor.Common.Default.Processes;
-using Raltevio.Processor.Common.Default.Providers.PackageOutput.ToolSetSequence;
-using Raltevio.Processor.Gcode.Common.Builders;
-using Raltevio.Processor.Gcode.Common.Utils;
 
 namespace Raltevio.Processor.Gcode.SiemensSinumerik.Processes
 {
