@@ -23,7 +23,8 @@ namespace Raltevio.Rise.BaseClasses.Robot
             if (System.Math.Abs(m.E31) < 1 - 1e-12) { rx = System.Math.Atan2(m.E32, m.E33); rz = System.Math.Atan2(m.E21, m.E11); }
             else { rx = System.Math.Atan2(-m.E23, m.E22); rz = 0; }
             const double deg = 180 / System.Math.PI;
-            return new Vector3(rx * deg, ry * deg, rz * deg);
+            // A KUKA formatter gives the angles as KUKA writes them: A about Z, B about Y, C about X.
+            return Brand?.ToUpper() == "KUKA" ? new Vector3(rz * deg, ry * deg, rx * deg) : new Vector3(rx * deg, ry * deg, rz * deg);
         }
     }
 }

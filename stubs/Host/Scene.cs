@@ -47,6 +47,13 @@ namespace Raltevio.Host
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
             e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
 
+        /// <summary>A frame from an element's pos and rot (degrees, fixed X, Y, Z).</summary>
+        static Matrix4X4 Frame(XElement e)
+        {
+            var rotation = Numbers(Attr(e, "rot", "0,0,0"));
+            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) };
+        }
+
         public static Scene Load(string path)
         {
             var scene = new Scene { Xml = XElement.Load(path) };
@@ -56,7 +63,8 @@ namespace Raltevio.Host
             var cellXml = xml.Element("Cell") ?? new XElement("Cell");
             var cell = scene.Cell = scene.Root.AddChild(new CbtNode("Cell"));
             cell.Components["Cell"] = cellXml.Elements("CustomValue").ToDictionary(c => Attr(c, "name"), c => Attr(c, "value"));
-            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name") }).ToDictionary(t => t.Number);
+            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name"), Frame = Frame(t) }).ToDictionary(t => t.Number);
+            var userFrames = cellXml.Elements("UserFrame").Select(u => new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
             foreach (var m in cellXml.Elements("Manipulator"))
             {
                 var manipulator = cell.AddChild(new CbtNode(Attr(m, "name")));
@@ -97,6 +105,7 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrame = userFrames.TryGetValue(int.Parse(Attr(o, "userFrame", "0")), out var userFrame) ? userFrame : new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);

@@ -18,6 +18,9 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
     }
 
     public enum EventCalculationType { PointsBased, Condition }
@@ -41,7 +44,15 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        Circular = CIRCULAR, // KUKA CamRob
+    }
     public enum MoveSpace { CARTESIAN, Joint }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
     public enum PathFlag { None, Contact }
@@ -66,6 +77,16 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
+    {
+        NonFlip,
+        Shoulder, // KUKA CamRob
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -78,7 +99,16 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        Trimming, // KUKA CamRob
+        HOME = HomeUserFrame,
+        TASK = Task,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types

@@ -4,27 +4,17 @@ using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Component;
-using Raltevio.Device.Path.Base.Point;
 using Raltevio.Device.Path.Types;
-using Raltevio.Device.Robot.Default;
-using Raltevio.Device.Robot.Default.Kinematics;
 using Raltevio.Kinematics;
 using Raltevio.Math.Algebra;
 using Raltevio.PathEngine;
-using Raltevio.Processor.Common.Default.Formatter;
 using Raltevio.Processor.Common.Default.PostProcessor;
-using Raltevio.Processor.Kuka.Default.Configurations;
 using Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Kuka.Default.DeviceMenus.ProcessorSwitches;
 using Raltevio.Processor.Kuka.Default.PostProcessor;
-using Raltevio.Processor.Kuka.KukaCamRob.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Kuka.KukaCamRob.Processes.ProcessMenus;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Operation.Types;
-using Raltevio.Rise.BaseClasses.ToolingLayer;
-using Raltevio.Rise.BaseClasses.ToolingLayer.Types;
-using Raltevio.Rise.FileLayer;
-using Raltevio.Rise.HomeTab.Tooling;
 
 namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
 {

@@ -2,9 +2,7 @@ using resources = Raltevio.Processor.Kuka.KukaCamRob.KukaCamrobResources;
 using System.Runtime.Serialization;
 using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Common.Default.Processes.IBrandProcess;
-using Raltevio.Processor.Common.Default.PostProcessor.Types;
 using Raltevio.Processor.Kuka.KukaCamRob.PostProcessor;
-using Raltevio.Rise.BaseClasses.CellInformation;
 
 namespace Raltevio.Processor.Kuka.KukaCamRob.Processes
 {
@@ -23,7 +21,7 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.Processes
 			PostProcessorType = typeof(PostProcessorKukaCamRob);
 			// The menu is registered under the name of the switches class, so renaming that class
 			// changes the menu file this process asks for.
-			ProcessMenuFileNames.Add(nameof(KukaCamRobProcessorSwitches));
+			ProcessMenuFileNames.Add(nameof(ProcessMenus.KukaCamRobProcessorSwitches));
 		}
 	}
 }

@@ -4,7 +4,6 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
 
     using Raltevio.ComponentBasedTree;
     using Raltevio.Rise.ApplicationLayer.ExternalMenu;
-    using Raltevio.Rise.ApplicationLayer.ExternalMenu.Helpers;
     
     #endregion // Using Directives
 

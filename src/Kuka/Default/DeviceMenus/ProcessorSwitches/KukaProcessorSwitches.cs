@@ -21,6 +21,30 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         private static readonly SmsValueCache Cache = new SmsValueCache();
 
+        /// <summary>
+        /// Values of ToolChangeOutputType, by list index (0 If needed, 1 Disable, 2 Enable).
+        /// </summary>
+        internal static class GetToolChangeOutputTypeEnum
+        {
+            internal const int KukaRobot = 2;
+        }
+
+        /// <summary>
+        /// Values of FirstToolChangeOutputCondition, by list index (0 Before home, 1 After home).
+        /// </summary>
+        internal static class GetFirstToolChangeOutputConditionEnum
+        {
+            internal const int AfterHomePositionAndAxisSpeed = 1;
+        }
+
+        /// <summary>
+        /// Values of ToolChangeMacroNameType, by list index (0 Custom name, 1 Tool name).
+        /// </summary>
+        internal static class GetToolChangeMacroNameTypeEnum
+        {
+            internal const int ToolName = 1;
+        }
+
         internal static bool IsLoaded(CbtNode node)
         {
             // The menu identifier here must match the one used by IsOverridden; both ask the

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Raltevio.Rise.BaseClasses.Holder;
 using Raltevio.Rise.Event;
 
 namespace Raltevio.Processor.Kuka.Default.Processes.Events
