@@ -105,9 +105,9 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         Task,
         Target,
         MOVE_JCONF,
-        Trimming, // KUKA CamRob
         HOME = HomeUserFrame,
         TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
     }
 }
 

@@ -43,7 +43,7 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
         /// </summary>
         /// <param name="childNum">Number of the process file in the PostFile.Children tree</param>
         /// <returns></returns>
-        internal virtual StreamWriter ProcessOut(int childNum) => CurrentPostFile.Children[childNum - 1].FileSection.StreamWriter;
+        internal virtual StreamWriter ProcessOut(int childNum) => CurrentPostFile.Children[childNum - (KukaProcessorSwitches.GetDatFileOutput(CellSettingsNode) == 0 ? 1 : 0)].FileSection.StreamWriter;
 
         /// <summary>
         /// This function runs once, just before the beginning of the program.
@@ -89,8 +89,8 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
             {
                 var fileFormat = KukaCamRobProcessorSwitches.GetFileFormat(SetupNode) == 0 ? "CSV" : "BIN";
 
-                // When DatFileOutput is 0 the index is TaskOperationNumber - 1, the same 1-based
-                // child as ProcessOut; otherwise it is one child further along.
+                // When DatFileOutput is 0 the index is TaskOperationNumber - 1; otherwise the .DAT
+                // file is the first child and it is one child further along, as in ProcessOut.
                 Moves.WriteLine(
                     $"CR_PROCESS_FILE(\"{CurrentPostFile.Children[TaskOperationNumber - (KukaProcessorSwitches.GetDatFileOutput(CellSettingsNode) == 0 ? 1 : 0)].FileName}.{fileFormat}\", 1, -1, {KukaCamRobProcessorSwitches.GetChecksum(SetupNode)})");
                 IsPointOutputInProcessFile = true;
