@@ -73,6 +73,9 @@ namespace Raltevio.Host
             ExternalMenuManager.Reset();
             var scene = Scene.Load(scenePath);
             var host = new HostBehavior();
+            // The host's own shared-files settings, afresh for each scene, which may set them.
+            Rise.SharedFilesSettings.Default.Reload();
+            host.SettingFiles.Add(Rise.SharedFilesSettings.Default);
             var package = (ProcessorPackageBehavior)Activator.CreateInstance(packageType);
             package.OperationCbtRoot = scene.Root;
             package.SceneCbtRoot = scene.Root;

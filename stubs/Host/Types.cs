@@ -18,9 +18,19 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Cloos welding: events at Event0 go before the point, at Event3 after it.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        Operation,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -83,7 +93,15 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        Welding,
+        WeldingWithTouchSensing,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

@@ -12,15 +12,10 @@ using Raltevio.Processor.Cloos.Welding.Processes.Events;
 using Raltevio.Processor.Cloos.Welding.Processes.ProcessMenus;
 using Raltevio.Rise;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.BaseClasses.Application.Point;
 using Raltevio.Rise.BaseClasses.Application.Types;
-using Raltevio.Rise.BaseClasses.Dialog.Types;
 using Raltevio.Rise.BaseClasses.Settings;
-using Raltevio.Rise.ComponentBasedTree.PathTreeElements;
 using Raltevio.Rise.Event;
 using Raltevio.Rise.ProcessorPackage;
-using Raltevio.Rise.UserCrashReport.Dialog;
-using Raltevio.Rise.Utils;
 using NLog;
 
 namespace Raltevio.Processor.Cloos.Welding.MainProcessor

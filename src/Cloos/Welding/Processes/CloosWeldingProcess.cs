@@ -28,7 +28,7 @@ namespace Raltevio.Processor.Cloos.Welding.Processes
             // Only ArcOn and ArcOff are registered here. The other Cloos events in this namespace
             // are not added by this constructor.
             AddEventToMet(typeof(ArcOff));
-            ProcessMenuFileNames.Add(nameof(CloosWeldingProcessMenu));
+            ProcessMenuFileNames.Add(nameof(CloosWeldingParameters));
         }
     }
 }
