@@ -18,7 +18,7 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
-        // Cloos welding: events at Event0 go before the point, at Event3 after it.
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
