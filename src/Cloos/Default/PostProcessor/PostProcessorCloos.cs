@@ -129,8 +129,7 @@ namespace Raltevio.Processor.Cloos.Default.PostProcessor
 
         internal override void OutputJointSpaceMove(PathNode point, CbtNode operation)
         {
-            OutputPosition(point, operation, true);
-            OutputMoveStatement("GP");
+            OutputJointMove(point, operation);
         }
 
         internal override void OutputLinearMove(PathNode point, CbtNode operation)
