@@ -1,5 +1,5 @@
 // Stand-in for the host members the KUKA part calls: user frames, tool frames, point counts, typed components,
-// the wrist configuration and the event property attribute's plain form.
+// the wrist configuration and the menu parameters of its view models.
 using System.Collections.Generic;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -68,15 +68,6 @@ namespace Raltevio.Device
         /// <summary>The wrist configuration named by the first word of the configuration, else the first value.</summary>
         public Kinematics.WristConfig WristConfiguration =>
             System.Enum.TryParse<Kinematics.WristConfig>(Value?.Split(' ')[0], true, out var wrist) ? wrist : default;
-    }
-}
-
-namespace Raltevio.Rise.Event
-{
-    public partial class MetEventPropertyAttribute
-    {
-        /// <summary>The plain form marks a visible property.</summary>
-        public MetEventPropertyAttribute() : this(true) { }
     }
 }
 
