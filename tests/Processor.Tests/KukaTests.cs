@@ -142,6 +142,33 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void EnabledToolChangesAfterHomePutTheFirstToolChangeOnTheHomeOperationOfAOneToolProgram()
+        {
+            var lines = Lines(Run("Kuka.xml", xml =>
+            {
+                Operation(xml, "B").SetAttributeValue("tool", "1");
+                Operation(xml, "B").SetAttributeValue("tcp", "1");
+                Menu(Cell, "KukaProcessorSwitches", "ToolChangeOutputType", "2", "FirstToolChangeOutputCondition", "1")(xml);
+            }), "Part_1.SRC");
+
+            Assert.Equal(new[] { "SPINDLE1()", "$BASE=BASE_DATA[1]", "$TOOL=TOOL_DATA[1]", "PTP {A1 0.0000,A2 -90.0000,A3 90.0000,A4 0.0000,A5 45.0000,A6 0.0000,E1 0.0000}", "SPINDLE_ON()" }, lines.Skip(3).Take(5));
+            Assert.Single(lines, "SPINDLE1()");
+        }
+
+        [Fact]
+        public void AnExternalAxisNotNamedTheKukaWayIsReportedAndPostingGoesOn()
+        {
+            var run = Run("Kuka.xml", xml =>
+            {
+                xml.Descendants("Joint").Single(j => (string)j.Attribute("name") == "E1").SetAttributeValue("name", "Rail1");
+                xml.Element("Setup").SetAttributeValue("jointFormat", "A1:0,A2:1,A3:2,A4:3,A5:4,A6:5,Rail1:6");
+            });
+
+            Assert.Contains("ERROR: Rail axis ID not valid: Rail1. The ID must follow Kuka convention: E1, E2, E3, E4, E5, E6.", run.Output);
+            Assert.Single(run.Result.Files);
+        }
+
+        [Fact]
         public void AProgramLongerThanTheMaximumGoesOnInAFileTheFirstOneCalls()
         {
             var run = Run("Kuka.xml", Menu(Cell, "KukaProcessorSwitches", "MaximumPointPerFile", "4", "DatFileOutput", "1"));
