@@ -187,7 +187,7 @@ namespace Processor.Tests
             var run = Run("Kuka.xml", xml => xml.SetAttributeValue("subtype", "Sinsun"));
 
             Assert.Contains("device menu: SinsunMotionSettings", run.Output);
-            Assert.DoesNotContain("no file", run.Output);
+            Assert.DoesNotContain("no menu file", run.Output);
             Assert.Contains("The code generation for this brand is not supported by the processor package currently loaded.", run.Output);
             Assert.Empty(run.Result.Files);
         }
