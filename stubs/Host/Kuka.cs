@@ -1,6 +1,5 @@
 // Stand-in for the host members the KUKA part calls: user frames, tool frames, point counts, typed components,
 // the wrist configuration and the menu parameters of its view models.
-using System.Collections.Generic;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Math.Algebra;
