@@ -1,36 +1,11 @@
-// Stand-in for the host members the G-code part (KUKA CNC, Siemens Sinumerik) calls: user frames,
-// arcs through three points and Euler angles.
+// Stand-in for the host members the G-code part (KUKA CNC, Siemens Sinumerik) calls: user frames in a
+// reference frame, arcs through three points and Euler angles.
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.BaseClasses.Settings;
 using Raltevio.Math.Algebra;
 
-namespace Raltevio.Rise.BaseClasses.Settings
-{
-    /// <summary>A user frame of the scene: its number and its frame in the world.</summary>
-    public partial class UserFrame
-    {
-        public int Number { get; set; }
-        public Matrix4X4 Frame { get; set; } = new Matrix4X4();
-    }
-}
-
-namespace Raltevio.Rise.BaseClasses.Operation
-{
-    public partial class OperationData
-    {
-        public UserFrame UserFrame { get; set; }
-    }
-}
-
 namespace Raltevio.Rise.ApplicationLayer.Managers
 {
-    using Raltevio.Rise.BaseClasses.Operation;
-
-    public static partial class OperationManager
-    {
-        public static UserFrame GetUserFrame(CbtNode op) => op.Get<OperationData>("Operation").UserFrame;
-    }
-
     public static partial class UserFrameManager
     {
         /// <summary>The user frame in the reference node's frame (its "Frame" component), or in the world when there is none.</summary>

@@ -14,7 +14,6 @@ using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Operation;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
-using Raltevio.Rise.BaseClasses.Settings;
 using Raltevio.Rise.BaseClasses.Setup;
 using Raltevio.Rise.BaseClasses.Tool;
 
@@ -48,7 +47,7 @@ namespace Raltevio.Host
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
             e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
 
-        /// <summary>A frame from pos (x,y,z) and rot (degrees about the fixed X, Y and Z axes).</summary>
+        /// <summary>A frame from an element's pos and rot (degrees, fixed X, Y, Z).</summary>
         static Matrix4X4 Frame(XElement e)
         {
             var rotation = Numbers(Attr(e, "rot", "0,0,0"));
@@ -64,7 +63,8 @@ namespace Raltevio.Host
             var cellXml = xml.Element("Cell") ?? new XElement("Cell");
             var cell = scene.Cell = scene.Root.AddChild(new CbtNode("Cell"));
             cell.Components["Cell"] = cellXml.Elements("CustomValue").ToDictionary(c => Attr(c, "name"), c => Attr(c, "value"));
-            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name") }).ToDictionary(t => t.Number);
+            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name"), Frame = Frame(t) }).ToDictionary(t => t.Number);
+            var userFrames = cellXml.Elements("UserFrame").Select(u => new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
             foreach (var m in cellXml.Elements("Manipulator"))
             {
                 var manipulator = cell.AddChild(new CbtNode(Attr(m, "name")));
@@ -76,7 +76,6 @@ namespace Raltevio.Host
                 }).ToList();
                 if (Attr(m, "robot") == "true") manipulator.Components["Robot"] = true;
             }
-            var userFrames = cellXml.Elements("UserFrame").Select(u => new UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
             scene.ReadMenus(cellXml, cell);
 
             foreach (var s in xml.Elements("Setup"))
@@ -106,7 +105,7 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
-                            UserFrame = userFrames.TryGetValue(int.Parse(Attr(o, "userFrame", "0")), out var userFrame) ? userFrame : new UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
+                            UserFrame = userFrames.TryGetValue(int.Parse(Attr(o, "userFrame", "0")), out var userFrame) ? userFrame : new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
@@ -129,12 +128,13 @@ namespace Raltevio.Host
             PathNode previous = null;
             foreach (var p in operation.Elements("Point"))
             {
+                var rotation = Numbers(Attr(p, "rot", "0,0,0"));
                 var point = new PathNode
                 {
                     Move = Enum(p, "move", MoveType.LINEAR),
                     Motion = Enum(p, "motion", DeviceMotionType.LINEAR),
                     Space = Enum(p, "space", MoveSpace.CARTESIAN),
-                    Frame = Frame(p),
+                    Frame = new Matrix4X4 { Position = Vector(Attr(p, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) },
                     Joints = Numbers(Attr(p, "joints")),
                     Feed = double.Parse(Attr(p, "feed", "0"), CultureInfo.InvariantCulture),
                     Configuration = Attr(p, "config"),

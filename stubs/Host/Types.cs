@@ -18,13 +18,23 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         // KUKA CNC: the spindle event added at During is read from the list before the point.
         During = BEFORE_POINT,
-        // KUKA CNC: the post's before and after point hooks.
-        BeforePoint = BEFORE_POINT,
-        AfterPoint = AFTER_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        Operation,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -52,7 +62,7 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        // KUKA CNC and Siemens Sinumerik.
+        // KUKA CNC and Siemens Sinumerik (Circular: KUKA CamRob too).
         PointToPoint = JOINT,
         Linear = LINEAR,
         Circular = CIRCULAR,
@@ -106,6 +116,16 @@ namespace Raltevio.Math
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
+    {
+        NonFlip,
+        Shoulder, // KUKA CamRob
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -118,12 +138,29 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        Welding,
+        WeldingWithTouchSensing,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool
