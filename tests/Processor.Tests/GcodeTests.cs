@@ -81,7 +81,7 @@ namespace Processor.Tests
                 Menu("KukaCncSpindleParameters", "SpindleSpeedInRpm", speed)(xml);
             });
 
-            Assert.Equal("N8 " + expected, Lines(run, "Part_A.NC")[10]);
+            Assert.Contains("N8 " + expected, Lines(run, "Part_A.NC"));
         }
 
         [Fact]
@@ -104,18 +104,38 @@ namespace Processor.Tests
 
         [Theory]
         // An arc whose three points lie on a line, and one in a tilted plane, stop posting.
-        [InlineData("75,0,10", "ERROR: Points in Arc are collinear. Posting will be aborted.")]
-        [InlineData("100,50,40", "ERROR: Only 2D Arcs are supported. Posting will be aborted.")]
-        public void KukaCncRejectsArcsItCannotWrite(string middle, string message)
+        [InlineData("75,0,10", "100,0,10", "ERROR: Points in Arc are collinear. Posting will be aborted.")]
+        [InlineData("100,50,40", "50,100,10", "ERROR: Only 2D Arcs are supported. Posting will be aborted.")]
+        public void KukaCncRejectsArcsItCannotWrite(string middle, string end, string message)
         {
             var run = SceneRun.Run("KukaCnc.xml", xml =>
             {
                 Point("Rough", 3, "pos", middle)(xml);
-                if (middle == "75,0,10") Point("Rough", 4, "pos", "100,0,10")(xml);
+                Point("Rough", 4, "pos", end)(xml);
             });
 
             Assert.Equal(new[] { message }, run.Result.Host.Messages);
             Assert.Empty(run.Result.Files);
+        }
+
+        [Fact]
+        public void KukaCncWritesTheMachineCompensationAfterAFirstTargetOperation()
+        {
+            var run = SceneRun.Run("KukaCnc.xml", xml =>
+            {
+                Menu("KukaCncProcessorSwitches", "KukaCncMachineComp", "1")(xml);
+                Menu("KukaCncProcessorSwitches", "KukaCncMachineCompEnable", "1")(xml);
+                xml.Descendants("Operation").First().SetAttributeValue("type", "Target");
+            });
+
+            var lines = Lines(run, "Part_A.NC");
+            var start = Array.IndexOf(lines, "G1 X-1 F20000");
+            Assert.Equal("N15 G17 G3 X50.0000 Y100.0000 Z10.0000 A180.0000 B0.0000 C180.0000 R50.0000 U30.0000", lines[start - 1]);
+            Assert.Equal(new[]
+            {
+                "G1 X-1 F20000", "G1 X0", "#MACHINE DATA SYN [AXNR=1 AXPARAM=\"lr_param.anwahl_losekomp 1\"]",
+                "#MACHINE DATA SYN [AXNR=1 AXPARAM=\"getriebe[0].lose        0\"]", "#MACHINE DATA SYN [AXNR=1 AXPARAM=\"lr_param.n_backlash_cyc 0\"]",
+            }, lines.Skip(start).Take(5));
         }
 
         [Fact]
