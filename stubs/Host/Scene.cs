@@ -100,6 +100,7 @@ namespace Raltevio.Host
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
+                        scene.ReadFrames(cellXml, o, operation);
                         scene.ReadMenus(o, operation);
                         scene.ReadPoints(o, data.PathEngine);
                     }

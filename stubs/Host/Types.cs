@@ -23,6 +23,15 @@ namespace Raltevio.Rise.Event
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
         Extra = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePoint = BEFORE_POINT,
+        AfterPoint = AFTER_POINT,
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Header = BEFORE_POINT,
+        Begin = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -30,6 +39,7 @@ namespace Raltevio.Rise.Event
         PointsBased,
         Condition,
         Operation,
+        Code,
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -51,9 +61,30 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        // Staubli
+        Joint = JOINT,
+        Line = LINEAR,
+        Arc = CIRCULAR,
+    }
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        // Staubli: a joint move in joint space (jtPoints), as against a joint move to a Cartesian point.
+        Joint = JOINT_SPACE,
+    }
     public enum PathFlag { None, Contact }
     public enum PathType { Event }
 }
@@ -76,6 +107,27 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    public enum BaseConfig
+    {
+        Righty,
+        Lefty,
+    }
+
+    public enum ElbowConfig
+    {
+        Up,
+        Down,
+    }
+
+    public enum WristConfig
+    {
+        NonFlip,
+        Flip,
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -88,7 +140,20 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        // Staubli
+        RobotMove = 4,
+        RoboticArmTool = 5,
+        PrimingOnJobType = 6,
+        PrimingOffJobType = 7,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types

@@ -9,6 +9,7 @@ using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
 using Raltevio.Rise.BaseClasses.Settings;
+using Raltevio.Rise.BaseClasses.UserFrame;
 using Raltevio.Rise.Event;
 using System;
 using System.Collections.Generic;

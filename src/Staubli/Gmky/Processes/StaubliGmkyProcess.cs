@@ -13,6 +13,7 @@ namespace Raltevio.Processor.Staubli.Gmky.Processes
         public StaubliGmkyProcess()
         {
             Name = "Staubli Gmky Process";
+            Id = nameof(StaubliGmkyProcess);
             ProcessMenuFileNames.Add("StaubliGmkyProcessSettings");
 
             // The post processor and main processor are given as types, so the framework creates

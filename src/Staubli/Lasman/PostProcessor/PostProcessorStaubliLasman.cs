@@ -4,7 +4,6 @@ using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Component;
 using Raltevio.Math.Algebra;
-using static Raltevio.Processor.Common.Default.PostProcessor.UserNotification;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Staubli.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Staubli.Default.PostProcessor;
@@ -95,19 +94,17 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
             var ret = true;
             if (!IsExternalAxesNameValid())
             {
-                NotifyUser("ERROR: The rail/rotary axes names in the cell are not valid. The ID must follow Stäubli convention: R1, R2, E1, E2, E3. Posting will be stopped.", treatAsSevereError: true, goingToContinue: false);
+                NotifyUser("ERROR: The rail/rotary axes names in the cell are not valid. The ID must follow Stäubli convention: R1, R2, E1, E2, E3. Posting will be stopped.", true);
                 ret = false;
             }
 
             if (IsMultiToolProgram)
             {
-                NotifyUser("ERROR: A Lasman program can only contain one Tool Frame", treatAsSevereError: false, goingToContinue: true);
-                ret = false;
+                NotifyUser("ERROR: A Lasman program can only contain one Tool Frame");
             }
             if (ProgramManager.GetOperationNodes(ProgramNode).Select(op => OperationManager.GetUserFrame(op).Number).Distinct().Count() != 1)
             {
-                NotifyUser("ERROR: A Lasman program can only contain one User Frame", treatAsSevereError: false, goingToContinue: true);
-                ret = false;
+                NotifyUser("ERROR: A Lasman program can only contain one User Frame");
             }
             return ret;
         }

@@ -1,12 +1,5 @@
 using System;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
-using Raltevio.Rise.ManagerLayer.Common.Data;
-using Raltevio.Rise.ManagerLayer.Common.Log;
-using Raltevio.Rise.ManagerLayer.DataManager;
-using Raltevio.Rise.ManagerLayer.UndoableExecutionManager;
-using Raltevio.FrameHierarchy;
-using Raltevio.Wpf.Controls.CommonControls;
-using Raltevio.Wpf.Controls.ProcessingContext;
 using Raltevio.ComponentBasedTree;
 
 
