@@ -44,8 +44,9 @@ namespace Raltevio.Host
             return n.Length == 3 ? new Vector3(n[0], n[1], n[2]) : default;
         }
 
+        /// <summary>The name as written first (JOINT and Joint may name two places), else in any case.</summary>
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
-            e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
+            e.Attribute(name) == null ? fallback : System.Enum.TryParse<T>((string)e.Attribute(name), false, out var exact) ? exact : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
 
         public static Scene Load(string path)
         {

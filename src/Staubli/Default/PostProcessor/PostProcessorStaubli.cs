@@ -65,6 +65,10 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
 
     internal override void RunBeforeProgramOutput()
     {
+      // The .dtx file is the file reported as the main output, named before the overwrite check.
+      CurrentPostFile.FileName = ProgramName;
+      CurrentPostFile.FileExtension = ".dtx";
+
       // RTCP mode uses different names for both frames and for the path array, so every later
       // reference goes through these properties.
       PartFrameName = IsRtcp ? "toolOrigin" : "fUserFrame";
@@ -180,7 +184,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
 
       xElemProgram_Start.Add(new XElement(NameSpacePgx + "Code"));
 
-      // The leading line break matters. RunAfterProgramOutput splits this text on "\r\n" and looks
+      // The leading line break matters. RunAfterProgramOutput splits this text into lines and looks
       // for a line exactly equal to "      begin", so changing the indentation or the break stops
       // the RTCP blend lines from being inserted.
       StartXcDataStringBuilder.AppendLine("\r\n      begin");
@@ -235,7 +239,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
       string stringStartXDocument;
       if (IsRtcp)
       {
-        var startXcDataToFormat = StartXcDataStringBuilder.ToString().Split(new string[] { "\r\n" }, StringSplitOptions.None).ToList();
+        var startXcDataToFormat = StartXcDataStringBuilder.ToString().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
         // If no line matches, IndexOf returns -1 and the text is kept unchanged.
         int posBeginStartXcData = startXcDataToFormat.IndexOf("      begin");
         if (posBeginStartXcData != -1)
@@ -281,9 +285,6 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
     internal override void GenerateFiles()
     {
       DtxXDocument.Save(Path.Combine(ProgramFolderPath, ProgramName + ".dtx"), SaveOptions.None);
-      // The .dtx file is the file reported as the main output.
-      CurrentPostFile.FileName = ProgramName;
-      CurrentPostFile.FileExtension = ".dtx";
       PjxXDocument.Save(Path.Combine(ProgramFolderPath, ProgramName + ".pjx"), SaveOptions.None);
       StartXDocument.Save(Path.Combine(ProgramFolderPath, "start" + ".pgx"), SaveOptions.None);
       StopXDocument.Save(Path.Combine(ProgramFolderPath, "stop" + ".pgx"), SaveOptions.None);
@@ -756,10 +757,6 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
 
       string externalAxesFormattedStringToAdd = string.Empty;
       int iExternalAxesInDtx = 0;
-      string[] railNameArray = { "E1", "E2", "E3" };
-      string[] rotaryNameArray = { "R1", "R2" };
-      int railIndex = 0;
-      int rotaryIndex = 0;
 
       // If move type is either linear, circular or joint move in cart space
       if (PointManager.MoveType(point) == MoveType.Line ||
@@ -826,24 +823,22 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
       {
         xElemValue = new XElement(NameSpaceDtx + "Value");
         xElemValue.SetAttributeValue("key", iExternalAxesInDtx);
-        // Rails take the joint names E1, E2 and E3 in list order, and rotaries take R1 and R2.
-        // Keys continue across both loops, so rotaries come after rails.
-        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[railNameArray[railIndex]]):0.000}");
+        // Each rail (E1, E2, E3) and rotary (R1, R2) is read by its own name. Keys continue across
+        // both loops, so rotaries come after rails.
+        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[rail.Name]):0.000}");
         xElemData.Add(xElemValue);
         externalAxesFormattedStringToAdd += $",{xElemData.Attribute("name").Value}[{iExternalAxesInDtx}]";
         iExternalAxesInDtx++;
-        railIndex++;
       }
 
       foreach (var rotary in Rotaries)
       {
         xElemValue = new XElement(NameSpaceDtx + "Value");
         xElemValue.SetAttributeValue("key", iExternalAxesInDtx);
-        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[rotaryNameArray[rotaryIndex]]):0.000}");
+        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[rotary.Name]):0.000}");
         xElemData.Add(xElemValue);
         externalAxesFormattedStringToAdd += $",{xElemData.Attribute("name").Value}[{iExternalAxesInDtx}]";
         iExternalAxesInDtx++;
-        rotaryIndex++;
       }
 
       // The size is set once at the end, to the total count of rail and rotary values.

@@ -333,26 +333,24 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
         internal virtual string FormatExternalAxesLasman(PathEngine.PathNode point)
         {
             var externalAxesValues = string.Empty;
-            var traverseAxesNames = new[] { "E1", "E2", "E3" };
-            var rotateAxesNames = new[] { "R1", "R2" };
             var traverseCounter = 0;
             var rotateCounter = 0;
 
-            // Rails are numbered E1, E2, E3 and rotaries R1, R2 in collection order. They are
-            // looked up by those names in JointFormat. A name missing from JointFormat leaves an
-            // empty value, but its comma is still written, so the field count stays the same. For
-            // example, one rail and one rotary give "e1,r1".
+            // Rails (E1, E2, E3) and rotaries (R1, R2) are looked up by their own names in
+            // JointFormat. A name missing from JointFormat leaves an empty value, but its comma is
+            // still written, so the field count stays the same. For example, one rail and one
+            // rotary give "e1,r1".
             foreach (Joint rail in Rails)
             {
                 externalAxesValues +=
-                    $"{(traverseCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(traverseAxesNames[traverseCounter], out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
+                    $"{(traverseCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rail.Name, out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
                 traverseCounter++;
             }
 
             foreach (Joint rotary in Rotaries)
             {
                 externalAxesValues +=
-                    $"{(traverseCounter > 0 || rotateCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rotateAxesNames[rotateCounter], out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
+                    $"{(traverseCounter > 0 || rotateCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rotary.Name, out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
                 rotateCounter++;
             }
 
