@@ -100,6 +100,7 @@ namespace Raltevio.Host
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
+                        scene.ReadFrames(cellXml, o, operation);
                         scene.ReadMenus(o, operation);
                         scene.ReadPoints(o, data.PathEngine);
                     }
@@ -131,6 +132,7 @@ namespace Raltevio.Host
                     Configuration = Attr(p, "config"),
                     Flag = Enum(p, "flag", PathFlag.None),
                     ArcMiddle = Attr(p, "arcMiddle") == "true",
+                    IsTouchSensingPoint = Attr(p, "touch") == "true",
                 };
                 // The direction of the move that reaches the point, unless the scene gives it.
                 var move = previous == null ? default : point.Frame.Position - previous.Frame.Position;

@@ -18,6 +18,18 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
     }
 
     public enum EventCalculationType { PointsBased, Condition }
@@ -41,16 +53,56 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+    }
+
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
+    }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -78,12 +130,35 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        LocalProcess = 4,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        TouchSensing = Weld,
+        Welding = LocalProcess,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        WeldingWithTouchSensing = RemoteWeld,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

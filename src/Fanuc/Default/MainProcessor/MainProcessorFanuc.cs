@@ -2,11 +2,8 @@ using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
 using Raltevio.Processor.Common.Default.MainProcessor;
 using Raltevio.Processor.Common.Default;
-using Raltevio.Processor.Common.Default.EventWriters;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Processor.Common.Default.DeviceMenus;
-using Raltevio.Processor.Common.Default.DeviceMenus.CodeStack;
-using Raltevio.Rise.ApplicationLayer.CodeStack;
+using ToolingActivationSettings = Raltevio.Processor.Common.Default.DeviceMenus.ToolingActivationSettings;
 using System;
 
 namespace Raltevio.Processor.Fanuc.Default.MainProcessor

@@ -16,14 +16,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
-using System.Windows;
-using Raltevio.Processor.Fanuc.Default.DeviceMenus.Operations;
-using System.Runtime.InteropServices;
 using Raltevio.PathEngine;
 using Raltevio.Math;
 using Raltevio.Rise.ApplicationLayer;
-using Raltevio.Rise.ApplicationLayer.Graphics3D.ElementModifiers;
 using Raltevio.Rise.BaseClasses;
 using System.Text.RegularExpressions;
 using Raltevio.Rise.Event;
@@ -1017,7 +1012,7 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
                     // units, unless inverse-time feed applies without coordinated motion.
                     return $" {FormatManagerFanuc.AsRegistry(FanucMotionSettings.GetJointSpeed(operationNode), FanucProcessorSwitches.GetFeedOutputType(CellSettingsNode))} %";
                 case DeviceMotionType.Linear:
-                    if (FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(CellSettingsNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(CellSettingsNode))
+                    if (FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(operationNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(operationNode))
                     {
                         return $" {FormatTimeBasedFeed(point, operationNode)}";
                     }
@@ -1027,7 +1022,7 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
                         return $" {FormatManagerFanuc.WithSpeedUnits(FormatManagerFanuc.AsRegistry(PointManager.Feedrate(point).LinearFeedrate, FanucProcessorSwitches.GetFeedOutputType(CellSettingsNode)))}";
                     }
                 case DeviceMotionType.Circular:
-                    if (FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(CellSettingsNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(CellSettingsNode))
+                    if (FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(operationNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(operationNode))
                     {
                         return $" {FormatTimeBasedFeed(point, operationNode)}";
                     }
@@ -1044,7 +1039,7 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
 
                     else
                     {
-                        if(FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(CellSettingsNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(CellSettingsNode))
+                        if(FanucMotionSettings.GetIsInverseTimeFeedrateEnabled(operationNode) && !FanucMotionSettings.GetIsCoordinatedMotionEnabled(operationNode))
                         {
                             return $" {FormatTimeBasedFeed(point, operationNode)}";
                         }

@@ -3,13 +3,8 @@ using Raltevio.Processor.Common;
 using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Common.Default.Processes.Events;
 using Raltevio.Processor.Fanuc.Default.Processes.Events;
-using Raltevio.Rise.BaseClasses.Device;
-using Raltevio.Rise.BaseClasses.Profile;
-using Raltevio.Rise.ApplicationLayer.ExternalMenu.Device;
 using Raltevio.Rise.Event;
-using Raltevio.Processor.Common.Default.Processes.Events.TcpOrientation;
-using Raltevio.Processor.Common.Default.Processes.Events.TcpSpeed;
-using Raltevio.Rise.BaseClasses.Kernel;
+using Raltevio.Processor.Common.Default.DeviceMenus.ToolingActivationSettings;
 
 namespace Raltevio.Processor.Fanuc.Default.Processes
 {

@@ -4,14 +4,12 @@ using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Application.Data;
 using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Settings;
-using Raltevio.Rise.Core.CbtNodes.Types;
 using Raltevio.Rise.Core.PathEngine.PointDatum;
 using Raltevio.Processor.Fanuc.Welding.Processes.ProcessMenus;
 using Raltevio.Rise.Event;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
 using Raltevio.Math;
-using Raltevio.Rise.GeneralUtility.Log;
 
 
 namespace Raltevio.Processor.Fanuc.Welding.PostProcessor

@@ -1,5 +1,3 @@
-using Ookii.Dialogs.Wpf;
-using Raltevio.Processor.Common.Default.Settings;
 using Raltevio.Processor.Common.Default.DeviceMenus.ToolingActivationSettings;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 

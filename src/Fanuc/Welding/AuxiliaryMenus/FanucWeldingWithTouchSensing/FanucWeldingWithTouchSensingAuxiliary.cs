@@ -1,4 +1,3 @@
-using Raltevio.Behavior.Builtin.BaseClasses.Behavior;
 using Raltevio.Processor.Common.Default.Processes.IBrandProcess;
 using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.ProcessorPackage;

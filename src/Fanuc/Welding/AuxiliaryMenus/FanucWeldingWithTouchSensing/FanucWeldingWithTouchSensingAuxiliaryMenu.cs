@@ -1,4 +1,3 @@
-using Raltevio.Behavior.Builtin.BaseClasses.Behavior;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
