@@ -176,6 +176,33 @@ namespace Raltevio.Host
 {
     public partial class Scene
     {
+        /// <summary>
+        /// Places the events the scene sets on its points (Event: type, the name of an event the setup's process offers;
+        /// index, an EventIndex name; the other attributes, its properties), as a user does.
+        /// </summary>
+        public void PlaceEvents(CbtNode setup, Rise.ProcessorPackage.Process process)
+        {
+            var setupXml = Xml.Elements("Setup").First(s => Attr(s, "name") == setup.Name);
+            foreach (var programXml in setupXml.Elements("Program"))
+                foreach (var o in programXml.Elements("Operation"))
+                {
+                    var operation = Operations.First(op => op.Name == Attr(o, "name") && op.Parent.Name == Attr(programXml, "name") && op.Parent.Parent == setup);
+                    var points = operation.Get<OperationData>("Operation").PathEngine.Points;
+                    foreach (var (p, i) in o.Elements("Point").Select((p, i) => (p, i)))
+                        foreach (var e in p.Elements("Event"))
+                        {
+                            var type = process.MetEvents.First(t => t.Name == Attr(e, "type"));
+                            var placed = (Rise.Event.Event)System.Activator.CreateInstance(type);
+                            foreach (var a in e.Attributes().Where(a => a.Name != "type" && a.Name != "index"))
+                            {
+                                var property = type.GetProperty(a.Name.LocalName);
+                                property.SetValue(placed, System.Convert.ChangeType(a.Value, property.PropertyType, CultureInfo.InvariantCulture));
+                            }
+                            Rise.ApplicationLayer.Managers.PointManager.AddEventToPathPoint(placed, Enum(e, "index", Rise.Event.EventIndex.BEFORE_POINT), points[i], operation);
+                        }
+                }
+        }
+
         readonly Dictionary<int, UserFrame> userFrames = new Dictionary<int, UserFrame>();
 
         static Matrix4X4 Frame(XElement e)

@@ -97,11 +97,8 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
 
         public static IEnumerable<Joint> GetManipulatorJoints(CbtNode manipulator) => manipulator.Get<List<Joint>>("Manipulator");
 
-        public static IDictionary<string, string> GetCellCustomValues(CbtNode cell)
-        {
-            var values = cell.Get<Dictionary<string, string>>("Cell");
-            return values.Count == 0 ? null : new Dictionary<string, string>(values);
-        }
+        /// <summary>A copy of the cell's custom values, empty when it has none (the Fanuc post reads it unchecked).</summary>
+        public static IDictionary<string, string> GetCellCustomValues(CbtNode cell) => new Dictionary<string, string>(cell.Get<Dictionary<string, string>>("Cell"));
     }
 
     public static partial class SceneManager

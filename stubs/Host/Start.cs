@@ -133,6 +133,7 @@ namespace Raltevio.Host
                     process.ProcessMenuFileNames.AddRange(((string)xml.Attribute("menus") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                 }
                 SetupManager.GetConfiguration(setup).Process = process;
+                scene.PlaceEvents(setup, process);
                 var ids = ExternalMenuManager.ProcessMenuIds[setup] = new HashSet<string>();
                 foreach (var name in process.ProcessMenuFileNames) Load(name, menuId => ids.Add(menuId));
             }

@@ -12,11 +12,11 @@ namespace Processor.Tests
         [Fact]
         public void PluggingRegistersTheBrandMenusTheDelegatesAndTheOptions()
         {
-            var run = SceneRun.Run("Tooling.xml", xml => xml.SetAttributeValue("brand", "FANUC"));
+            var run = SceneRun.Run("Fanuc.xml");
 
             var registered = run.Result.Package.ProcessorPackage;
             Assert.Equal(new[] { "FanucProcessorSwitches", "FanucMotionSettings" }, registered.DeviceMenus);
-            Assert.Contains("menu FanucProcessorSwitches: no menu file, not loaded", run.Output);
+            Assert.DoesNotContain("no menu file", run.Output);
             Assert.Contains("delegates: pre True, main True, simulation True, post True", run.Output);
             var options = run.Result.Host.OptionList;
             Assert.Equal(5, options.Count);
