@@ -9,37 +9,16 @@ using Raltevio.Math.Algebra;
 using Raltevio.PathEngine;
 using Raltevio.Rise.BaseClasses.Application.Data;
 using Raltevio.Rise.BaseClasses.Operation;
-using Raltevio.Rise.BaseClasses.UserFrame;
-
-namespace Raltevio.Kinematics
-{
-    public enum BaseConfig { Front, Back }
-    public enum ElbowConfig { UpperElbow, LowerElbow }
-    public enum WristConfig { NonFlip, Flip }
-}
+using Raltevio.Rise.BaseClasses.Settings;
 
 namespace Raltevio.Device
 {
-    /// <summary>The configuration letters of the scene's config text (for example "NUT 0 0 0": wrist N/F, elbow U/D, base T/B).</summary>
+    /// <summary>The elbow and base configurations named by the second and third words of the configuration (after the wrist's).</summary>
     public partial class RobotConfiguration
     {
-        string Letters => (Value ?? "").Split(' ')[0].ToUpperInvariant();
-        public WristConfig WristConfiguration => Letters.Contains('F') ? WristConfig.Flip : WristConfig.NonFlip;
-        public ElbowConfig ElbowConfiguration => Letters.Contains('D') ? ElbowConfig.LowerElbow : ElbowConfig.UpperElbow;
-        public BaseConfig BaseConfiguration => Letters.Contains('B') ? BaseConfig.Front : BaseConfig.Back;
-    }
-}
-
-namespace Raltevio.Rise.ApplicationLayer.ExternalMenu.Model
-{
-    public partial class IntegerParameter
-    {
-        public int UserValue { get; set; }
-    }
-
-    public partial class BooleanParameter
-    {
-        public bool UserValue { get; set; }
+        string Word(int i) => (Value ?? "").Split(' ').ElementAtOrDefault(i);
+        public ElbowConfig ElbowConfiguration => System.Enum.TryParse<ElbowConfig>(Word(1), true, out var elbow) ? elbow : default;
+        public BaseConfig BaseConfiguration => System.Enum.TryParse<BaseConfig>(Word(2), true, out var b) ? b : default;
     }
 }
 
@@ -51,22 +30,10 @@ namespace Raltevio.Rise.Core.PathEngine.PointDatum
     }
 }
 
-namespace Raltevio.Rise.BaseClasses.UserFrame
-{
-    /// <summary>A user frame of the cell: its number and its frame in the reference frame. One instance per number.</summary>
-    public partial class UserFrame
-    {
-        public int Number { get; set; }
-        public Matrix4X4 Value { get; set; } = new Matrix4X4();
-    }
-}
-
 namespace Raltevio.Rise.BaseClasses.Operation
 {
     public partial class OperationData
     {
-        public UserFrame.UserFrame UserFrame { get; set; }
-        public Matrix4X4 TcpFrame { get; set; } = new Matrix4X4();
         /// <summary>The name of the touch sensing operation a weld refers to.</summary>
         public string TouchSensingOperation { get; set; }
     }
@@ -77,7 +44,6 @@ namespace Raltevio.ComponentBasedTree
     public partial class CbtNode
     {
         public object GetComponent(string name) => Components.TryGetValue(name, out var c) ? c : null;
-        public T GetComponent<T>() where T : class => Components.Values.OfType<T>().FirstOrDefault();
         /// <summary>The nearest ancestor that holds the component, else null.</summary>
         public CbtNode GetParent(string component) => Parent?.FindUp(component);
     }
@@ -144,8 +110,8 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
 {
     public static partial class OperationManager
     {
-        public static UserFrame GetUserFrame(CbtNode op) => op.Get<OperationData>("Operation").UserFrame;
-        public static Matrix4X4 GetTcpFrameValue(CbtNode op) => op.Get<OperationData>("Operation").TcpFrame.Clone();
+        /// <summary>The frame of the operation's tool.</summary>
+        public static Matrix4X4 GetTcpFrameValue(CbtNode op) => GetTool(op)?.Frame.Clone() ?? new Matrix4X4();
 
         /// <summary>The operation of the program that the weld names as its touch sensing operation, else null.</summary>
         public static CbtNode GetTouchSensingOperation(CbtNode op, CbtNode root)
@@ -158,7 +124,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
     public static partial class UserFrameManager
     {
         /// <summary>The scene gives each user frame in the reference frame already.</summary>
-        public static Matrix4X4 GetInitialValuesInReferenceFrame(UserFrame frame, CbtNode scene, CbtNode operationRoot, CbtNode reference = null) => frame.Value.Clone();
+        public static Matrix4X4 GetInitialValuesInReferenceFrame(UserFrame frame, CbtNode scene, CbtNode operationRoot, CbtNode reference = null) => frame.Frame.Clone();
     }
 
     public static partial class SetupManager
@@ -203,30 +169,10 @@ namespace Raltevio.Host
                 }
         }
 
-        readonly Dictionary<int, UserFrame> userFrames = new Dictionary<int, UserFrame>();
-
-        static Matrix4X4 Frame(XElement e)
-        {
-            var r = Numbers(Attr(e, "rot", "0,0,0"));
-            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(r[0], r[1], r[2]) };
-        }
-
-        /// <summary>
-        /// The operation's user frame (cell UserFrame by number, one instance each; 0 is the reference frame), its TCP frame
-        /// (cell Tcp by id), the touch sensing operation it refers to and its touch groups (touch count of each).
-        /// </summary>
+        /// <summary>The touch sensing operation a weld refers to and its touch groups (the touch count of each).</summary>
         void ReadFrames(XElement cell, XElement o, CbtNode operation)
         {
             var data = operation.Get<OperationData>("Operation");
-            var number = int.Parse(Attr(o, "userFrame", "0"));
-            if (!userFrames.TryGetValue(number, out var frame))
-            {
-                var xml = cell.Elements("UserFrame").FirstOrDefault(f => Attr(f, "number") == number.ToString());
-                frame = userFrames[number] = new UserFrame { Number = number, Value = xml == null ? new Matrix4X4() : Frame(xml) };
-            }
-            data.UserFrame = frame;
-            var tcp = cell.Elements("Tcp").FirstOrDefault(t => Attr(t, "id") == data.TcpId.ToString());
-            if (tcp != null) data.TcpFrame = Frame(tcp);
             data.TouchSensingOperation = Attr(o, "touchOperation");
             if (o.Attribute("touchGroups") == null) return;
             var groups = Attr(o, "touchGroups").Split(',').Select(c => (object)new Dictionary<string, object> { ["type"] = "", ["touchCount"] = int.Parse(c) }).ToList();

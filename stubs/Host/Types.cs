@@ -18,6 +18,14 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
         // Fanuc: where its processors add events and where its post asks for them.
         Index0 = BEFORE_POINT,
         Index2 = AFTER_POINT,
@@ -32,7 +40,12 @@ namespace Raltevio.Rise.Event
         AfterMoveLine = AFTER_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        Operation,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -62,7 +75,7 @@ namespace Raltevio.Device.Path.Types
         RapidJoint,
         Joint = JOINT, // Fanuc
         Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
     }
 
     public enum MoveSpace { CARTESIAN, Joint }
@@ -118,6 +131,29 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
+    {
+        NonFlip,
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+    }
+
+    public enum ElbowConfig
+    {
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
+    }
+
+    public enum BaseConfig
+    {
+        Back, // Fanuc
+        Front, // Fanuc
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -138,6 +174,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         MOVE_JCONF,
         HOME = HomeUserFrame,
         TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
         Contouring = 4, // Fanuc wire arc additive manufacturing
     }
 }
@@ -151,13 +188,13 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         Tool,
         Weld,
         RemoteWeld,
-        LocalProcess = 4,
+        Welding,
+        WeldingWithTouchSensing,
         // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
         TouchSensing = Weld,
-        Welding = LocalProcess,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
-        WeldingWithTouchSensing = RemoteWeld,
     }
 }
 

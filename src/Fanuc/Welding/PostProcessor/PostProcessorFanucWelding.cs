@@ -53,7 +53,7 @@ namespace Raltevio.Processor.Fanuc.Welding.PostProcessor
             // && binds tighter than ||, so the touch-sensing check only applies to the
             // touch-sensing type. A point that is not IWeldingWithTouchSensing makes the cast
             // throw instead of giving null.
-            if (type == ApplicationType.Welding || type == ApplicationType.WeldingWithTouchSensing && ((IWeldingWithTouchSensing)point)?.IsTouchSensingPoint == false)
+            if (type == ApplicationType.Welding || type == ApplicationType.WeldingWithEmbeddedTouchSensing && ((IWeldingWithTouchSensing)point)?.IsTouchSensingPoint == false)
             {
                 // Only points whose path flag is set count as welding; flagged-None points keep
                 // the base feed.

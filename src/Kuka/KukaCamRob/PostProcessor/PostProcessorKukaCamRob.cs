@@ -4,27 +4,17 @@ using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Component;
-using Raltevio.Device.Path.Base.Point;
 using Raltevio.Device.Path.Types;
-using Raltevio.Device.Robot.Default;
-using Raltevio.Device.Robot.Default.Kinematics;
 using Raltevio.Kinematics;
 using Raltevio.Math.Algebra;
 using Raltevio.PathEngine;
-using Raltevio.Processor.Common.Default.Formatter;
 using Raltevio.Processor.Common.Default.PostProcessor;
-using Raltevio.Processor.Kuka.Default.Configurations;
 using Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Kuka.Default.DeviceMenus.ProcessorSwitches;
 using Raltevio.Processor.Kuka.Default.PostProcessor;
-using Raltevio.Processor.Kuka.KukaCamRob.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Kuka.KukaCamRob.Processes.ProcessMenus;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Operation.Types;
-using Raltevio.Rise.BaseClasses.ToolingLayer;
-using Raltevio.Rise.BaseClasses.ToolingLayer.Types;
-using Raltevio.Rise.FileLayer;
-using Raltevio.Rise.HomeTab.Tooling;
 
 namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
 {
@@ -53,7 +43,7 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
         /// </summary>
         /// <param name="childNum">Number of the process file in the PostFile.Children tree</param>
         /// <returns></returns>
-        internal virtual StreamWriter ProcessOut(int childNum) => CurrentPostFile.Children[childNum - 1].FileSection.StreamWriter;
+        internal virtual StreamWriter ProcessOut(int childNum) => CurrentPostFile.Children[childNum - (KukaProcessorSwitches.GetDatFileOutput(CellSettingsNode) == 0 ? 1 : 0)].FileSection.StreamWriter;
 
         /// <summary>
         /// This function runs once, just before the beginning of the program.
@@ -99,8 +89,8 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.PostProcessor
             {
                 var fileFormat = KukaCamRobProcessorSwitches.GetFileFormat(SetupNode) == 0 ? "CSV" : "BIN";
 
-                // When DatFileOutput is 0 the index is TaskOperationNumber - 1, the same 1-based
-                // child as ProcessOut; otherwise it is one child further along.
+                // When DatFileOutput is 0 the index is TaskOperationNumber - 1; otherwise the .DAT
+                // file is the first child and it is one child further along, as in ProcessOut.
                 Moves.WriteLine(
                     $"CR_PROCESS_FILE(\"{CurrentPostFile.Children[TaskOperationNumber - (KukaProcessorSwitches.GetDatFileOutput(CellSettingsNode) == 0 ? 1 : 0)].FileName}.{fileFormat}\", 1, -1, {KukaCamRobProcessorSwitches.GetChecksum(SetupNode)})");
                 IsPointOutputInProcessFile = true;
