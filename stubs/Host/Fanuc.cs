@@ -1,4 +1,4 @@
-// Stand-in for the host members the Fanuc part calls: robot configuration bits, frames, touch sensing data and menu parameters.
+// Stand-in for the host members the Fanuc part calls: configuration words, tool frames, arcs, touch sensing data and the events a user places.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -170,7 +170,7 @@ namespace Raltevio.Host
         }
 
         /// <summary>The touch sensing operation a weld refers to and its touch groups (the touch count of each).</summary>
-        void ReadFrames(XElement cell, XElement o, CbtNode operation)
+        void ReadTouchData(XElement o, CbtNode operation)
         {
             var data = operation.Get<OperationData>("Operation");
             data.TouchSensingOperation = Attr(o, "touchOperation");

@@ -110,7 +110,7 @@ namespace Raltevio.Host
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
-                        scene.ReadFrames(cellXml, o, operation);
+                        scene.ReadTouchData(o, operation);
                         scene.ReadMenus(o, operation);
                         scene.ReadPoints(o, data.PathEngine);
                     }
