@@ -44,9 +44,15 @@ namespace Raltevio.Host
             return n.Length == 3 ? new Vector3(n[0], n[1], n[2]) : default;
         }
 
-        /// <summary>The name as written first (JOINT and Joint may name two places), else in any case.</summary>
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
-            e.Attribute(name) == null ? fallback : System.Enum.TryParse<T>((string)e.Attribute(name), false, out var exact) ? exact : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
+            e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
+
+        /// <summary>A frame from an element's pos and rot (degrees, fixed X, Y, Z).</summary>
+        static Matrix4X4 Frame(XElement e)
+        {
+            var rotation = Numbers(Attr(e, "rot", "0,0,0"));
+            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) };
+        }
 
         public static Scene Load(string path)
         {
@@ -57,7 +63,9 @@ namespace Raltevio.Host
             var cellXml = xml.Element("Cell") ?? new XElement("Cell");
             var cell = scene.Cell = scene.Root.AddChild(new CbtNode("Cell"));
             cell.Components["Cell"] = cellXml.Elements("CustomValue").ToDictionary(c => Attr(c, "name"), c => Attr(c, "value"));
-            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name") }).ToDictionary(t => t.Number);
+            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name"), Frame = Frame(t) }).ToDictionary(t => t.Number);
+            var userFrames = cellXml.Elements("UserFrame").Select(u => new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
+            if (!userFrames.ContainsKey(0)) userFrames[0] = new Rise.BaseClasses.Settings.UserFrame(); // one reference frame, shared
             foreach (var m in cellXml.Elements("Manipulator"))
             {
                 var manipulator = cell.AddChild(new CbtNode(Attr(m, "name")));
@@ -98,10 +106,11 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrame = userFrames.TryGetValue(int.Parse(Attr(o, "userFrame", "0")), out var userFrame) ? userFrame : new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
-                        scene.ReadFrames(cellXml, o, operation);
+                        scene.ReadTouchData(o, operation);
                         scene.ReadMenus(o, operation);
                         scene.ReadPoints(o, data.PathEngine);
                     }
@@ -133,6 +142,7 @@ namespace Raltevio.Host
                     Configuration = Attr(p, "config"),
                     Flag = Enum(p, "flag", PathFlag.None),
                     ArcMiddle = Attr(p, "arcMiddle") == "true",
+                    IsTouchSensingPoint = Attr(p, "touch") == "true",
                 };
                 // The direction of the move that reaches the point, unless the scene gives it.
                 var move = previous == null ? default : point.Frame.Position - previous.Frame.Position;

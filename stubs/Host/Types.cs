@@ -18,18 +18,29 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
         Extra = AFTER_POINT,
-        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
-        BeforePoint = BEFORE_POINT,
-        AfterPoint = AFTER_POINT,
-        BeforePointOutput = BEFORE_POINT,
-        AfterPointOutput = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
         Before = BEFORE_POINT,
         After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
     }
@@ -39,7 +50,7 @@ namespace Raltevio.Rise.Event
         PointsBased,
         Condition,
         Operation,
-        Code,
+        Code, // Staubli Lasman
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -68,12 +79,15 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        // Staubli
-        Joint = JOINT,
-        Line = LINEAR,
-        Arc = CIRCULAR,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Line = LINEAR, // Staubli
+        Arc = CIRCULAR, // Staubli
     }
+
     public enum MoveSpace { CARTESIAN, Joint }
+
     public enum DeviceMotionType
     {
         JOINT_SPACE,
@@ -82,16 +96,34 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         SPLINE,
         SPLINE_POINT,
-        // Staubli: a joint move in joint space (jtPoints), as against a joint move to a Cartesian point.
-        Joint = JOINT_SPACE,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
     }
-    public enum PathFlag { None, Contact }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -109,22 +141,26 @@ namespace Raltevio.Device.Component
 
 namespace Raltevio.Kinematics
 {
-    public enum BaseConfig
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
     {
-        Righty,
-        Lefty,
+        NonFlip,
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
     }
 
     public enum ElbowConfig
     {
-        Up,
-        Down,
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
     }
 
-    public enum WristConfig
+    public enum BaseConfig
     {
-        NonFlip,
-        Flip,
+        Back, // Fanuc
+        Front, // Fanuc
+        Lefty, // Staubli
+        Righty, // Staubli
     }
 }
 
@@ -148,16 +184,18 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         MOVE_JCONF,
         HOME = HomeUserFrame,
         TASK = Task,
-        // Staubli
-        RobotMove = 4,
-        RoboticArmTool = 5,
-        PrimingOnJobType = 6,
-        PrimingOffJobType = 7,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+        RobotMove = 5, // Staubli: a move home
+        RoboticArmTool = 6, // Staubli Lasman
+        PrimingOnJobType = 7, // Staubli Lasman
+        PrimingOffJobType = 8, // Staubli Lasman
     }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
@@ -166,6 +204,11 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
+        TouchSensing = Weld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
     }
 }
 

@@ -40,7 +40,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
 
         internal static string BaseConfigFormatted(BaseConfig value) => value == BaseConfig.Lefty ? "lefty" : "righty";
 
-        internal static string ElbowConfigFormatted(ElbowConfig value) => value == ElbowConfig.Down ? "enegative" : "epositive";
+        internal static string ElbowConfigFormatted(ElbowConfig value) => value == ElbowConfig.LowerElbow ? "enegative" : "epositive";
 
         internal static string WristConfigFormatted(WristConfig value) => value == WristConfig.Flip ? "wnegative" : "wpositive";
     }

@@ -9,7 +9,6 @@ using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
 using Raltevio.Rise.BaseClasses.Settings;
-using Raltevio.Rise.BaseClasses.UserFrame;
 using Raltevio.Rise.Event;
 using System;
 using System.Collections.Generic;
@@ -761,7 +760,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
       // If move type is either linear, circular or joint move in cart space
       if (PointManager.MoveType(point) == MoveType.Line ||
           PointManager.MoveType(point) == MoveType.Arc ||
-          (PointManager.MoveType(point) == MoveType.Joint && PointManager.PathSetting(point).MotionType != DeviceMotionType.Joint))
+          (PointManager.MoveType(point) == MoveType.Joint && PointManager.PathSetting(point).MotionType != DeviceMotionType.JointSpace))
       {
         // create a data array from scratch for nTarget
         var xElemDataNTarget = DtxXDocument.Descendants(NameSpaceDtx + "Datas").Descendants().Where(e => e.Attribute("name") != null && e.Attribute("name").Value.StartsWith("nTarget") && !e.Attribute("name").Value.StartsWith("nTargetJoint"));
