@@ -23,6 +23,11 @@ namespace Processor.Tests
             Assert.All(options, o => Assert.Equal("Processor", o.Category));
             Assert.Equal(new[] { "Post Processor", "Post Processor", "Editor", "Editor", "Warning" }, options.Select(o => o.SubCategory));
             Assert.Contains("option Processor/Post Processor/Always ask output file destination", run.Output);
+
+            // A registered menu with no menu file is reported and stays unloaded.
+            run = SceneRun.Run("Tooling.xml", xml => xml.SetAttributeValue("brand", "KAWASAKI"));
+            Assert.Contains("menu KawasakiProcessorSwitches: no menu file, not loaded", run.Output);
+            Assert.False(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.Menus.ContainsKey("KawasakiProcessorSwitches"));
         }
 
         [Fact]
