@@ -27,6 +27,23 @@ namespace Raltevio.Rise.Event
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
         Extra = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
+        Header = BEFORE_POINT,
+        Begin = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -34,6 +51,7 @@ namespace Raltevio.Rise.Event
         PointsBased,
         Condition,
         Operation,
+        Code, // Staubli Lasman
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -62,21 +80,52 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        // KUKA CNC and Siemens Sinumerik (Circular: KUKA CamRob too).
-        PointToPoint = JOINT,
-        Linear = LINEAR,
-        Circular = CIRCULAR,
-        Arc = CIRCULAR,
+        PointToPoint = JOINT, // KUKA CNC
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
+        Line = LINEAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
     }
+
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
+    }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -123,6 +172,21 @@ namespace Raltevio.Kinematics
     {
         NonFlip,
         Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+    }
+
+    public enum ElbowConfig
+    {
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
+    }
+
+    public enum BaseConfig
+    {
+        Back, // Fanuc
+        Front, // Fanuc
+        Lefty, // Staubli
+        Righty, // Staubli
     }
 }
 
@@ -147,11 +211,17 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         HOME = HomeUserFrame,
         TASK = Task,
         Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+        RobotMove = 5, // Staubli: a move home
+        RoboticArmTool = 6, // Staubli Lasman
+        PrimingOnJobType = 7, // Staubli Lasman
+        PrimingOffJobType = 8, // Staubli Lasman
     }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
@@ -160,6 +230,11 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
+        TouchSensing = Weld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
     }
 }
 

@@ -12,17 +12,22 @@ namespace Processor.Tests
         [Fact]
         public void PluggingRegistersTheBrandMenusTheDelegatesAndTheOptions()
         {
-            var run = SceneRun.Run("Tooling.xml", xml => xml.SetAttributeValue("brand", "FANUC"));
+            var run = SceneRun.Run("Fanuc.xml");
 
             var registered = run.Result.Package.ProcessorPackage;
             Assert.Equal(new[] { "FanucProcessorSwitches", "FanucMotionSettings" }, registered.DeviceMenus);
-            Assert.Contains("menu FanucProcessorSwitches: no menu file, not loaded", run.Output);
+            Assert.DoesNotContain("no menu file", run.Output);
             Assert.Contains("delegates: pre True, main True, simulation True, post True", run.Output);
             var options = run.Result.Host.OptionList;
             Assert.Equal(5, options.Count);
             Assert.All(options, o => Assert.Equal("Processor", o.Category));
             Assert.Equal(new[] { "Post Processor", "Post Processor", "Editor", "Editor", "Warning" }, options.Select(o => o.SubCategory));
             Assert.Contains("option Processor/Post Processor/Always ask output file destination", run.Output);
+
+            // A registered menu with no menu file is reported and stays unloaded.
+            run = SceneRun.Run("Tooling.xml", xml => xml.SetAttributeValue("brand", "KAWASAKI"));
+            Assert.Contains("menu KawasakiProcessorSwitches: no menu file, not loaded", run.Output);
+            Assert.False(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.Menus.ContainsKey("KawasakiProcessorSwitches"));
         }
 
         [Fact]

@@ -4,14 +4,12 @@ using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Application.Data;
 using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Settings;
-using Raltevio.Rise.Core.CbtNodes.Types;
 using Raltevio.Rise.Core.PathEngine.PointDatum;
 using Raltevio.Processor.Fanuc.Welding.Processes.ProcessMenus;
 using Raltevio.Rise.Event;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
 using Raltevio.Math;
-using Raltevio.Rise.GeneralUtility.Log;
 
 
 namespace Raltevio.Processor.Fanuc.Welding.PostProcessor
@@ -55,7 +53,7 @@ namespace Raltevio.Processor.Fanuc.Welding.PostProcessor
             // && binds tighter than ||, so the touch-sensing check only applies to the
             // touch-sensing type. A point that is not IWeldingWithTouchSensing makes the cast
             // throw instead of giving null.
-            if (type == ApplicationType.Welding || type == ApplicationType.WeldingWithTouchSensing && ((IWeldingWithTouchSensing)point)?.IsTouchSensingPoint == false)
+            if (type == ApplicationType.Welding || type == ApplicationType.WeldingWithEmbeddedTouchSensing && ((IWeldingWithTouchSensing)point)?.IsTouchSensingPoint == false)
             {
                 // Only points whose path flag is set count as welding; flagged-None points keep
                 // the base feed.

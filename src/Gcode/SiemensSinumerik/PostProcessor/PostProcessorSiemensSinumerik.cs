@@ -6,7 +6,6 @@ using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Component;
 using Raltevio.Device.Path.Types;
 using Raltevio.Math.Algebra;
-using Raltevio.Math.Interpolator;
 using Raltevio.PathEngine;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Gcode.SiemensSinumerik.DeviceMenus.ProcessorSwitches;
