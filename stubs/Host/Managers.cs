@@ -77,7 +77,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
     {
         public static IEnumerable<CbtNode> GetOperationNodes(CbtNode program) => program.Children.Where(c => c.HasComponent("Operation")).ToList();
         public static CbtNode GetSetupNode(CbtNode program) => program.FindUp("Setup");
-        public static string GetProgramName(CbtNode program) => program.Name;
+        public static string GetProgramName(CbtNode program) => program.Get<string>("ProgramName") ?? program.Name;
     }
 
     public static partial class SetupManager

@@ -97,6 +97,7 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrame = new Raltevio.Device.UserFrame { Number = int.Parse(Attr(o, "userFrame", "0")) },
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);

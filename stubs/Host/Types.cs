@@ -18,9 +18,24 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        TypeIrrelevant,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -41,7 +56,17 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        JointMove = JOINT,
+        LinearMove = LINEAR,
+        CircularMove = CIRCULAR,
+    }
     public enum MoveSpace { CARTESIAN, Joint }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
     public enum PathFlag { None, Contact }
@@ -66,6 +91,29 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    public enum BaseConfig
+    {
+        Right,
+        Left,
+    }
+
+    /// <summary>Above is the name the Slim post gives Up.</summary>
+    public enum ElbowConfig
+    {
+        Up,
+        Down,
+        Above = Up,
+    }
+
+    public enum WristConfig
+    {
+        NonFlip,
+        Flip,
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -83,7 +131,15 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

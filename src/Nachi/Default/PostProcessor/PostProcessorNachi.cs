@@ -2,18 +2,9 @@ using Raltevio.Math;
 using Raltevio.Math.Algebra;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
-using Raltevio.PathEngine.Events;
-using Raltevio.Processor.Slim.Default.ModelFormatter;
-using Raltevio.Processor.Slim.Default.PathPointTree;
 using Raltevio.Processor.Slim.Default.PostProcessor;
-using Raltevio.Processor.Slim.Default.ProcessorInstructions;
-using Raltevio.Processor.Slim.Default.UnitConversionLayer;
-using Raltevio.Rise.ApplicationLayer.Global.Enumerations;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.ApplicationLayer.Managers.PathPointAttributes;
-using Raltevio.Rise.BaseClasses.Global.Enumerations;
 
-using Raltevio.Math.Geometry;
 
 
 namespace Raltevio.Processor.Nachi.Default.PostProcessor

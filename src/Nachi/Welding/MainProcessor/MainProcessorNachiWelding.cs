@@ -1,12 +1,6 @@
 using Raltevio.ComponentBasedTree;
-using Raltevio.ComponentBasedTree.Extensions;
 using Raltevio.PathEngine;
 using Raltevio.Processor.Slim.Default.MainProcessor;
-using Raltevio.Processor.Slim.Default.ModelFormatter;
-using Raltevio.Processor.Slim.Default.PathPointTree;
-using Raltevio.Processor.Slim.Default.ProcessorInstructions;
-using Raltevio.Processor.Slim.Default.UnitConversionLayer;
-using Raltevio.Processor.Slim.Kinematics;
 using Raltevio.Processor.Slim.Welding.AuxiliaryMenus.SlimWelding;
 using Raltevio.Processor.Slim.Welding.Events;
 using Raltevio.Processor.Slim.Welding.ProcessMenus;

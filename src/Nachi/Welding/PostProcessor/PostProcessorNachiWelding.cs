@@ -3,12 +3,7 @@ using Raltevio.PathEngine;
 using Raltevio.ComponentBasedTree;
 
 using Raltevio.Processor.Nachi.Default.PostProcessor;
-using Raltevio.Processor.Slim.Default.ProcessorInstructions;
-using Raltevio.Processor.Slim.Default.UnitConversionLayer;
-using Raltevio.Processor.Slim.Default.PathPointTree;
-using Raltevio.Processor.Slim.Default.ModelFormatter;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.BaseClasses.Global.Enumerations;
 using Raltevio.Processor.Slim.Default.PostProcessor;
 
 namespace Raltevio.Processor.Nachi.Welding.PostProcessor

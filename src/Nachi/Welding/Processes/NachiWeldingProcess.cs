@@ -1,9 +1,7 @@
 using Raltevio.Processor.Nachi.Welding.MainProcessor;
 using Raltevio.Processor.Nachi.Welding.PostProcessor;
-using Raltevio.Processor.Package.Interface;
 using Raltevio.Processor.Slim.Welding.Events;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.BaseClasses.Processors.Processes;
 using System.Runtime.Serialization;
 
 namespace Raltevio.Processor.Nachi.Welding.Processes

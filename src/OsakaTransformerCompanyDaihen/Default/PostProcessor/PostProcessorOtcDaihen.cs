@@ -1,14 +1,8 @@
 using Raltevio.ComponentBasedTree;
 using Raltevio.Math.Algebra;
-using Raltevio.Math.Geometry;
 using Raltevio.PathEngine;
-using Raltevio.Processor.Slim.Default.ModelFormatter;
-using Raltevio.Processor.Slim.Default.PathPointTree;
 using Raltevio.Processor.Slim.Default.PostProcessor;
-using Raltevio.Processor.Slim.Default.ProcessorInstructions;
-using Raltevio.Processor.Slim.Default.UnitConversionLayer;
 using Raltevio.Rise.ApplicationLayer.Managers;
-using Raltevio.Rise.BaseClasses.Global.Enumerations;
 
 namespace Raltevio.Processor.OsakaTransformerCompanyDaihen.Default.PostProcessor
 {

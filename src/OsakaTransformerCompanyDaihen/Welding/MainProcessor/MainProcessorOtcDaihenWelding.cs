@@ -1,14 +1,7 @@
 using CbtNode = Raltevio.ComponentBasedTree.CbtNode;
-using Raltevio.ComponentBasedTree.Extensions;
 using Raltevio.Math.Algebra;
-using Raltevio.Math.Geometry;
 using Raltevio.PathEngine;
 using Raltevio.Processor.OsakaTransformerCompanyDaihen.Default.MainProcessor;
-using Raltevio.Processor.Slim.Default.ModelFormatter;
-using Raltevio.Processor.Slim.Default.PathPointTree;
-using Raltevio.Processor.Slim.Default.ProcessorInstructions;
-using Raltevio.Processor.Slim.Default.UnitConversionLayer;
-using Raltevio.Processor.Slim.Kinematics;
 using Raltevio.Processor.Slim.Welding.AuxiliaryMenus.SlimWelding;
 using Raltevio.Processor.Slim.Welding.Events;
 using Raltevio.Processor.Slim.Welding.ProcessMenus;

@@ -1,14 +1,5 @@
 using System.Runtime.Serialization;
 using Raltevio.Processor.Common.Default.Processes;
-using Raltevio.Processor.Common.Default.Processes.Output.Files;
-using Raltevio.Processor.Common.Default.Processes.Output.Instructions.CommandSwitches;
-using Raltevio.Processor.Common.Default.Processes.RobotMovement;
-using Raltevio.Processor.Slim.MET.Processes.SiteUpdaters;
-using Raltevio.Processor.Slim.MET.Processes.Splitters;
-using Raltevio.Processor.Slim.Processes.BufferMenus;
-using Raltevio.Processor.Slim.Welding.Callers;
-using Raltevio.Processor.Slim.Welding.Callers.WeaveOnCallers;
-using Raltevio.Processor.Slim.Welding.Profibus;
 using Raltevio.Processor.OsakaTransformerCompanyDaihen.Welding.MainProcessor;
 
 using Raltevio.Processor.OsakaTransformerCompanyDaihen.Welding.PostProcessor;

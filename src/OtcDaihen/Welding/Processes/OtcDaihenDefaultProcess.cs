@@ -3,12 +3,6 @@ using Raltevio.Processor.Common.Default.MainProcessor;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Common.Default.Processes.Events;
-using Raltevio.Processor.Common.Default.Processes.Output;
-using Raltevio.Processor.Slim.MET.Processes.Splitters;
-using Raltevio.Processor.Slim.MET.Processes.Tagging;
-using Raltevio.Processor.Slim.Processes.BufferMenus;
-using Raltevio.Processor.Slim.Welding.Callers;
-using Raltevio.Processor.Slim.Welding.Profibus;
 using Raltevio.Processor.OsakaTransformerCompanyDaihen.Default;
 
 namespace Raltevio.Processor.OtcDaihen.Welding.Processes

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
-using Raltevio.PathEngine.Management;
-using Raltevio.Processor.Common.Default.DeviceMenus.JointFormat;
 using Raltevio.Processor.Common.Default.MainProcessor;
 using Raltevio.Processor.Slim.Default.DeviceMenus.ProcessorSwitches;
 using Raltevio.Processor.Slim.Default.Processes.Events;
@@ -98,8 +96,8 @@ namespace Raltevio.Processor.Slim.Default.MainProcessor
             {
                 // The limit is inclusive, so a joint at exactly 180 or -180 also triggers the
                 // warning.
-                if (Math.Abs(PointManager.JointValue(currPoint, JointFormat["J4"])) >= 180 ||
-                    Math.Abs(PointManager.JointValue(currPoint, JointFormat["J6"])) >= 180)
+                if (System.Math.Abs(PointManager.JointValue(currPoint, JointFormat["J4"])) >= 180 ||
+                    System.Math.Abs(PointManager.JointValue(currPoint, JointFormat["J6"])) >= 180)
                 {
                     NotifyUser("Warning in " + OperationManager.GetOperationName(operationNode) + ": at least one point has J4 or J6 beyond the +/- 180º range.", true);
                     return;

@@ -235,7 +235,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
 
         internal virtual void StartMainPostFile(PostFile mainPostFile, CbtNode operationNode, PathNode point)
         {
-            mainPostFile.FileName = FormatManagerSlim.MainProgramNameFormatted(SlimProcessorSwitches.GetMachineUnitName(ProgramNode, true));
+            mainPostFile.FileName = FormatManagerSlim.MainProgramNameFormatted(SlimProcessorSwitches.GetMachineUnitName(ProgramNode, true).ToUpper().Replace(" ", "_"));
             mainPostFile.FileExtension = FormatManagerSlim.FileExtensionFormatted(ProgramExtension);
             mainPostFile.FileSection.Header += "'PROGRAM " + mainPostFile.FileName + mainPostFile.FileExtension + "\r\n" +
                 "'PROGRAMMED USING RALTEVIO\r\n";
@@ -454,8 +454,8 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
             foreach (string groupNumber in ExternalAxesOutOfRobotMechanism.Select(j => j.GroupNumber).OrderBy(gn => gn).Distinct())
             {
                 var currentMechanismAxes = ExternalAxesOutOfRobotMechanism.Where(j => j.GroupNumber == groupNumber).OrderBy(joint => joint.Name).ToList();
-                // Groups are concatenated with no separator between them.
-                returnedString += $"{FormatExternalAxesValues(point, currentMechanismAxes)}";
+                // Groups are separated by a comma, like the values within a group.
+                returnedString += (returnedString == string.Empty ? string.Empty : ",") + $"{FormatExternalAxesValues(point, currentMechanismAxes)}";
             }
             return returnedString;
         }
@@ -606,7 +606,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
             // as checked nowhere here.
             if (!int.TryParse(programName, out result) || result < 0 || result > 9999)
             {
-                NotifyUser($"Error in {programName}: program number should be an integer number between 0 and 9999. Posting will be aborted.", isWarning: false, isError: true);
+                NotifyUser($"Error in {programName}: program number should be an integer number between 0 and 9999. Posting will be aborted.", false, false);
                 return false;
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Raltevio.Behavior.Properties;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
