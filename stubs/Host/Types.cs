@@ -28,6 +28,11 @@ namespace Raltevio.Rise.Event
         // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
         Program = 8,
         Applicative = 16,
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -35,6 +40,7 @@ namespace Raltevio.Rise.Event
         PointsBased,
         Condition,
         TypeIrrelevant,
+        Operation,
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -137,6 +143,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         Tool,
         Weld,
         RemoteWeld,
+        Welding,
+        WeldingWithTouchSensing,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
     }

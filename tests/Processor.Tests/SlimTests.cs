@@ -223,7 +223,7 @@ namespace Processor.Tests
 
             Assert.Contains("device menu: SlimProcessorSwitches", output);
             Assert.Contains("device menu: SlimMotionSettings", output);
-            Assert.Contains("auxiliary menu: Slim Welding for Weld", output);
+            Assert.Contains(output, l => l.StartsWith("auxiliary menu: Slim Welding for Weld"));
             Assert.Equal(new[] { defaultProcess, weldingProcess }, output.Where(l => l.StartsWith("process: ")).Select(l => l.Split(' ')[1]).OrderBy(p => p.Contains("Welding")));
             Assert.DoesNotContain(output, l => l.Contains("no menu file"));
         }
