@@ -16,7 +16,7 @@ namespace Processor.Tests
         static string[] Lines(SceneRun run) => Files(run).Single().Lines;
 
         static Action<XElement> Menu(string name, string field, string value) => xml =>
-            xml.Element("Setup").Elements("Menu").Single(m => (string)m.Attribute("name") == name).SetAttributeValue(field, value);
+            xml.Descendants("Menu").Single(m => (string)m.Attribute("name") == name).SetAttributeValue(field, value);
 
         static Action<XElement> OtcWelding = xml =>
         {
@@ -98,16 +98,18 @@ namespace Processor.Tests
         }
 
         [Fact]
-        public void ExternalAxisGroupsAreWrittenAsMechanismsAndSeparatedInThePose()
+        public void ExternalAxisGroupsOutOfTheRobotsAreWrittenAsMechanismsAndSeparatedInThePose()
         {
             var run = SceneRun.Run("SlimOtcDaihen.xml", xml =>
             {
                 var cell = xml.Element("Cell");
                 cell.Add(new XElement("Manipulator", new XAttribute("name", "Rail"), new XElement("Joint", new XAttribute("name", "E1"), new XAttribute("axis", "RAIL"), new XAttribute("group", "2"))));
                 cell.Add(new XElement("Manipulator", new XAttribute("name", "Turn"), new XElement("Joint", new XAttribute("name", "E2"), new XAttribute("group", "3"))));
+                // An axis in the robot's own group is no mechanism of its own.
+                cell.Add(new XElement("Manipulator", new XAttribute("name", "Own"), new XElement("Joint", new XAttribute("name", "E3"), new XAttribute("group", "1"))));
                 var setup = xml.Element("Setup");
-                setup.SetAttributeValue("jointFormat", (string)setup.Attribute("jointFormat") + ",E1:6,E2:7");
-                foreach (var p in xml.Descendants("Point")) p.SetAttributeValue("joints", (string)p.Attribute("joints") + ",100,45");
+                setup.SetAttributeValue("jointFormat", (string)setup.Attribute("jointFormat") + ",E1:6,E2:7,E3:8");
+                foreach (var p in xml.Descendants("Point")) p.SetAttributeValue("joints", (string)p.Attribute("joints") + ",100,45,7");
             });
 
             var lines = Lines(run);

@@ -417,7 +417,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
             RobotMechanismNumber = $"M{RobotJoints.First().GroupNumber}";
             // This is a lazy query, so it is re-evaluated against ExternalAxesJoints on every
             // enumeration.
-            ExternalAxesOutOfRobotMechanism = ExternalAxesJoints.Where(j => j.GroupNumber != RobotMechanismNumber);
+            ExternalAxesOutOfRobotMechanism = ExternalAxesJoints.Where(j => $"M{j.GroupNumber}" != RobotMechanismNumber);
         }
 
         internal virtual string FormatExternalAxesOutputInMoveSection(PathNode point, CbtNode operationNode)
