@@ -1,40 +1,7 @@
-// Stand-in for the host members the Slim part (Nachi, OTC Daihen) calls: user frames, joint group numbers,
-// the elbow word of a robot configuration, renaming a program, Euler angles and the menu's integer parameter.
-using System;
-using System.Linq;
-using Raltevio.ComponentBasedTree;
-using Raltevio.Device;
+// Stand-in for the host members the Slim part (Nachi, OTC Daihen) calls: renaming a program, the joint space
+// move under the name the Slim post gives it, and Euler angles from a rotation.
 using Raltevio.Device.Path.Types;
-using Raltevio.Kinematics;
 using Raltevio.Math.Algebra;
-
-namespace Raltevio.Device
-{
-    /// <summary>A user frame of the scene, by its number.</summary>
-    public partial class UserFrame
-    {
-        public int Number { get; set; }
-    }
-
-    public partial class RobotConfiguration
-    {
-        /// <summary>The scene's configuration words (for example "Right Down Flip"); one not named is 0.</summary>
-        T Word<T>() where T : struct =>
-            (Value ?? "").Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(w => Enum.TryParse(w, false, out T v) && Enum.IsDefined(typeof(T), v) ? (T?)v : null).FirstOrDefault(v => v != null) ?? default;
-
-        public ElbowConfig ElbowConfiguration => Word<ElbowConfig>();
-    }
-}
-
-namespace Raltevio.Device.Component
-{
-    public partial class Joint
-    {
-        /// <summary>The joint's group, as text.</summary>
-        public string GroupNumber => Group.ToString();
-    }
-}
 
 namespace Raltevio.ComponentBasedTree
 {
@@ -42,24 +9,6 @@ namespace Raltevio.ComponentBasedTree
     {
         /// <summary>Replaces the named component's value (a program's "ProgramName" renames it).</summary>
         public void UpdateComponent(string name, object value, bool notify) => Components[name] = value;
-    }
-}
-
-namespace Raltevio.Rise.BaseClasses.Operation
-{
-    public partial class OperationData
-    {
-        public UserFrame UserFrame { get; set; } = new UserFrame();
-    }
-}
-
-namespace Raltevio.Rise.ApplicationLayer.Managers
-{
-    using Raltevio.Rise.BaseClasses.Operation;
-
-    public static partial class OperationManager
-    {
-        public static UserFrame GetUserFrame(CbtNode op) => op.Get<OperationData>("Operation").UserFrame;
     }
 }
 
@@ -86,13 +35,5 @@ namespace Raltevio.Math
             const double deg = 180 / System.Math.PI;
             return new Vector3(yaw * deg, pitch * deg, roll * deg);
         }
-    }
-}
-
-namespace Raltevio.Rise.ApplicationLayer.ExternalMenu.Model
-{
-    public partial class IntegerParameter
-    {
-        public int UserValue { get; set; }
     }
 }

@@ -18,6 +18,9 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
         // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
         // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
         BeforePointEvent = BEFORE_POINT,
@@ -33,6 +36,18 @@ namespace Raltevio.Rise.Event
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
         Extra = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -69,19 +84,52 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        JointMove = JOINT,
-        LinearMove = LINEAR,
-        CircularMove = CIRCULAR,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
     }
+
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
+    }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -99,24 +147,29 @@ namespace Raltevio.Device.Component
 
 namespace Raltevio.Kinematics
 {
-    public enum BaseConfig
-    {
-        Right,
-        Left,
-    }
-
-    /// <summary>Above is the name the Slim post gives Up.</summary>
-    public enum ElbowConfig
-    {
-        Up,
-        Down,
-        Above = Up,
-    }
-
+    /// <summary>The wrist configuration of a robot pose.</summary>
     public enum WristConfig
     {
         NonFlip,
-        Flip,
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+    }
+
+    public enum ElbowConfig
+    {
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
+        Up = UpperElbow, // Slim
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim
+    }
+
+    public enum BaseConfig
+    {
+        Back, // Fanuc
+        Front, // Fanuc
+        Right, // Slim
+        Left, // Slim
     }
 }
 
@@ -132,11 +185,22 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
@@ -145,6 +209,11 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
+        TouchSensing = Weld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
     }
