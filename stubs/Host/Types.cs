@@ -48,6 +48,11 @@ namespace Raltevio.Rise.Event
         BeforeMoveLine = BEFORE_POINT,
         InMoveLine = INLINE,
         AfterMoveLine = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
+        Header = BEFORE_POINT,
+        Begin = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -56,6 +61,7 @@ namespace Raltevio.Rise.Event
         Condition,
         TypeIrrelevant,
         Operation,
+        Code, // Staubli Lasman
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -87,6 +93,8 @@ namespace Raltevio.Device.Path.Types
         Joint = JOINT, // Fanuc
         Linear = LINEAR, // Fanuc
         Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Line = LINEAR, // Staubli
+        Arc = CIRCULAR, // Staubli
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
@@ -168,8 +176,10 @@ namespace Raltevio.Kinematics
     {
         Back, // Fanuc
         Front, // Fanuc
-        Right, // Slim
-        Left, // Slim
+        Lefty, // Staubli
+        Righty, // Staubli
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -195,6 +205,10 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         TASK = Task,
         Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
         Contouring = 4, // Fanuc wire arc additive manufacturing
+        RobotMove = 5, // Staubli: a move home
+        RoboticArmTool = 6, // Staubli Lasman
+        PrimingOnJobType = 7, // Staubli Lasman
+        PrimingOffJobType = 8, // Staubli Lasman
     }
 }
 
