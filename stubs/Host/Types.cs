@@ -22,6 +22,16 @@ namespace Raltevio.Rise.Event
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
         AfterPoint = AFTER_POINT, // KUKA
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
@@ -50,6 +60,7 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
+        TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
     }
@@ -86,6 +97,9 @@ namespace Raltevio.Device.Path.Types
         Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
         Arc = CIRCULAR, // Staubli, Siemens Sinumerik
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
     }
 
     public enum MoveSpace { CARTESIAN, Joint }
@@ -179,6 +193,9 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
+        Up = UpperElbow, // Slim
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim
     }
 
     public enum BaseConfig
@@ -187,6 +204,8 @@ namespace Raltevio.Kinematics
         Front, // Fanuc
         Lefty, // Staubli
         Righty, // Staubli
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -235,6 +254,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
     }
 }
 
