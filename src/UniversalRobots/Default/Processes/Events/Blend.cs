@@ -1,15 +1,7 @@
 using Raltevio.Rise.Event;
-using Raltevio.ComponentBasedTree.Attributes;
-using Raltevio.Rise.Globalization;
-using Raltevio.Math.Geometry;
-using Raltevio.Kinematics.Properties;
 using System.Runtime.Serialization;
 using Raltevio.Rise;
-using Raltevio.Rise.Property;
 using Raltevio.Math;
-using Raltevio.Rise.Event.Handler;
-using Raltevio.Rise.Target;
-using Raltevio.Rise.TargetElement;
 
 namespace Raltevio.Processor.UniversalRobots.Default.Processes.Events
 {
