@@ -59,6 +59,9 @@ namespace Raltevio.Processor.MyProcessorPackage
                         case "CLOOS":
                             mainProcessorBrandType = "MainProcessorCloos";
                             break;
+                        case "CRP":
+                            mainProcessorBrandType = "MainProcessorCrp";
+                            break;
                         case "FANUC":
                             mainProcessorBrandType = "MainProcessorFanuc";
                             break;
@@ -227,6 +230,9 @@ namespace Raltevio.Processor.MyProcessorPackage
                             break;
                         case "CLOOS":
                             postProcessorBrandType = "PostProcessorCloos";
+                            break;
+                        case "CRP":
+                            postProcessorBrandType = "PostProcessorCrp";
                             break;
                         case "DENSO":
                             postProcessorBrandType = "PostProcessorDenso";
@@ -489,6 +495,10 @@ namespace Raltevio.Processor.MyProcessorPackage
                         ProcessorPackage.AddDeviceMenu("CloosProcessorSwitches");
                         ProcessorPackage.AddDeviceMenu("CloosMotionSettings");
                         iBrandProcessType = typeof(ICloosProcess);
+                        break;
+                    case "CRP":
+                        ProcessorPackage.AddDeviceMenu("CrpMotionSettings");
+                        iBrandProcessType = typeof(ICrpRobotsProcess);
                         break;
                     case "TECHMAN":
                         ProcessorPackage.AddDeviceMenu("TechmanRobotProcessorSwitches");

@@ -69,6 +69,7 @@ namespace Raltevio.Host
                 if (Attr(m, "robot") == "true") manipulator.Components["Robot"] = true;
             }
             scene.ReadMenus(cellXml, cell);
+            scene.ReadFrames(cellXml, cell);
 
             foreach (var s in xml.Elements("Setup"))
             {
@@ -97,6 +98,7 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrame = int.Parse(Attr(o, "userFrame", "0")),
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);

@@ -18,9 +18,23 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Hanwha, Hiwin, Igm and Crp posts ask for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
+        BeforePoint = BEFORE_POINT,
+        AfterPoint = AFTER_POINT,
+        BeforeMove = BEFORE_POINT,
+        AfterMove = AFTER_POINT,
+        After = AFTER_POINT,
+        Plunge = BEFORE_POINT,
+        Retract = BEFORE_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        // Igm welding.
+        SimulationOnly,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -41,7 +55,19 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        // Hanwha, Hiwin, Igm and Crp spellings.
+        Joint = JOINT,
+        Linear = LINEAR,
+        Circular = CIRCULAR,
+        CircularVia = CIRCULAR,
+    }
     public enum MoveSpace { CARTESIAN, Joint }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
     public enum PathFlag { None, Contact }
@@ -78,12 +104,32 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        // Igm.
+        TcpPreparation,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        // Igm welding.
+        Welding,
+        WeldingWithTouchSensing,
+        ArcWelding,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

@@ -19,6 +19,8 @@ namespace Raltevio.Processor.Crp.Default.Processes
         public CrpDefaultProcess()
         {
             Name = "Crp Default Process";
+            Id = "CrpDefaultProcess";
+            ProcessMenuFileNames.Add("CommonToolingActivationSettings");
             AddEventToMet(typeof(ToolOn));
             AddEventToMet(typeof(ToolOff));
         }

@@ -1,27 +1,20 @@
 using Raltevio.ComponentBasedTree;
 using Raltevio.Device;
 using Raltevio.Device.Component;
-using Raltevio.Device.Common;
-using Raltevio.Device.Configuration.Robot.Joint;
 using Raltevio.Device.Path.Types;
 using Raltevio.Math;
 using Raltevio.Math.Algebra;
 using Raltevio.PathEngine;
 using Raltevio.Processor.Common.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Common.Default.Processes.Events;
-using Raltevio.Processor.Common.Default.Utilities;
-using Raltevio.Processor.Common.Interfaces.PostProcessor;
-using Raltevio.Processor.Hiwin.Default.Processes.Events;
 using Raltevio.Processor.Hiwin.Default.DeviceMenus.MotionSettings;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Settings;
 using Raltevio.Rise.Event;
-using Raltevio.Utility;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Raltevio.Processor.Hiwin.Default.PostProcessor.TemplateClasses.ReductionTable;
 
 namespace Raltevio.Processor.Hiwin.Default.PostProcessor
 {

@@ -274,13 +274,13 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             // Axis names are checked first because FormatExternalAxes only outputs A1 to A5.
             if (!IsExternalAxesNameValid())
             {
-                NotifyUser("ERROR: The rail/rotary axes name are not valid. They must follow IGM convention: A1, A2, A3, A4, A5. Posting will be stopped.", isErrorMessage: true);
+                NotifyUser("ERROR: The rail/rotary axes name are not valid. They must follow IGM convention: A1, A2, A3, A4, A5. Posting will be stopped.", true, false);
                 return false;
             }
             
             if (IsMultiToolProgram)
             {
-                NotifyUser("ERROR: Igm does not support tool changes inside a program. Posting will be stopped.", isFatal: true);
+                NotifyUser("ERROR: Igm does not support tool changes inside a program. Posting will be stopped.", true, false);
                 return false;
             }
 
@@ -288,7 +288,7 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             {
                 if (UserFrameManager.IsDynamicUserFrame(OperationManager.GetUserFrame(operation), OperationCbtRoot))
                 {
-                    NotifyUser("ERROR: Igm does not support dynamic User Frames. Please set the User Frame to Cell Fixed instead. Posting will be stopped.", isFatal: true);
+                    NotifyUser("ERROR: Igm does not support dynamic User Frames. Please set the User Frame to Cell Fixed instead. Posting will be stopped.", true, false);
                     return false;
                 }
                 // Circular moves are rejected only when IsProcessLoaded is false; it defaults to
@@ -299,7 +299,7 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
                     {
                         if (PointManager.MoveType(point) == MoveType.CircularVia)
                         {
-                            NotifyUser("ERROR: Igm only supports Arc moves in WORK (welding) steps. Posting will be stopped.", isFatal: true);
+                            NotifyUser("ERROR: Igm only supports Arc moves in WORK (welding) steps. Posting will be stopped.", true, false);
                             return false;
                         }
                     }

@@ -9,8 +9,6 @@ using Raltevio.Processor.Igm.Default.MainProcessor;
 using Raltevio.Processor.Igm.Welding.Processes.Events;
 using Raltevio.Processor.Igm.Welding.AuxiliaryMenus.IgmWelding;
 using Raltevio.Processor.Igm.Welding.AuxiliaryMenus.IgmWeldingWithTouchSensing;
-using Raltevio.Rise.BaseClasses.EventSettings;
-using Raltevio.Rise.BaseClasses.DeviceSettings;
 using Raltevio.Rise.BaseClasses.Application.Types;
 
 namespace Raltevio.Processor.Igm.Welding.MainProcessor

@@ -1,6 +1,4 @@
 using Raltevio.ComponentBasedTree;
-using Raltevio.Processor.Gcode.Common.Utils;
-using Raltevio.Rise.ApplicationLayer.AppLog.Concrete;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
 namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
