@@ -78,11 +78,14 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
             return values != null && Fields(menuId).Any(f => values.ContainsKey(f.Guid));
         }
 
-        /// <summary>The value set at the node or its nearest ancestor, else the menu's default; null for an unknown field.</summary>
+        /// <summary>The value set at the node or its nearest ancestor, else at the cell, else the menu's default; null for an unknown field.</summary>
         public static string GetUserValueForProcessor(string guid, CbtNode node)
         {
             for (var n = node; n != null; n = n.Parent)
                 if (Values(n) != null && Values(n).TryGetValue(guid, out var value)) return value;
+            // The cell sits beside the setups, not above them.
+            var cell = Host.Scene.Current?.Cell;
+            if (cell != null && Values(cell) != null && Values(cell).TryGetValue(guid, out var cellValue)) return cellValue;
             return Menus.Values.SelectMany(m => m.Fields).FirstOrDefault(f => f.Guid == guid)?.Default;
         }
 
