@@ -42,6 +42,9 @@ namespace Processor.Tests
             return run;
         }
 
+        /// <summary>The lines of a file the run wrote in its output folder.</summary>
+        public string[] FileLines(string name) => File.ReadAllLines(Path.Combine(Folder, "output", name));
+
         /// <summary>Sets an option of the scene by its caption.</summary>
         public static Action<XElement> Option(string caption, string value) => xml =>
         {
