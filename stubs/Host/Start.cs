@@ -73,6 +73,9 @@ namespace Raltevio.Host
             ExternalMenuManager.Reset();
             var scene = Scene.Load(scenePath);
             var host = new HostBehavior();
+            // The host's own shared-files settings, afresh for each scene, which may set them.
+            Rise.SharedFilesSettings.Default.Reload();
+            host.SettingFiles.Add(Rise.SharedFilesSettings.Default);
             var package = (ProcessorPackageBehavior)Activator.CreateInstance(packageType);
             package.OperationCbtRoot = scene.Root;
             package.SceneCbtRoot = scene.Root;
@@ -133,6 +136,7 @@ namespace Raltevio.Host
                     process.ProcessMenuFileNames.AddRange(((string)xml.Attribute("menus") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                 }
                 SetupManager.GetConfiguration(setup).Process = process;
+                scene.PlaceEvents(setup, process);
                 var ids = ExternalMenuManager.ProcessMenuIds[setup] = new HashSet<string>();
                 foreach (var name in process.ProcessMenuFileNames) Load(name, menuId => ids.Add(menuId));
             }
@@ -140,7 +144,9 @@ namespace Raltevio.Host
             foreach (var type in registered.AuxiliaryMenus)
             {
                 var menu = (AuxiliaryMenu)Activator.CreateInstance(type);
-                Console.WriteLine($"auxiliary menu: {menu.Name} for {menu.ApplicationType}");
+                // A value with several names prints by the first one declared; ToString may pick any of them.
+                var application = menu.ApplicationType.GetType().GetFields().First(f => f.IsLiteral && Equals(f.GetValue(null), menu.ApplicationType)).Name;
+                Console.WriteLine($"auxiliary menu: {menu.Name} for {application}");
                 Load(menu.AuxiliaryMenuFileName, id =>
                 {
                     if (!ExternalMenuManager.AuxiliaryMenuIds.ContainsKey(menu.ApplicationType)) ExternalMenuManager.AuxiliaryMenuIds[menu.ApplicationType] = new HashSet<string>();

@@ -18,12 +18,29 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
-        // Hanwha, Hiwin, Igm and Crp posts ask for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
-        BeforePoint = BEFORE_POINT,
-        AfterPoint = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
+        // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
         BeforeMove = BEFORE_POINT,
         AfterMove = AFTER_POINT,
-        After = AFTER_POINT,
         Plunge = BEFORE_POINT,
         Retract = BEFORE_POINT,
     }
@@ -32,8 +49,8 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
-        // Igm welding.
-        SimulationOnly,
+        Operation,
+        SimulationOnly, // Igm welding
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -62,21 +79,50 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        // Hanwha, Hiwin, Igm and Crp spellings.
-        Joint = JOINT,
-        Linear = LINEAR,
-        Circular = CIRCULAR,
-        CircularVia = CIRCULAR,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        CircularVia = CIRCULAR, // Igm
     }
+
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
+    }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -89,6 +135,31 @@ namespace Raltevio.Device.Component
         public AxisType AxisType { get; set; }
         public bool IsVisible { get; set; } = true;
         public int Group { get; set; }
+    }
+}
+
+namespace Raltevio.Kinematics
+{
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
+    {
+        NonFlip,
+        Positive = NonFlip, // Igm
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+    }
+
+    public enum ElbowConfig
+    {
+        UpperElbow, // Fanuc
+        Up = UpperElbow, // Igm
+        LowerElbow, // Fanuc
+    }
+
+    public enum BaseConfig
+    {
+        Back, // Fanuc
+        Front, // Fanuc
     }
 }
 
@@ -112,23 +183,29 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         MOVE_JCONF,
         HOME = HomeUserFrame,
         TASK = Task,
-        // Igm.
-        TcpPreparation,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+        TcpPreparation = 5, // Igm
     }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
         Tool,
         Weld,
         RemoteWeld,
-        // Igm welding.
         Welding,
         WeldingWithTouchSensing,
-        ArcWelding,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
+        TouchSensing = Weld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
     }
 }
 

@@ -40,6 +40,7 @@ namespace Processor.Tests
                 xml.Element("Setup").SetAttributeValue("rtcp", "true");
                 xml.Element("Setup").SetAttributeValue("inverse", "true");
                 xml.Descendants("Operation").First().SetAttributeValue("tcp", "2");
+                xml.Descendants("Operation").First().SetAttributeValue("tool", "2");
             });
 
             var lines = run.FileLines("Part_A.script");
