@@ -21,6 +21,16 @@ namespace Raltevio.Rise.Event
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
         AfterPoint = AFTER_POINT, // KUKA
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
@@ -38,6 +48,11 @@ namespace Raltevio.Rise.Event
         BeforeMoveLine = BEFORE_POINT,
         InMoveLine = INLINE,
         AfterMoveLine = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
+        Header = BEFORE_POINT,
+        Begin = AFTER_POINT,
         // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
         BeforeMove = BEFORE_POINT,
         AfterMove = AFTER_POINT,
@@ -49,7 +64,9 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
+        TypeIrrelevant,
         Operation,
+        Code, // Staubli Lasman
         SimulationOnly, // Igm welding
     }
 
@@ -82,6 +99,11 @@ namespace Raltevio.Device.Path.Types
         Joint = JOINT, // Fanuc
         Linear = LINEAR, // Fanuc
         Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Line = LINEAR, // Staubli
+        Arc = CIRCULAR, // Staubli
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
         CircularVia = CIRCULAR, // Igm
     }
 
@@ -152,14 +174,20 @@ namespace Raltevio.Kinematics
     public enum ElbowConfig
     {
         UpperElbow, // Fanuc
-        Up = UpperElbow, // Igm
         LowerElbow, // Fanuc
+        Up = UpperElbow, // Slim, Igm
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim
     }
 
     public enum BaseConfig
     {
         Back, // Fanuc
         Front, // Fanuc
+        Lefty, // Staubli
+        Righty, // Staubli
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -185,7 +213,11 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         TASK = Task,
         Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
         Contouring = 4, // Fanuc wire arc additive manufacturing
-        TcpPreparation = 5, // Igm
+        RobotMove = 5, // Staubli: a move home
+        RoboticArmTool = 6, // Staubli Lasman
+        PrimingOnJobType = 7, // Staubli Lasman
+        PrimingOffJobType = 8, // Staubli Lasman
+        TcpPreparation = 9, // Igm
     }
 }
 
@@ -205,6 +237,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
         ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
     }
 }
