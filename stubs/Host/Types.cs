@@ -54,6 +54,11 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
+        BeforeMove = BEFORE_POINT,
+        AfterMove = AFTER_POINT,
+        Plunge = BEFORE_POINT,
+        Retract = BEFORE_POINT,
     }
 
     public enum EventCalculationType
@@ -63,6 +68,7 @@ namespace Raltevio.Rise.Event
         TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
+        SimulationOnly, // Igm welding
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -100,6 +106,7 @@ namespace Raltevio.Device.Path.Types
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
+        CircularVia = CIRCULAR, // Igm
     }
 
     public enum MoveSpace { CARTESIAN, Joint }
@@ -157,25 +164,29 @@ namespace Raltevio.Device.Component
 
 namespace Raltevio.Math
 {
-    // KUKA CNC: the user frame angles.
+    // KUKA CNC: the user frame angles; Hanwha, Hiwin, Igm, Crp: the point angles (intrinsic Z, Y', X'').
     public enum EulerConvention
     {
         ZyxIntrinsic,
+        ZYX = ZyxIntrinsic,
     }
 
     public enum FrameConvention
     {
         Rhs,
+        IntrinsicLocal = Rhs,
     }
 
     public enum SecondAngleConvention
     {
         Acute,
+        WhateverItTakes = Acute,
     }
 
     public enum SingularityOption
     {
         Zero,
+        NoneSpecial = Zero,
     }
 }
 
@@ -185,6 +196,7 @@ namespace Raltevio.Kinematics
     public enum WristConfig
     {
         NonFlip,
+        Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
     }
@@ -193,7 +205,7 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
-        Up = UpperElbow, // Slim
+        Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
         Above = UpperElbow, // Slim
     }
@@ -235,6 +247,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         RoboticArmTool = 6, // Staubli Lasman
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
+        TcpPreparation = 9, // Igm
     }
 }
 
@@ -256,6 +269,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
+        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
     }
 }
 
