@@ -140,6 +140,7 @@ namespace Raltevio.Host
                     Configuration = Attr(p, "config"),
                     Flag = Enum(p, "flag", PathFlag.None),
                     ArcMiddle = Attr(p, "arcMiddle") == "true",
+                    IsTouchSensingPoint = Attr(p, "touch") == "true",
                 };
                 // The direction of the move that reaches the point, unless the scene gives it.
                 var move = previous == null ? default : point.Frame.Position - previous.Frame.Position;

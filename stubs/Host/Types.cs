@@ -26,6 +26,15 @@ namespace Raltevio.Rise.Event
         Event3 = AFTER_POINT,
         Default = BEFORE_POINT,
         Extra = AFTER_POINT,
+        // KUKA inline forms: the main processors add their events before the point (Start, PrimaryEventIndex); the posts write them around each fold.
+        AfterPreviousMovement = BEFORE_POINT,
+        BeforeNextMovement = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Start = BEFORE_POINT,
+        PrimaryEventIndex = BEFORE_POINT,
+        AuxiliaryEventIndex = AFTER_POINT,
+        All = BEFORE_POINT | INLINE | AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -33,6 +42,7 @@ namespace Raltevio.Rise.Event
         PointsBased,
         Condition,
         Operation,
+        BeforeOrAfter, // KUKA wire arc additive manufacturing
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -62,8 +72,15 @@ namespace Raltevio.Device.Path.Types
         ArcNext,
         RapidJoint,
         Circular = CIRCULAR, // KUKA CamRob
+        Linear = LINEAR, // KUKA inline forms
+        Joint = JOINT, // KUKA inline forms
     }
-    public enum MoveSpace { CARTESIAN, Joint }
+    public enum MoveSpace
+    {
+        CARTESIAN,
+        Joint,
+        JointSpace = Joint, // KUKA inline forms
+    }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
     public enum PathFlag { None, Contact }
     public enum PathType { Event }
@@ -118,6 +135,9 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         HOME = HomeUserFrame,
         TASK = Task,
         Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        // KUKA wire arc additive manufacturing: its main processor puts arcs on Machine operations, its post declares weld data for WireArcAdditiveManufacturing ones.
+        Machine = Task,
+        WireArcAdditiveManufacturing = Task,
     }
 }
 
@@ -131,6 +151,10 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        TouchSensingTouchOnly, // KUKA inline welding
+        // KUKA inline welding: its post declares weld data for the operations its main processor puts arcs on.
+        ArcWelding = Welding,
+        SpiralSeamWelding = WeldingWithTouchSensing,
     }
 }
 

@@ -277,6 +277,12 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
         /// </summary>
         internal override void RunBeforePointOutput(PathNode point, CbtNode operation)
         {
+            StartNextPostFileIfFull(point, operation);
+            OutputAllSelectedEvents(point, operation, EventIndex.BeforePoint);
+        }
+
+        internal virtual void StartNextPostFileIfFull(PathNode point, CbtNode operation)
+        {
             var maximum = KukaProcessorSwitches.GetMaximumPointPerFile(CellSettingsNode);
             if (maximum > 0 && PointNumberInPostFile > maximum)
             {
@@ -293,8 +299,6 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
                 OutputFrames(operation, null);
                 OutputMotionSettingsBlocks(operation, null);
             }
-
-            OutputAllSelectedEvents(point, operation, EventIndex.BeforePoint);
         }
 
         internal override void RunAfterPointOutput(PathNode point, CbtNode operation)

@@ -55,6 +55,18 @@ namespace Raltevio.Processor.Kuka.KukaInline.PostProcessor
             DatOut.WriteLine(";-----" + OperationManager.GetOperationName(operation) + "-----");
         }
 
+        /// <summary>
+        /// The moves write the point's events around their folds, so the point hooks write none.
+        /// </summary>
+        internal override void RunBeforePointOutput(PathNode point, CbtNode operation)
+        {
+            StartNextPostFileIfFull(point, operation);
+        }
+
+        internal override void RunAfterPointOutput(PathNode point, CbtNode operation)
+        {
+        }
+
         internal override void OutputLinearMove(PathNode point, CbtNode operation)
         {
             OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.AfterPreviousMovement);

@@ -2,10 +2,7 @@ using Raltevio.Processor.Common.Default.Processes;
 using System.Runtime.Serialization;
 using Raltevio.Processor.Common.Default.Processes.Events;
 
-using Raltevio.Processor.Kuka.Default.Processes.Events;
 using Raltevio.Processor.Kuka.KukaInline.Processes.Events;
-using Raltevio.Processor.Common.Default.Processes;
-using Raltevio.Processor.Kuka.KukaInline.Tokens;
 
 namespace Raltevio.Processor.Kuka.KukaInline.Processes
 {

@@ -1,39 +1,17 @@
 using System.Collections.Generic;
-using Raltevio.Device.Extension;
+using System.Linq;
 using Raltevio.Device.Path.Types;
-using Raltevio.Math.Factory;
-using Raltevio.Math.Measure.Distance;
-using Raltevio.Math.Measure.Speeds;
-using Raltevio.Math.Types;
 using Raltevio.Processor.Kuka.Default.MainProcessor;
 using Raltevio.Processor.Kuka.KukaInlineWelding.Processes;
 using Raltevio.Processor.Kuka.KukaInlineWelding.Processes.Events;
-using Raltevio.Processor.Kuka.KukaInlineWelding.Processes.KukaInlineWeldingMenus.MenuOperations;
-using Raltevio.Processor.Kuka.KukaInlineWelding.Processes.KukaInlineWeldingMenus.MenuOperations.Tweaks;
-using Raltevio.Processor.Kuka.KukaInlineWelding.Processes.KukaInlineWeldingMenus.MenuTools;
-using Raltevio.Processor.Kuka.KukaInlineWelding.Processes.KukaInlineWeldingMenus.MenuTools.EmulateTools;
 using Raltevio.Rise;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Application.Types;
-using Raltevio.Rise.ApplicationLayer.HelperMethods;
-using Raltevio.Rise.ApplicationLayer.Tweaks;
-using Raltevio.Rise.ApplicationLayer.HelperMethods.EndEffector;
-using Raltevio.Rise.ApplicationLayer.HelperMethods.EndEffector.Grip;
-using Raltevio.Rise.ApplicationLayer.HelperMethods.EndEffector.Welding;
 using Raltevio.Rise.BaseClasses;
 using Raltevio.Rise.BaseClasses.Settings;
 using Raltevio.Rise.Event;
-using Raltevio.Rise.Setting;
-using Raltevio.Rise.Setting.SettingType;
-using Raltevio.Math.ElementaryFunctions;
-using Raltevio.Math.Consts;
-using Raltevio.Math.Measure.ClockTimes;
-using Raltevio.Rise.ApplicationLayer.HelperMethods.BallScrewMode;
-using Raltevio.Rise.ApplicationLayer.Process;
-using Raltevio.Rise.ApplicationLayer.Process.ProgramFile;
-using Raltevio.Rise.BaseClasses.WorkAreaData;
 
 namespace Raltevio.Processor.Kuka.KukaInlineWelding.MainProcessor
 {
@@ -134,14 +112,44 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.MainProcessor
 			return point;
 		}
 
+		/// <summary>
+		/// The searches take in turn the correction variables the data file declares (VCD1 to VCD8).
+		/// </summary>
 		internal virtual void EditTouchSensingOperation(CbtNode operationNode)
 		{
-
+			AllCorrectionVariables = Enumerable.Range(1, 8).ToList();
+			OperationCorrectionVariables = new List<int>(AllCorrectionVariables);
 		}
 
+		/// <summary>
+		/// The arc of an operation whose searches measured one variable is corrected 1D by it, after
+		/// two or more 2D by the first two: the correction is sent with the arc on and switched off
+		/// after the arc off move.
+		/// </summary>
 		internal virtual void EditWeldingOperation(CbtNode operationNode)
 		{
+			if (CorrectionVariablesCount < 0)
+			{
+				return;
+			}
 
+			for (var point = OperationManager.GetFirstPoint(operationNode); point != null; point = PointManager.NextPoint(point, operationNode))
+			{
+				if (PointManager.Events(point).EventListBefore.Any(e => e is ArcOn))
+				{
+					point = PointManager.AddEventToPathPoint(new Correction
+					{
+						CorrectionType = CorrectionVariablesCount == 0 ? KukaInlineWeldingCorrectionType.Correction1D : KukaInlineWeldingCorrectionType.Correction2D,
+						CorrectionVariable1 = OperationCorrectionVariables[0],
+						CorrectionVariable2 = CorrectionVariablesCount == 0 ? 0 : OperationCorrectionVariables[1],
+					}, EventIndex.Before, point, operationNode);
+				}
+
+				if (PointManager.Events(point).EventListBefore.Any(e => e is ArcOff))
+				{
+					point = PointManager.AddEventToPathPoint(new CorrectionOff(), EventIndex.After, point, operationNode);
+				}
+			}
 		}
 
 		/// <summary>

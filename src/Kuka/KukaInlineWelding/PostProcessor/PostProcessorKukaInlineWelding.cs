@@ -3,7 +3,6 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
   using System;
   using System.Collections.Generic;
   using System.Linq;
-  using Default.DeviceMenus.NameAndComment;
   using Default.DeviceMenus.ProcessorSwitches;
   using Default.PostProcessor;
   using Device.Component;
@@ -270,9 +269,9 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
         break;
         case Correction correctionEvent:
         {
-          // The event object is written first as-is; then, if the correction is switched,
+          // The event's code line is written first; then, if the correction is switched,
           // correction is turned off before the new one is sent.
-          this.Moves.WriteLine(correctionEvent);
+          this.Moves.WriteLine(correctionEvent.ToCode());
 
           // Switch Off correction
           if (correctionEvent.SwitchedCorrection)
@@ -291,7 +290,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
         break;
         case TouchSearch touchSearchEvent:
         {
-          this.Moves.WriteLine(touchSearchEvent);
+          this.Moves.WriteLine(touchSearchEvent.ToCode());
           // Each search is cached so the next linear move can find its CD variable and, for
           // variable 2, the earlier one.
           this.CachedTouchSearchList.Add(touchSearchEvent);

@@ -1,4 +1,3 @@
-using Raltevio.Processor.Kuka.Common.MainProcessor;
 using Raltevio.Processor.Kuka.Default.MainProcessor;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Operation.Types;

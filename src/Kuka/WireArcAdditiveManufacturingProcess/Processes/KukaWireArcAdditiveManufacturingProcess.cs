@@ -3,6 +3,7 @@ using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Kuka.WireArcAdditiveManufacturing;
 using Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.MainProcessor;
 using Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor;
+using Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.ProcessMenus;
 
 namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturingProcess.Processes
 {
@@ -28,8 +29,9 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturingProcess.Processes
 
             MainProcessorType = typeof(MainProcessorKukaWireArcAdditiveManufacturing);
 
-            // Menu file name without an extension.
-            ProcessMenuFileNames.Add("KukaWireArcAdditiveManufacturingProcessMenu");
+            // Menu file names without an extension: the two menus the post reads.
+            ProcessMenuFileNames.Add(nameof(KukaWireArcAdditiveManufacturingArcStartEndData));
+            ProcessMenuFileNames.Add(nameof(KukaWireArcAdditiveManufacturingArcWeldData));
         }
     }
 }

@@ -14,6 +14,8 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
         public ArcOff()
         {
             this.EventCalculationType = EventCalculationType.BeforeOrAfter;
+            // Arc-off is restricted to the primary event index, like arc-on.
+            ValidEventIndexes = EventIndex.PrimaryEventIndex;
         }
 
         public override string ToString()

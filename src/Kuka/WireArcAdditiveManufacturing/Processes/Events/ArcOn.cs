@@ -15,6 +15,8 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
         public ArcOn()
         {
             this.EventCalculationType = EventCalculationType.BeforeOrAfter;
+            // Arc-on may only sit at the primary event index, where the main processor inserts it.
+            ValidEventIndexes = EventIndex.PrimaryEventIndex;
         }
 
         public override string ToString()
