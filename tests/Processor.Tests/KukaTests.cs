@@ -11,20 +11,20 @@ namespace Processor.Tests
     {
         static SceneRun Run(string scene, Action<XElement> edit = null) => SceneRun.Run(scene, edit);
 
-        static string[] Lines(SceneRun run, string file) =>
+        internal static string[] Lines(SceneRun run, string file) =>
             File.ReadAllLines(Path.Combine(run.Folder, run.Result.Files.Single(f => Path.GetFileName(f) == file)));
 
         /// <summary>Sets menu values on the scene's element (cell, operation...).</summary>
-        static Action<XElement> Menu(Func<XElement, XElement> at, string menu, params string[] fieldsAndValues) => xml =>
+        internal static Action<XElement> Menu(Func<XElement, XElement> at, string menu, params string[] fieldsAndValues) => xml =>
         {
             var element = new XElement("Menu", new XAttribute("name", menu));
             for (var i = 0; i < fieldsAndValues.Length; i += 2) element.SetAttributeValue(fieldsAndValues[i], fieldsAndValues[i + 1]);
             at(xml).Add(element);
         };
 
-        static XElement Cell(XElement xml) => xml.Element("Cell");
+        internal static XElement Cell(XElement xml) => xml.Element("Cell");
 
-        static XElement Operation(XElement xml, string name) => xml.Descendants("Operation").Single(o => (string)o.Attribute("name") == name);
+        internal static XElement Operation(XElement xml, string name) => xml.Descendants("Operation").Single(o => (string)o.Attribute("name") == name);
 
         [Fact]
         public void TheKukaPostWritesTheProgramWithTheMainProcessorsToolChangeAndToolingMacros()

@@ -1,0 +1,113 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Xunit;
+using static Processor.Tests.KukaTests;
+
+namespace Processor.Tests
+{
+    /// <summary>The KUKA inline form posts: KUKA INLINE, inline arc welding and wire arc additive manufacturing.</summary>
+    public class KukaInlineTests
+    {
+        /// <summary>The moves, the data they activate, the events and the tool changes of an SRC file, in order.</summary>
+        static string[] Moves(string[] src) =>
+            src.Where(l => Regex.IsMatch(l, @"^(PTP|LIN|CIRC|H70\(3,|[LP]DAT_ACT|; |A10\(#ARC|;FOLD CORR|[A-Z]+\(\)$)")).Select(l => l.TrimEnd()).ToArray();
+
+        [Fact]
+        public void TheInlinePostDeclaresEachPointInTheDatFileAndMovesToItInAFold()
+        {
+            var run = SceneRun.Run("KukaInline.xml");
+
+            Assert.Equal(new[]
+            {
+                "PDAT_ACT=PPDAT1", "PTP XP1", "TORCH()",
+                "PDAT_ACT=PPDAT1", "PTP XP2",
+                "LDAT_ACT=LCPDAT1", "LIN XP3",
+                "LDAT_ACT=LCPDAT1", "CIRC XP4,XP5", "PEN()",
+                "LDAT_ACT=LCPDAT2", "LIN XP6 C_DIS",
+                "LDAT_ACT=LCPDAT2", "LIN XP7 C_DIS",
+            }, Moves(Lines(run, "Part_1.SRC")));
+            Assert.Contains(";FOLD CIRC P4 P5 Vel=0.02 m/s CPDAT1 Tool[1] Base[1];%{PE}%R 5.5.31,%MKUKATPBASIS,%CMOVE,%VCIRC,%P 1:CIRC, 2:P4, 3:P5, 4:, 6:0.02, 8:CPDAT1", Lines(run, "Part_1.SRC"));
+            Assert.Equal(new[]
+            {
+                "DEFDAT Part_1", "", ";-----Home-----",
+                "DECL E6AXIS XP1={A1 0.0000,A2 -90.0000,A3 90.0000,A4 0.0000,A5 45.0000,A6 0.0000}",
+                "DECL FDAT FP1={TOOL_NO 1,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \",TQ_STATE FALSE}",
+                "DECL PDAT PPDAT1={VEL 100,ACC 50,APO_DIST 10}",
+                "", ";-----A-----",
+                "DECL E6POS XP2={X 500.0000,Y 0.0000,Z 300.0000,A 180.0000,B 0.0000,C 180.0000,S 'B010',T 'B010010'}",
+                "DECL FDAT FP2={TOOL_NO 1,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \",TQ_STATE FALSE}",
+                "DECL E6POS XP3={X 500.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}",
+                "DECL FDAT FP3={TOOL_NO 1,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \",TQ_STATE FALSE}",
+                "DECL LDAT LCPDAT1={VEL 0.02,ACC 100,APO_DIST 1.5,APO_FAC 50,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0}",
+                "DECL E6POS XP4={X 550.0000,Y 50.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}",
+                "DECL E6POS XP5={X 600.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}",
+                "DECL FDAT FP5={TOOL_NO 1,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \"P5\",TQ_STATE FALSE}",
+                "", ";-----B-----",
+                "DECL E6POS XP6={X 800.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}",
+                "DECL FDAT FP6={TOOL_NO 2,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \",TQ_STATE FALSE}",
+                "DECL LDAT LCPDAT2={VEL 0.05,ACC 100,APO_DIST 1.5,APO_FAC 50,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0}",
+                "DECL E6POS XP7={X 900.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}",
+                "DECL FDAT FP7={TOOL_NO 2,BASE_NO 1,IPO_FRAME #BASE,POINT2[] \" \",TQ_STATE FALSE}",
+                "ENDDAT",
+            }, Lines(run, "Part_1.DAT"));
+        }
+
+        [Fact]
+        public void TheInlineWeldingPostSearchesTheSeamThenWeldsItWithTheCorrectionTheSearchMeasured()
+        {
+            var run = SceneRun.Run("KukaInlineWelding.xml");
+
+            var src = Lines(run, "Seam.SRC");
+            Assert.Equal("&PARAM TEMPLATE = C:\\KRC\\TP\\ArcTechAnalog\\Template\\VORGABE_Arc", src[3]);
+            Assert.Equal(new[]
+            {
+                "PTP XP1",
+                "; Touch Search Start 1, Var. 1",
+                "LDAT_ACT=LCPDAT1", "LIN XP2 C_DIS", "H70(3,VCD1,XP2,ZPA0)", ";FOLD CORR OFF CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%VOFF,%P 2:1",
+                "LDAT_ACT=LCPDAT1", "LIN XP4",
+                "; Arc On", "; Correction 1D, Var. 1", ";FOLD CORR 1D CD1 CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%V1DIM,%P 2:CD1, 3:1",
+                "LDAT_ACT=LCPDAT2", "LIN XP5", "A10(#ARC_STRT)",
+                "LDAT_ACT=LCPDAT2", "LIN XP6",
+                "LDAT_ACT=LCPDAT2", "LIN XP7",
+                "; Arc Off", "LDAT_ACT=LCPDAT2", "LIN XP8", "A10(#ARC_OFF)",
+                ";FOLD CORR OFF CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%VOFF,%P 2:1",
+                "LDAT_ACT=LCPDAT2", "LIN XP9",
+                "; Arc On", "LDAT_ACT=LCPDAT2", "LIN XP10", "A10(#ARC_STRT)",
+                "LDAT_ACT=LCPDAT2", "LIN XP11",
+                "; Arc Off", "LDAT_ACT=LCPDAT2", "LIN XP12", "A10(#ARC_OFF)",
+                "LDAT_ACT=LCPDAT2", "LIN XP13",
+            }, Moves(src).Skip(1));
+            Assert.Contains("A10(#PRE_ARC_SWI,A_S_PARA_ACT,A10WW10,A_E_PARA_ACT,1)", src);
+            Assert.Contains("A10(#PRE_ARC_OFF,A_S_PARA_ACT,A10WW11,A10EE,1)", src);
+            var dat = Lines(run, "Seam.DAT");
+            Assert.Contains("DECL W_STRT_T A10BS={GAS_PRE_T 0.2,START_T 0.1,ANA1 20,ANA2 5,ANA3 0.0,ANA4 0.0,ANA5 0.0,ANA6 0.0,ANA7 0.0,ANA8 0.0}", dat);
+            Assert.Single(dat, l => l.StartsWith("DECL W_WELD_T A10WW10={VEL 0.5,ANA1 22,ANA2 6,"));
+            Assert.Single(dat, l => l.StartsWith("DECL W_WELD_T A10WW11={VEL 0.5,ANA1 22,ANA2 6,"));
+        }
+
+        [Fact]
+        public void TheWireArcAdditiveManufacturingPostDepositsEachLayerBetweenAnArcOnAndAnArcOff()
+        {
+            var run = SceneRun.Run("KukaWireArcAdditiveManufacturing.xml");
+
+            Assert.Equal(new[]
+            {
+                "; Arc On", "LDAT_ACT=LCPDAT1", "LIN XP1", "A10(#ARC_STRT)",
+                "LDAT_ACT=LCPDAT2", "LIN XP2",
+                "; Arc Off", "LDAT_ACT=LCPDAT2", "LIN XP3", "A10(#ARC_OFF)",
+                "LDAT_ACT=LCPDAT3", "LIN XP4",
+                "; Arc On", "LDAT_ACT=LCPDAT3", "LIN XP5", "A10(#ARC_STRT)",
+                "LDAT_ACT=LCPDAT4", "CIRC XP6,XP7",
+                "; Arc Off", "LDAT_ACT=LCPDAT5", "LIN XP8", "A10(#ARC_OFF)",
+            }, Moves(Lines(run, "Wall.SRC")));
+            var dat = Lines(run, "Wall.DAT");
+            Assert.Equal(new[]
+            {
+                "DECL W_STRT_T A10BS={GAS_PRE_T 0.2,START_T 0.1,ANA1 20,ANA2 5}",
+                "DECL W_END_T A10EE={END_TI 0.3,BURNBACK_T 0.05,GAS_POST_T 1.5,ANA1_E 18,ANA2_E 4}",
+            }, dat.Where(l => l.Contains("A10B") || l.Contains("A10E")));
+            Assert.Equal(new[] { "DECL W_WELD_T A10WW10={VEL 0.5,ANA1 22,ANA2 6}", "DECL W_WELD_T A10WW11={VEL 0.5,ANA1 22,ANA2 6}" }, dat.Where(l => l.Contains("A10WW")));
+        }
+    }
+}
