@@ -11,7 +11,7 @@ namespace Processor.Tests
     {
         /// <summary>The moves, the data they activate, the events and the tool changes of an SRC file, in order.</summary>
         static string[] Moves(string[] src) =>
-            src.Where(l => Regex.IsMatch(l, @"^(PTP|LIN|CIRC|H70\(3,|[LP]DAT_ACT|; |A10\(#ARC|;FOLD CORR|[A-Z]+\(\)$)")).Select(l => l.TrimEnd()).ToArray();
+            src.Where(l => Regex.IsMatch(l, @"^(PTP|LIN|CIRC|H70\(3,|[LP]DAT_ACT|; |A10\(#ARC|;FOLD CORR|[A-Z_]+\(\)$)")).Select(l => l.TrimEnd()).ToArray();
 
         [Fact]
         public void TheInlinePostDeclaresEachPointInTheDatFileAndMovesToItInAFold()
@@ -108,6 +108,64 @@ namespace Processor.Tests
                 "DECL W_END_T A10EE={END_TI 0.3,BURNBACK_T 0.05,GAS_POST_T 1.5,ANA1_E 18,ANA2_E 4}",
             }, dat.Where(l => l.Contains("A10B") || l.Contains("A10E")));
             Assert.Equal(new[] { "DECL W_WELD_T A10WW10={VEL 0.5,ANA1 22,ANA2 6}", "DECL W_WELD_T A10WW11={VEL 0.5,ANA1 22,ANA2 6}" }, dat.Where(l => l.Contains("A10WW")));
+        }
+
+        [Fact]
+        public void EachEventIsWrittenOnceAroundTheFoldOfItsPoint()
+        {
+            var run = SceneRun.Run("KukaInline.xml", Menu(xml => xml.Element("Setup"), "CommonToolingActivationSettings",
+                "ToolingActivationDeactivationCondition", "1", "ToolingActivationCondition", "6", "ToolingDeactivationCondition", "7",
+                "ToolingActivationMacro", "SPINDLE_ON", "ToolingDeactivationMacro", "SPINDLE_OFF"));
+
+            var moves = Moves(Lines(run, "Part_1.SRC"));
+            Assert.Equal(new[] { "TORCH()", "SPINDLE_ON()", "PDAT_ACT=PPDAT1", "PTP XP2" }, moves.Skip(2).Take(4));
+            Assert.Equal(new[] { "LIN XP7 C_DIS", "SPINDLE_OFF()" }, moves.Skip(moves.Length - 2));
+            Assert.Single(moves, "SPINDLE_ON()");
+        }
+
+        [Theory]
+        [InlineData("0", "%R 5.5.31", "DECL LDAT LCPDAT1={VEL 0.02,ACC 100,APO_DIST 1.5,APO_FAC 50,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0}")]
+        [InlineData("1", "%R 8.3.40", "DECL LDAT LCPDAT1={VEL 0.02,ACC 100,APO_DIST 1.5,APO_FAC 50,AXIS_VEL 0,AXIS_ACC 0,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0,GEAR_JERK 50.0,EXAX_IGN 0}")]
+        public void TheFoldsAndDataFollowTheSystemSoftware(string software, string release, string firstLdat)
+        {
+            var run = SceneRun.Run("KukaInline.xml", Menu(Cell, "KukaInlineProcessorSwitches", "KukaSystemSoftware", software));
+
+            var folds = Lines(run, "Part_1.SRC").Where(l => l.StartsWith(";FOLD")).ToArray();
+            Assert.Equal(6, folds.Length);
+            Assert.All(folds, f => Assert.Contains(release, f));
+            Assert.Contains(firstLdat, Lines(run, "Part_1.DAT"));
+        }
+
+        [Fact]
+        public void AnUnlistedSystemSoftwareWritesTheDeclarationsButNoMove()
+        {
+            var run = SceneRun.Run("KukaInline.xml", Menu(Cell, "KukaInlineProcessorSwitches", "KukaSystemSoftware", "2"));
+
+            Assert.Empty(Moves(Lines(run, "Part_1.SRC")).Where(l => !l.EndsWith("()")));
+            Assert.Contains("DECL E6POS XP7={X 900.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}", Lines(run, "Part_1.DAT"));
+        }
+
+        [Fact]
+        public void ASecondSearchRunsCorrectedByTheFirstAndTheWeldIsCorrected2DByBoth()
+        {
+            var run = SceneRun.Run("KukaInlineWelding.xml", xml =>
+            {
+                var points = Operation(xml, "Search and weld").Elements("Point").ToArray();
+                points[3].AddAfterSelf(
+                    new XElement("Point", new XAttribute("pos", "510,0,120"), new XAttribute("rot", "0,180,0"), new XAttribute("feed", "10"), new XAttribute("touch", "true")),
+                    new XElement("Point", new XAttribute("pos", "510,20,120"), new XAttribute("rot", "0,180,0"), new XAttribute("feed", "10"), new XAttribute("flag", "Contact"), new XAttribute("touch", "true")),
+                    new XElement("Point", new XAttribute("pos", "510,0,120"), new XAttribute("rot", "0,180,0"), new XAttribute("feed", "10"), new XAttribute("flag", "Contact"), new XAttribute("touch", "true")));
+            });
+
+            var moves = Moves(Lines(run, "Seam.SRC")).Where(l => l.StartsWith(";") || l.StartsWith("H70")).ToArray();
+            Assert.Equal(new[]
+            {
+                "; Touch Search Start 1, Var. 1", "H70(3,VCD1,XP2,ZPA0)", ";FOLD CORR OFF CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%VOFF,%P 2:1",
+                "; Touch Search Start 2, Var. 2", ";FOLD CORR 1D CD1 CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%V1DIM,%P 2:CD1, 3:1",
+                "H70(3,VCD2,XP5,ZPA0)", ";FOLD CORR OFF CONT;%{PE}%R 1.1.5,%MKUKATPTOUCHSENSE,%CCORR,%VOFF,%P 2:1",
+                "; Arc On", "; Correction 2D, Var. 1/2",
+            }, moves.Take(9));
+            Assert.StartsWith(";FOLD CORR 2D CD1 CD2 CONT;", moves[9]);
         }
     }
 }
