@@ -141,7 +141,7 @@ namespace Processor.Tests
         {
             var run = SceneRun.Run("KukaInline.xml", Menu(Cell, "KukaInlineProcessorSwitches", "KukaSystemSoftware", "2"));
 
-            Assert.Empty(Moves(Lines(run, "Part_1.SRC")).Where(l => !l.EndsWith("()")));
+            Assert.DoesNotContain(Moves(Lines(run, "Part_1.SRC")), l => !l.EndsWith("()"));
             Assert.Contains("DECL E6POS XP7={X 900.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}", Lines(run, "Part_1.DAT"));
         }
 
