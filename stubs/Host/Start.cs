@@ -136,6 +136,7 @@ namespace Raltevio.Host
                     process.ProcessMenuFileNames.AddRange(((string)xml.Attribute("menus") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
                 }
                 SetupManager.GetConfiguration(setup).Process = process;
+                scene.PlaceEvents(setup, process);
                 var ids = ExternalMenuManager.ProcessMenuIds[setup] = new HashSet<string>();
                 foreach (var name in process.ProcessMenuFileNames) Load(name, menuId => ids.Add(menuId));
             }
@@ -143,7 +144,8 @@ namespace Raltevio.Host
             foreach (var type in registered.AuxiliaryMenus)
             {
                 var menu = (AuxiliaryMenu)Activator.CreateInstance(type);
-                Console.WriteLine($"auxiliary menu: {menu.Name} for {menu.ApplicationType}");
+                // An application type has several names (aliases): the first one declared is printed.
+                Console.WriteLine($"auxiliary menu: {menu.Name} for {Enum.GetNames(menu.ApplicationType.GetType()).First(n => Enum.Parse(menu.ApplicationType.GetType(), n).Equals(menu.ApplicationType))}");
                 Load(menu.AuxiliaryMenuFileName, id =>
                 {
                     if (!ExternalMenuManager.AuxiliaryMenuIds.ContainsKey(menu.ApplicationType)) ExternalMenuManager.AuxiliaryMenuIds[menu.ApplicationType] = new HashSet<string>();
