@@ -281,6 +281,9 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
             OutputAllSelectedEvents(point, operation, EventIndex.BeforePoint);
         }
 
+        /// <summary>
+        /// Past MaximumPointPerFile points (0: no limit) the program goes on in the next SRC file.
+        /// </summary>
         internal virtual void StartNextPostFileIfFull(PathNode point, CbtNode operation)
         {
             var maximum = KukaProcessorSwitches.GetMaximumPointPerFile(CellSettingsNode);
