@@ -16,7 +16,8 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
+        During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
@@ -98,11 +99,12 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
+        PointToPoint = JOINT, // KUKA CNC
         Joint = JOINT, // Fanuc
-        Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
-        Arc = CIRCULAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
@@ -163,6 +165,30 @@ namespace Raltevio.Device.Component
         public AxisType AxisType { get; set; }
         public bool IsVisible { get; set; } = true;
         public int Group { get; set; }
+    }
+}
+
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles.
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
     }
 }
 
