@@ -59,6 +59,13 @@ namespace Raltevio.Rise.Event
         AfterMove = AFTER_POINT,
         Plunge = BEFORE_POINT,
         Retract = BEFORE_POINT,
+        // KUKA inline forms: the main processors add their events before the point (Start, PrimaryEventIndex); the posts write them around each fold.
+        AfterPreviousMovement = BEFORE_POINT,
+        BeforeNextMovement = AFTER_POINT,
+        Start = BEFORE_POINT,
+        PrimaryEventIndex = BEFORE_POINT,
+        AuxiliaryEventIndex = AFTER_POINT,
+        All = BEFORE_POINT | INLINE | AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -69,6 +76,7 @@ namespace Raltevio.Rise.Event
         Operation,
         Code, // Staubli Lasman
         SimulationOnly, // Igm welding
+        BeforeOrAfter, // KUKA wire arc additive manufacturing
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -109,7 +117,12 @@ namespace Raltevio.Device.Path.Types
         CircularVia = CIRCULAR, // Igm
     }
 
-    public enum MoveSpace { CARTESIAN, Joint }
+    public enum MoveSpace
+    {
+        CARTESIAN,
+        Joint,
+        JointSpace = Joint, // KUKA inline forms
+    }
 
     public enum DeviceMotionType
     {
@@ -248,6 +261,9 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
         TcpPreparation = 9, // Igm
+        // KUKA wire arc additive manufacturing: its main processor puts arcs on Machine operations, its post declares weld data for WireArcAdditiveManufacturing ones.
+        Machine = Task,
+        WireArcAdditiveManufacturing = Task,
     }
 }
 
@@ -262,6 +278,11 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        TouchSensingTouchOnly, // KUKA inline welding
+        // KUKA inline welding: its post declares weld data for the operations its main processor puts arcs on;
+        // Igm welding with touch sensing registers its auxiliary menu for it.
+        ArcWelding = Welding,
+        SpiralSeamWelding = WeldingWithTouchSensing,
         // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
         LocalProcess = Welding,
         TouchSensing = Weld,
@@ -269,7 +290,6 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
-        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
     }
 }
 
