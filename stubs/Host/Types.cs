@@ -43,6 +43,8 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
+        First = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -51,6 +53,7 @@ namespace Raltevio.Rise.Event
         Condition,
         Operation,
         Code, // Staubli Lasman
+        WhenSelected, // Kawasaki welding
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -112,6 +115,10 @@ namespace Raltevio.Device.Path.Types
         ContinuousArcFlag = 2, // Fanuc
         ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
         ContinuousLinearFlag = 4, // Fanuc
+        // Kawasaki welding: the weld state its post keeps from point to point.
+        WeldStart = 5,
+        WeldContinued = 6,
+        WeldComplete = 7,
     }
     public enum PathType { Event }
 }
@@ -209,6 +216,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        WeldingSpot = 6, // Kawasaki welding: arc spot welds
     }
 }
 

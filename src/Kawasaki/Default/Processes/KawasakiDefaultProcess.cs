@@ -1,7 +1,5 @@
 using System.Runtime.Serialization;
 using Raltevio.Processor.Common.Default.Processes;
-using Raltevio.Processor.Common.Default.Resources;
-using Raltevio.Rise.Resources;
 
 namespace Raltevio.Processor.Kawasaki.Default.Processes
 {

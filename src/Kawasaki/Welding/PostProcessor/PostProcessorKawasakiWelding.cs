@@ -2,6 +2,7 @@ using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Path.Types;
 using Raltevio.PathEngine;
 using Raltevio.Processor.Kawasaki.Welding.Processes.Events;
+using ProcessMenus = Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using System.Collections.Generic;
 

@@ -2,13 +2,8 @@ using System;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
-using Raltevio.Rise.GeometryLayer.Xml.MachineConfigurationLayer;
-using Raltevio.Rise.GeometryLayer.Xml.MachineConfigurationLayer.ClientConfigurationLayer;
-using Raltevio.Wpf.MessageBoxDialog;
 using System.Windows;
-using Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuLoader;
 using Raltevio.Wpf;
-using Raltevio.Rise.GeometryLayer.Xml.MachineConfigurationLayer.ControllerConfigurationLayer;
 
 namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
 {

@@ -1,6 +1,4 @@
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
-using Raltevio.Rise.GeometryLayer.Xml.MachineConfigurationLayer.ProcessorLayer;
-using Raltevio.Rise.GeometryLayer.Xml.MachineConfigurationLayer.DeviceLayer;
 using Raltevio.ComponentBasedTree;
 
 namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
