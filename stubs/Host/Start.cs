@@ -144,7 +144,7 @@ namespace Raltevio.Host
             foreach (var type in registered.AuxiliaryMenus)
             {
                 var menu = (AuxiliaryMenu)Activator.CreateInstance(type);
-                Console.WriteLine($"auxiliary menu: {menu.Name} for {menu.ApplicationType}");
+                Console.WriteLine($"auxiliary menu: {menu.Name} for {FirstName(menu.ApplicationType)}");
                 Load(menu.AuxiliaryMenuFileName, id =>
                 {
                     if (!ExternalMenuManager.AuxiliaryMenuIds.ContainsKey(menu.ApplicationType)) ExternalMenuManager.AuxiliaryMenuIds[menu.ApplicationType] = new HashSet<string>();
@@ -194,6 +194,10 @@ namespace Raltevio.Host
                 }
             if (options != null) host.Broadcast("OPTIONS_CHANGED");
         }
+
+        /// <summary>The first name the enum declares for the value (ToString picks any of its aliases).</summary>
+        static string FirstName(Enum value) =>
+            value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).First(f => Equals(f.GetValue(null), value)).Name;
 
         static void PrintEvents(CbtNode operation)
         {
