@@ -16,11 +16,22 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
+        During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
         AfterPoint = AFTER_POINT, // KUKA
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
@@ -43,6 +54,11 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
+        BeforeMove = BEFORE_POINT,
+        AfterMove = AFTER_POINT,
+        Plunge = BEFORE_POINT,
+        Retract = BEFORE_POINT,
         // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
         First = AFTER_POINT,
     }
@@ -51,8 +67,10 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
+        TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
+        SimulationOnly, // Igm welding
         WhenSelected, // Kawasaki welding
     }
 
@@ -82,11 +100,16 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
+        PointToPoint = JOINT, // KUKA CNC
         Joint = JOINT, // Fanuc
-        Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
-        Arc = CIRCULAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
+        CircularVia = CIRCULAR, // Igm
     }
 
     public enum MoveSpace { CARTESIAN, Joint }
@@ -146,12 +169,41 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles; Hanwha, Hiwin, Igm, Crp: the point angles (intrinsic Z, Y', X'').
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+        ZYX = ZyxIntrinsic,
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+        IntrinsicLocal = Rhs,
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+        WhateverItTakes = Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
+        NoneSpecial = Zero,
+    }
+}
+
 namespace Raltevio.Kinematics
 {
     /// <summary>The wrist configuration of a robot pose.</summary>
     public enum WristConfig
     {
         NonFlip,
+        Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
     }
@@ -160,6 +212,9 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
+        Up = UpperElbow, // Slim, Igm
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim
     }
 
     public enum BaseConfig
@@ -168,6 +223,8 @@ namespace Raltevio.Kinematics
         Front, // Fanuc
         Lefty, // Staubli
         Righty, // Staubli
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -197,6 +254,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         RoboticArmTool = 6, // Staubli Lasman
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
+        TcpPreparation = 9, // Igm
     }
 }
 
@@ -216,7 +274,10 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
-        WeldingSpot = 6, // Kawasaki welding: arc spot welds
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
+        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
+        WeldingSpot = 7, // Kawasaki welding: arc spot welds
     }
 }
 
