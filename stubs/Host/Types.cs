@@ -66,6 +66,8 @@ namespace Raltevio.Rise.Event
         PrimaryEventIndex = BEFORE_POINT,
         AuxiliaryEventIndex = AFTER_POINT,
         All = BEFORE_POINT | INLINE | AFTER_POINT,
+        // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
+        First = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -77,6 +79,7 @@ namespace Raltevio.Rise.Event
         Code, // Staubli Lasman
         SimulationOnly, // Igm welding
         BeforeOrAfter, // KUKA wire arc additive manufacturing
+        WhenSelected, // Kawasaki welding
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -148,6 +151,10 @@ namespace Raltevio.Device.Path.Types
         ContinuousArcFlag = 2, // Fanuc
         ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
         ContinuousLinearFlag = 4, // Fanuc
+        // Kawasaki welding: the weld state its post keeps from point to point.
+        WeldStart = 5,
+        WeldContinued = 6,
+        WeldComplete = 7,
     }
     public enum PathType { Event }
 }
@@ -290,6 +297,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
+        WeldingSpot = 7, // Kawasaki welding: arc spot welds
     }
 }
 
