@@ -124,11 +124,11 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
     public static partial class PointManager
     {
         /// <summary>Files the event in the point's list before it, inline, or after it, as the index says.</summary>
-        public static PathNode AddEventToPathPoint(Rise.Event.Event e, EventIndex index, PathNode point, CbtNode operation)
+        public static PathNode AddEventToPathPoint(Rise.Event.Event ev, EventIndex eventIndex, PathNode point, CbtNode operation)
         {
-            if (index == EventIndex.BEFORE_POINT) point.EventListBefore.Add(e);
-            else if (index == EventIndex.AFTER_POINT) point.EventListAfter.Add(e);
-            else point.EventListInline.Add(e);
+            if (eventIndex == EventIndex.BEFORE_POINT) point.EventListBefore.Add(ev);
+            else if (eventIndex == EventIndex.AFTER_POINT) point.EventListAfter.Add(ev);
+            else point.EventListInline.Add(ev);
             return point;
         }
 

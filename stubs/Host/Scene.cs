@@ -44,6 +44,13 @@ namespace Raltevio.Host
             return n.Length == 3 ? new Vector3(n[0], n[1], n[2]) : default;
         }
 
+        /// <summary>The frame an element gives by its pos and rot (degrees about the fixed X, Y and Z axes).</summary>
+        static Matrix4X4 Frame(XElement e)
+        {
+            var rotation = Numbers(Attr(e, "rot", "0,0,0"));
+            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) };
+        }
+
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
             e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
 
@@ -56,7 +63,8 @@ namespace Raltevio.Host
             var cellXml = xml.Element("Cell") ?? new XElement("Cell");
             var cell = scene.Cell = scene.Root.AddChild(new CbtNode("Cell"));
             cell.Components["Cell"] = cellXml.Elements("CustomValue").ToDictionary(c => Attr(c, "name"), c => Attr(c, "value"));
-            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name") }).ToDictionary(t => t.Number);
+            var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name"), Frame = Frame(t) }).ToDictionary(t => t.Number);
+            cell.Components["UserFrames"] = cellXml.Elements("UserFrame").ToDictionary(u => int.Parse(Attr(u, "number")), u => Frame(u));
             foreach (var m in cellXml.Elements("Manipulator"))
             {
                 var manipulator = cell.AddChild(new CbtNode(Attr(m, "name")));
@@ -97,6 +105,8 @@ namespace Raltevio.Host
                             ApplicationType = Enum(o, "application", ApplicationType.None),
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
+                            UserFrameNumber = int.Parse(Attr(o, "userFrame", "0")),
+                            TouchSensingOperation = Attr(o, "touchSensing"),
                         };
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
@@ -119,18 +129,18 @@ namespace Raltevio.Host
             PathNode previous = null;
             foreach (var p in operation.Elements("Point"))
             {
-                var rotation = Numbers(Attr(p, "rot", "0,0,0"));
                 var point = new PathNode
                 {
                     Move = Enum(p, "move", MoveType.LINEAR),
                     Motion = Enum(p, "motion", DeviceMotionType.LINEAR),
                     Space = Enum(p, "space", MoveSpace.CARTESIAN),
-                    Frame = new Matrix4X4 { Position = Vector(Attr(p, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) },
+                    Frame = Frame(p),
                     Joints = Numbers(Attr(p, "joints")),
                     Feed = double.Parse(Attr(p, "feed", "0"), CultureInfo.InvariantCulture),
                     Configuration = Attr(p, "config"),
                     Flag = Enum(p, "flag", PathFlag.None),
                     ArcMiddle = Attr(p, "arcMiddle") == "true",
+                    PlacedEvents = p.Elements("Event").ToList(),
                 };
                 // The direction of the move that reaches the point, unless the scene gives it.
                 var move = previous == null ? default : point.Frame.Position - previous.Frame.Position;

@@ -85,6 +85,7 @@ namespace Raltevio.Host
             Console.WriteLine($"delegates: pre {registered.PreProcessorDelegate != null}, main {registered.MainProcessorDelegate != null}, simulation {registered.SimulationProcessorDelegate != null}, post {registered.PostProcessorDelegate != null}");
 
             LoadMenus(scene, registered, folder);
+            scene.PlaceEvents();
             ApplyOptions(scene, host);
 
             var started = DateTime.Now;

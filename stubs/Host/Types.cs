@@ -18,9 +18,28 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
+        AtPoint = INLINE,
+        End = INLINE,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        // Abb: force control adds its events at Second, declares OperationInOperationOutput and reads them at BeforePoint.
+        Second = BEFORE_POINT,
+        OperationInOperationOutput = BEFORE_POINT,
+        BeforePoint = BEFORE_POINT,
+        AfterPoint = AFTER_POINT,
+        // Abb: Command and Comment are valid at First and Third.
+        First = BEFORE_POINT,
+        Third = AFTER_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        // Abb
+        None,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -41,10 +60,29 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        // Abb
+        Joint = JOINT,
+        Linear = LINEAR,
+        Circular = CIRCULAR,
+        Pause,
+    }
     public enum MoveSpace { CARTESIAN, Joint }
     public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        // Abb
+        Sense,
+        Pause,
+    }
     public enum PathType { Event }
 }
 
@@ -83,7 +121,16 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        // Abb
+        ArcWelding,
+        VisionTouchSensing,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

@@ -33,26 +33,17 @@ namespace Raltevio.Processor.Abb.ForceControl.MainProcessor
             // not to whatever the base method returns.
             base.EditFirstPointOfContact(operation, point);
 
-            // All four values are read with forceThresholdMode set, so the start event carries the
-            // threshold-mode forces.
+            // The start event carries the operation's force components and threshold.
             point = PointManager.AddEventToPathPoint(
                 ev: new FCPress1LStart()
                 {
-                    FxValue = AbbForceControlProcessMenu.GetForceX(
-                        operation: operation,
-                        forceThresholdMode: true),
+                    FxValue = AbbForceControlProcessMenu.GetForceX(operation),
 
-                    FyValue = AbbForceControlProcessMenu.GetForceY(
-                        operation: operation,
-                        forceThresholdMode: true),
+                    FyValue = AbbForceControlProcessMenu.GetForceY(operation),
 
-                    FzValue = AbbForceControlProcessMenu.GetForceZ(
-                        operation: operation,
-                        forceThresholdMode: true),
+                    FzValue = AbbForceControlProcessMenu.GetForceZ(operation),
 
-                    ForceThreshold = AbbForceControlProcessMenu.GetForceThreshold(
-                        operation: operation,
-                        forceThresholdMode: true),
+                    ForceThreshold = AbbForceControlProcessMenu.GetForceThreshold(operation),
                 }, 
                 eventIndex: Rise.Event.EventIndex.Second,
                 point: point,

@@ -61,7 +61,7 @@ namespace Raltevio.Processor.Abb.Default.DeviceMenus.ProcessorSwitches
         /// With useCache, the first read parses the stored string and caches the int; later reads
         /// return the cached int without touching the store.
         /// </summary>
-        internal static int GetMaximumNumberOfPointsPerFile(CbtNode node, bool useCache = true)
+        internal static int GetMaximumNumberOfPointsPerFile(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {

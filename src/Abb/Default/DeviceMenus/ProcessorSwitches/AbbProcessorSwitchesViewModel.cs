@@ -1,6 +1,5 @@
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu.Model;
-using Raltevio.Rise.ApplicationLayer.ExternalMenu.Model.Decorator;
 using System.Collections.Generic;
 
 namespace Raltevio.Processor.Abb.Default.DeviceMenus.ProcessorSwitches

@@ -2,7 +2,6 @@ namespace Raltevio.Processor.Abb.Default.Processes.Events
 {
     using System.Runtime.Serialization;
 
-    using Raltevio.PathEngine;
     using Raltevio.Rise.Event;
 
     [DataContract(Name = "AbbCommand")]

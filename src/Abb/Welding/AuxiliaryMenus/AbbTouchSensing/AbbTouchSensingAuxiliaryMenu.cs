@@ -38,7 +38,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbTouchSensing
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The displacementFrameNumber.</returns>
-        internal static int GetDisplacementFrameNumber(CbtNode node, bool useCache = true)
+        internal static int GetDisplacementFrameNumber(this CbtNode node, bool useCache = true)
         {
             // A cached null is treated as a miss, and the value is read from the menu again.
             if (useCache)
@@ -68,7 +68,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbTouchSensing
         /// <param name="value">The displacementFrameNumber.</param>
         /// <param name="useCache">If true, the value will be set to the Cache AND to the global ExternalMenuManager.
         /// If false, no update of the Cache will be done</param>
-        internal static void SetDisplacementFrameNumber(CbtNode node, int value, bool useCache = true)
+        internal static void SetDisplacementFrameNumber(this CbtNode node, int value, bool useCache = true)
         {
             // The number is written as text and read back with int.Parse in the getter.
             ExternalMenuManager.SetUserValueForProcessor(node, "{FE8C9043-6D26-4C59-906E-D604B8697430}", value.ToString());

@@ -44,7 +44,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The seamdataTemplate.</returns>
-        internal static string GetSeamdataTemplate(CbtNode node, bool useCache = true)
+        internal static string GetSeamdataTemplate(this CbtNode node, bool useCache = true)
         {
             // A cached null counts as a miss, so a null value from the menu is read again on every
             // call.
@@ -97,7 +97,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The welddataTemplate.</returns>
-        internal static string GetWelddataTemplate(CbtNode node, bool useCache = true)
+        internal static string GetWelddataTemplate(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -140,7 +140,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The isWeavingEnabled.</returns>
-        internal static bool GetIsWeavingEnabled(CbtNode node, bool useCache = true)
+        internal static bool GetIsWeavingEnabled(this CbtNode node, bool useCache = true)
         {
             // Reads and writes for this flag use the same key, so a value set here is what the
             // getter returns.
@@ -190,7 +190,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The weavedataTemplate.</returns>
-        internal static string GetWeavedataTemplate(CbtNode node, bool useCache = true)
+        internal static string GetWeavedataTemplate(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -233,7 +233,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The isTrackingEnabled.</returns>
-        internal static bool GetIsTrackingEnabled(CbtNode node, bool useCache = true)
+        internal static bool GetIsTrackingEnabled(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -278,7 +278,7 @@ namespace Raltevio.Processor.Abb.Welding.AuxiliaryMenus.AbbWelding
         /// <param name="useCache">If true, the value will be read from the Cache if it is already defined and no reading will be done on the SMS box.
         /// If false, the value will be read through the global ExternalMenuManager</param>
         /// <returns>The trackdataTemplate.</returns>
-        internal static string GetTrackdataTemplate(CbtNode node, bool useCache = true)
+        internal static string GetTrackdataTemplate(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {

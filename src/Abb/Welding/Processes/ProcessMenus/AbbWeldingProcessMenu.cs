@@ -23,7 +23,7 @@ namespace Raltevio.Processor.Abb.Welding.Processes.ProcessMenus
         /// <summary>
         /// Parsed as int; an empty stored value throws on the first read.
         /// </summary>
-        internal static int GetDisplacementFrameNumberingMethod(CbtNode node, bool useCache = true)
+        internal static int GetDisplacementFrameNumberingMethod(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -58,7 +58,7 @@ namespace Raltevio.Processor.Abb.Welding.Processes.ProcessMenus
         /// <summary>
         /// This one is text, so nothing is parsed; an empty string is returned and cached as it is.
         /// </summary>
-        internal static string GetDisplacementFramePrefix(CbtNode node, bool useCache = true)
+        internal static string GetDisplacementFramePrefix(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -91,7 +91,7 @@ namespace Raltevio.Processor.Abb.Welding.Processes.ProcessMenus
         /// <summary>
         /// The start number is stored as text and parsed on each uncached read.
         /// </summary>
-        internal static int GetDisplacementFrameStartNumber(CbtNode node, bool useCache = true)
+        internal static int GetDisplacementFrameStartNumber(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
@@ -121,7 +121,7 @@ namespace Raltevio.Processor.Abb.Welding.Processes.ProcessMenus
         /// <summary>
         /// Int setting with a string setter, as with the numbering method.
         /// </summary>
-        internal static int GetDisplacementFrameDeclaration(CbtNode node, bool useCache = true)
+        internal static int GetDisplacementFrameDeclaration(this CbtNode node, bool useCache = true)
         {
             if (useCache)
             {
