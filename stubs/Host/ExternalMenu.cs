@@ -83,6 +83,9 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
         {
             for (var n = node; n != null; n = n.Parent)
                 if (Values(n) != null && Values(n).TryGetValue(guid, out var value)) return value;
+            // The cell holds the device menus' values, though it is no ancestor of the setups.
+            var cell = Host.Scene.Current?.Cell;
+            if (cell != null && Values(cell) != null && Values(cell).TryGetValue(guid, out var cellValue)) return cellValue;
             return Menus.Values.SelectMany(m => m.Fields).FirstOrDefault(f => f.Guid == guid)?.Default;
         }
 
