@@ -97,11 +97,8 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
 
         public static IEnumerable<Joint> GetManipulatorJoints(CbtNode manipulator) => manipulator.Get<List<Joint>>("Manipulator");
 
-        public static IDictionary<string, string> GetCellCustomValues(CbtNode cell)
-        {
-            var values = cell.Get<Dictionary<string, string>>("Cell");
-            return values.Count == 0 ? null : new Dictionary<string, string>(values);
-        }
+        /// <summary>A copy of the cell's custom values, empty when it has none (the Fanuc post reads it unchecked).</summary>
+        public static IDictionary<string, string> GetCellCustomValues(CbtNode cell) => new Dictionary<string, string>(cell.Get<Dictionary<string, string>>("Cell"));
     }
 
     public static partial class SceneManager
@@ -141,7 +138,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         public static bool IsArcMiddlePoint(PathNode point) => point.ArcMiddle;
         public static double JointValue(PathNode point, int index) => point.Joints[index];
         public static Matrix4X4 PathPointFrameInUserFrame(PathNode point, CbtNode operation, CbtNode scene) => point.Frame.Clone();
-        public static Feedrate Feedrate(PathNode point) => new Feedrate { LinearFeedrate = point.Feed };
+        public static Feedrate Feedrate(PathNode point) => new Feedrate { LinearFeedrate = (float)point.Feed };
         public static Vector3 Position(PathNode point) => point.Frame.Position;
     }
 

@@ -18,16 +18,32 @@ namespace Raltevio.Rise.Event
         InterruptPointPositionReached = BEFORE_POINT,
         During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
+        Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
         // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
         AtPoint = INLINE,
         End = INLINE,
-        Before = BEFORE_POINT,
-        After = AFTER_POINT,
         // Abb: force control adds its events at Second, declares OperationInOperationOutput and reads them at BeforePoint.
         Second = BEFORE_POINT,
         OperationInOperationOutput = BEFORE_POINT,
-        BeforePoint = BEFORE_POINT,
-        AfterPoint = AFTER_POINT,
         // Abb: Command and Comment are valid at First and Third.
         First = BEFORE_POINT,
         Third = AFTER_POINT,
@@ -37,8 +53,8 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
-        // Abb
-        None,
+        Operation,
+        None, // Abb
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -67,28 +83,52 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        // Abb
-        Joint = JOINT,
-        Linear = LINEAR,
-        Circular = CIRCULAR,
-        Pause,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Pause = 5, // Abb
     }
+
     public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
+    }
+
     public enum PathFlag
     {
         None,
         Contact,
-        // Abb
-        Sense,
-        Pause,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+        Sense = 5, // Abb
+        Pause = 6, // Abb
     }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Revolute = ROTARY, // Fanuc
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -104,6 +144,29 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
+    {
+        NonFlip,
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+    }
+
+    public enum ElbowConfig
+    {
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
+    }
+
+    public enum BaseConfig
+    {
+        Back, // Fanuc
+        Front, // Fanuc
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -116,20 +179,37 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        HOME = HomeUserFrame,
+        TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
         Tool,
         Weld,
         RemoteWeld,
-        // Abb
-        ArcWelding,
-        VisionTouchSensing,
+        Welding,
+        WeldingWithTouchSensing,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
+        TouchSensing = Weld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        ArcWelding = Welding, // Abb
+        VisionTouchSensing = TouchSensing, // Abb
     }
 }
 

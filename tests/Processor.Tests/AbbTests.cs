@@ -192,7 +192,7 @@ namespace Processor.Tests
                 weld.AddAfterSelf(new XElement(weld) { Name = "Operation" });
                 var second = xml.Descendants("Operation").Last();
                 second.SetAttributeValue("name", "Weld2");
-                second.SetAttributeValue("touchSensing", "Weld");
+                second.SetAttributeValue("touchOperation", "Weld");
             });
             var module = lines("W1.MOD");
 
