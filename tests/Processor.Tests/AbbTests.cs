@@ -102,9 +102,10 @@ namespace Processor.Tests
         [Fact]
         public void AMaximumNumberOfPointsSplitsTheProgramIntoSubModulesThatTheMainModuleCalls()
         {
-            var (run, lines) = Post("AbbDefault.xml", Menu("Cell", "AbbProcessorSwitches", "MaximumNumberOfPointsPerFile", "3", "SubprogramSuffix", "S", "ToolDataOutputType", "1"));
+            var (run, lines) = Post("AbbDefault.xml", Menu("Cell", "AbbProcessorSwitches", "MaximumNumberOfPointsPerFile", "3", "SubprogramSuffix", "S", "MultiFileDirectory", "subs", "ToolDataOutputType", "1"));
 
-            Assert.Equal(new[] { "output/P1.MOD", "output/P1S1.MOD", "output/P1S2.MOD", "output/P1S3.MOD" }, run.Result.Files.Select(f => f.Replace('\\', '/')));
+            // The sub-modules go into the multi-file directory of the output folder.
+            Assert.Equal(new[] { "output/P1.MOD", "output/subs/P1S1.MOD", "output/subs/P1S2.MOD", "output/subs/P1S3.MOD" }, run.Result.Files.Select(f => f.Replace('\\', '/')));
             // The declarations gathered in the sub-modules go into the main module.
             Assert.Equal(new[]
             {

@@ -87,12 +87,11 @@ namespace Raltevio.Processor.Common.Default.PostProcessor
 				throw new ArgumentException("This destination folder is empty.");
 			}
 			
-			// RelativePath is joined here and again in GenerateFile and for each child, so nested
-			// paths repeat at every level.
-			GenerateFile(Path.Combine(folderPath, RelativePath));
+			// Each file's RelativePath is joined once, in GenerateFile, to the same output folder.
+			GenerateFile(folderPath);
 			foreach (var child in Children)
 			{
-				child.GenerateFiles(Path.Combine(folderPath, child.RelativePath));
+				child.GenerateFiles(folderPath);
 			}
 		}
 
