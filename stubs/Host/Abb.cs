@@ -1,4 +1,4 @@
-// Stand-in for the host members the Abb part calls: event look-ups on a point and the extension forms of the operation managers.
+// Stand-in for the host members the Abb part calls: event look-ups on a point and the extension forms of the operation manager.
 using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.PathEngine;
@@ -11,11 +11,6 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         /// <summary>Whether the point's list at that index holds an event of type T.</summary>
         public static bool HasEvent<T>(PathNode point, EventIndex eventIndex) where T : Rise.Event.Event =>
             (eventIndex == EventIndex.BEFORE_POINT ? point.EventListBefore : eventIndex == EventIndex.AFTER_POINT ? point.EventListAfter : point.EventListInline).OfType<T>().Any();
-    }
-
-    public static partial class PathNodeExtensions
-    {
-        public static PathNode Events(this PathNode point) => PointManager.Events(point);
     }
 
     public static partial class OperationNodeExtensions

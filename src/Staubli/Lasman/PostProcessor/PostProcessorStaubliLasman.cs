@@ -4,7 +4,6 @@ using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Device.Component;
 using Raltevio.Math.Algebra;
-using static Raltevio.Processor.Common.Default.PostProcessor.UserNotification;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Staubli.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Staubli.Default.PostProcessor;
@@ -95,19 +94,17 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
             var ret = true;
             if (!IsExternalAxesNameValid())
             {
-                NotifyUser("ERROR: The rail/rotary axes names in the cell are not valid. The ID must follow Stäubli convention: R1, R2, E1, E2, E3. Posting will be stopped.", treatAsSevereError: true, goingToContinue: false);
+                NotifyUser("ERROR: The rail/rotary axes names in the cell are not valid. The ID must follow Stäubli convention: R1, R2, E1, E2, E3. Posting will be stopped.", true);
                 ret = false;
             }
 
             if (IsMultiToolProgram)
             {
-                NotifyUser("ERROR: A Lasman program can only contain one Tool Frame", treatAsSevereError: false, goingToContinue: true);
-                ret = false;
+                NotifyUser("ERROR: A Lasman program can only contain one Tool Frame");
             }
             if (ProgramManager.GetOperationNodes(ProgramNode).Select(op => OperationManager.GetUserFrame(op).Number).Distinct().Count() != 1)
             {
-                NotifyUser("ERROR: A Lasman program can only contain one User Frame", treatAsSevereError: false, goingToContinue: true);
-                ret = false;
+                NotifyUser("ERROR: A Lasman program can only contain one User Frame");
             }
             return ret;
         }
@@ -336,26 +333,24 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
         internal virtual string FormatExternalAxesLasman(PathEngine.PathNode point)
         {
             var externalAxesValues = string.Empty;
-            var traverseAxesNames = new[] { "E1", "E2", "E3" };
-            var rotateAxesNames = new[] { "R1", "R2" };
             var traverseCounter = 0;
             var rotateCounter = 0;
 
-            // Rails are numbered E1, E2, E3 and rotaries R1, R2 in collection order. They are
-            // looked up by those names in JointFormat. A name missing from JointFormat leaves an
-            // empty value, but its comma is still written, so the field count stays the same. For
-            // example, one rail and one rotary give "e1,r1".
+            // Rails (E1, E2, E3) and rotaries (R1, R2) are looked up by their own names in
+            // JointFormat. A name missing from JointFormat leaves an empty value, but its comma is
+            // still written, so the field count stays the same. For example, one rail and one
+            // rotary give "e1,r1".
             foreach (Joint rail in Rails)
             {
                 externalAxesValues +=
-                    $"{(traverseCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(traverseAxesNames[traverseCounter], out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
+                    $"{(traverseCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rail.Name, out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
                 traverseCounter++;
             }
 
             foreach (Joint rotary in Rotaries)
             {
                 externalAxesValues +=
-                    $"{(traverseCounter > 0 || rotateCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rotateAxesNames[rotateCounter], out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
+                    $"{(traverseCounter > 0 || rotateCounter > 0 ? "," : string.Empty)}{(JointFormat.TryGetValue(rotary.Name, out var jointIndex) ? FormatManagerStaubli.Formatted(PointManager.JointValue(point, jointIndex)) : string.Empty)}";
                 rotateCounter++;
             }
 
