@@ -16,7 +16,8 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
+        During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
@@ -53,6 +54,11 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
+        BeforeMove = BEFORE_POINT,
+        AfterMove = AFTER_POINT,
+        Plunge = BEFORE_POINT,
+        Retract = BEFORE_POINT,
         // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
         AtPoint = INLINE,
         End = INLINE,
@@ -71,6 +77,7 @@ namespace Raltevio.Rise.Event
         TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
+        SimulationOnly, // Igm welding
         None, // Abb
     }
 
@@ -100,14 +107,16 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
+        PointToPoint = JOINT, // KUKA CNC
         Joint = JOINT, // Fanuc
-        Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
-        Arc = CIRCULAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
+        CircularVia = CIRCULAR, // Igm
         Pause = 5, // Abb
     }
 
@@ -166,12 +175,41 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles; Hanwha, Hiwin, Igm, Crp: the point angles (intrinsic Z, Y', X'').
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+        ZYX = ZyxIntrinsic,
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+        IntrinsicLocal = Rhs,
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+        WhateverItTakes = Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
+        NoneSpecial = Zero,
+    }
+}
+
 namespace Raltevio.Kinematics
 {
     /// <summary>The wrist configuration of a robot pose.</summary>
     public enum WristConfig
     {
         NonFlip,
+        Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
     }
@@ -180,7 +218,7 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
-        Up = UpperElbow, // Slim
+        Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
         Above = UpperElbow, // Slim
     }
@@ -222,6 +260,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         RoboticArmTool = 6, // Staubli Lasman
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
+        TcpPreparation = 9, // Igm
     }
 }
 
@@ -243,7 +282,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
-        ArcWelding = Welding, // Abb
+        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
         VisionTouchSensing = TouchSensing, // Abb
     }
 }
