@@ -68,6 +68,14 @@ namespace Raltevio.Rise.Event
         All = BEFORE_POINT | INLINE | AFTER_POINT,
         // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
         First = AFTER_POINT,
+        // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
+        AtPoint = INLINE,
+        End = INLINE,
+        // Abb: force control adds its events at Second, declares OperationInOperationOutput and reads them at BeforePoint.
+        Second = BEFORE_POINT,
+        OperationInOperationOutput = BEFORE_POINT,
+        // Abb: Command and Comment are valid at First and Third (First is Kawasaki's, after the point).
+        Third = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -80,6 +88,7 @@ namespace Raltevio.Rise.Event
         SimulationOnly, // Igm welding
         BeforeOrAfter, // KUKA wire arc additive manufacturing
         WhenSelected, // Kawasaki welding
+        None, // Abb
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -118,6 +127,7 @@ namespace Raltevio.Device.Path.Types
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
         CircularVia = CIRCULAR, // Igm
+        Pause = 5, // Abb
     }
 
     public enum MoveSpace
@@ -155,6 +165,8 @@ namespace Raltevio.Device.Path.Types
         WeldStart = 5,
         WeldContinued = 6,
         WeldComplete = 7,
+        Sense = 8, // Abb
+        Pause = 9, // Abb
     }
     public enum PathType { Event }
 }
@@ -298,6 +310,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
         WeldingSpot = 7, // Kawasaki welding: arc spot welds
+        VisionTouchSensing = TouchSensing, // Abb
     }
 }
 
