@@ -64,7 +64,7 @@ namespace Raltevio.Host
             var cell = scene.Cell = scene.Root.AddChild(new CbtNode("Cell"));
             cell.Components["Cell"] = cellXml.Elements("CustomValue").ToDictionary(c => Attr(c, "name"), c => Attr(c, "value"));
             var tools = cellXml.Elements("Tool").Select(t => new Tool { Number = int.Parse(Attr(t, "number")), Name = Attr(t, "name"), Frame = Frame(t) }).ToDictionary(t => t.Number);
-            var userFrames = cellXml.Elements("UserFrame").Select(u => new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) }).ToDictionary(u => u.Number);
+            var userFrames = cellXml.Elements("UserFrame").Select(u => new Rise.BaseClasses.Settings.UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u), IsDynamic = Attr(u, "dynamic") == "true" }).ToDictionary(u => u.Number);
             if (!userFrames.ContainsKey(0)) userFrames[0] = new Rise.BaseClasses.Settings.UserFrame(); // one reference frame, shared
             foreach (var m in cellXml.Elements("Manipulator"))
             {
