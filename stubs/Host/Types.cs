@@ -68,6 +68,10 @@ namespace Raltevio.Rise.Event
         All = BEFORE_POINT | INLINE | AFTER_POINT,
         // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
         First = AFTER_POINT,
+        // Universal Robots: the post reads BeforeAnyPath (before), BeforeTargetPoint (inline: where its main adds Blend and its OutputInlineEvent takes it) and AfterTargetPoint.
+        BeforeAnyPath = BEFORE_POINT,
+        BeforeTargetPoint = INLINE,
+        AfterTargetPoint = AFTER_POINT,
         // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
         AtPoint = INLINE,
         End = INLINE,
@@ -89,6 +93,7 @@ namespace Raltevio.Rise.Event
         BeforeOrAfter, // KUKA wire arc additive manufacturing
         WhenSelected, // Kawasaki welding
         None, // Abb
+        InputEvent, // Universal Robots
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -128,6 +133,7 @@ namespace Raltevio.Device.Path.Types
         CircularMove = CIRCULAR, // Slim
         CircularVia = CIRCULAR, // Igm
         Pause = 5, // Abb
+        Rapid = RapidJoint, // Techman
     }
 
     public enum MoveSpace

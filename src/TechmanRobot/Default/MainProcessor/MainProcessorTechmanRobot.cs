@@ -22,7 +22,7 @@ namespace Raltevio.Processor.TechmanRobot.Default.MainProcessor
             if (!match.Success)
             {
                 // Only a warning; processing still continues through the base call.
-                NotifyUser("WARNING: Program name contains invalid characters in " + programName, componentIsWarning: true);
+                NotifyUser("WARNING: Program name contains invalid characters in " + programName);
             }
             base.EditFirstOperation(operation);
         }
@@ -34,7 +34,7 @@ namespace Raltevio.Processor.TechmanRobot.Default.MainProcessor
             {
                 if (PointManager.MoveType(point) == MoveType.Arc)
                 {
-                    NotifyUser("WARNING: Arc motion is not supported in " + OperationManager.GetOperationName(operation), componentIsWarning: true);
+                    NotifyUser("WARNING: Arc motion is not supported in " + OperationManager.GetOperationName(operation));
                     break;
                 }
             }

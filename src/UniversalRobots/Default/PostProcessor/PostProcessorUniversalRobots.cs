@@ -328,7 +328,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
             // Cartesian moves use TCP acceleration and linear feedrate (mm to m, e.g. 250 mm/s
             // gives v=0.25). Joint moves convert joint acceleration and speed from degrees to
             // radians.
-            if (PointManager.MoveType(point) == Device.Path.Types.MoveType.Cartesian) //If the point move type is CARTESIAN, then we are in "lin" and "circ" move:
+            if (PointManager.MoveType(point) is Device.Path.Types.MoveType.Linear or Device.Path.Types.MoveType.Circular) //If the point move type is CARTESIAN, then we are in "lin" and "circ" move:
             {
                 motionParameters = String.Format("a={0}, v={1:0.#####}, r={2}",
                     UniversalRobotsMotionSettings.GetTcpPathAcceleration(operationNode, true),
