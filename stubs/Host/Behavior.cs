@@ -121,7 +121,12 @@ namespace Raltevio.Wpf.ViewModels.Form
 
 namespace Raltevio.Wpf.Controls
 {
-    public enum MessageWindowResult { OK, CANCEL }
+    public enum MessageWindowResult
+    {
+        OK,
+        CANCEL,
+        Cancel = CANCEL,
+    }
 
     /// <summary>No UI here: the text is printed and the answer is that of a user who confirms.</summary>
     public static partial class MessageWindow

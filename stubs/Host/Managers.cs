@@ -141,7 +141,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         public static bool IsArcMiddlePoint(PathNode point) => point.ArcMiddle;
         public static double JointValue(PathNode point, int index) => point.Joints[index];
         public static Matrix4X4 PathPointFrameInUserFrame(PathNode point, CbtNode operation, CbtNode scene) => point.Frame.Clone();
-        public static Feedrate Feedrate(PathNode point) => new Feedrate { LinearFeedrate = point.Feed };
+        public static Feedrate Feedrate(PathNode point) => new Feedrate { LinearFeedrate = (float)point.Feed };
         public static Vector3 Position(PathNode point) => point.Frame.Position;
     }
 

@@ -42,7 +42,7 @@ namespace Raltevio.PathEngine
 
     public partial class Feedrate
     {
-        public double LinearFeedrate { get; set; }
+        public float LinearFeedrate { get; set; }
     }
 
     public partial class PathEngine

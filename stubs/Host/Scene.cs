@@ -5,17 +5,20 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Raltevio.ComponentBasedTree;
+using Raltevio.Device;
 using Raltevio.Device.Component;
 using Raltevio.Device.Component.Types;
 using Raltevio.Device.Path.Types;
 using Raltevio.Math.Algebra;
 using Raltevio.PathEngine;
+using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Operation;
 using Raltevio.Rise.BaseClasses.Operation.Types;
 using Raltevio.Rise.BaseClasses.Robot;
 using Raltevio.Rise.BaseClasses.Setup;
 using Raltevio.Rise.BaseClasses.Tool;
+using Raltevio.Rise.Event;
 
 namespace Raltevio.Host
 {
@@ -64,10 +67,14 @@ namespace Raltevio.Host
                 {
                     Name = Attr(j, "name"),
                     AxisType = Enum(j, "axis", AxisType.ROTARY),
-                    Group = int.Parse(Attr(j, "group", "1")),
+                    Group = int.TryParse(Attr(j, "group", "1"), out var group) ? group : 0,
+                    GroupNumber = Attr(j, "group", "1"),
                 }).ToList();
                 if (Attr(m, "robot") == "true") manipulator.Components["Robot"] = true;
+                manipulator.Components["Frame"] = Frame(m);
             }
+            var userFrames = cellXml.Elements("UserFrame").ToDictionary(u => int.Parse(Attr(u, "number")), u => new UserFrame { Number = int.Parse(Attr(u, "number")), Frame = Frame(u) });
+            var tcpFrames = cellXml.Elements("Tcp").ToDictionary(t => int.Parse(Attr(t, "id")), Frame);
             scene.ReadMenus(cellXml, cell);
 
             foreach (var s in xml.Elements("Setup"))
@@ -98,6 +105,10 @@ namespace Raltevio.Host
                             Tool = tools.TryGetValue(int.Parse(Attr(o, "tool", "0")), out var tool) ? tool : null,
                             TcpId = int.Parse(Attr(o, "tcp", "0")),
                         };
+                        // A user frame the cell doesn't place sits at the world origin.
+                        var number = int.Parse(Attr(o, "userFrame", "0"));
+                        data.UserFrame = userFrames.TryGetValue(number, out var userFrame) ? userFrame : userFrames[number] = new UserFrame { Number = number };
+                        data.TcpFrame = tcpFrames.TryGetValue(data.TcpId, out var tcpFrame) ? tcpFrame : new Matrix4X4();
                         operation.Components["Operation"] = data;
                         scene.Operations.Add(operation);
                         scene.ReadMenus(o, operation);
@@ -105,6 +116,9 @@ namespace Raltevio.Host
                     }
                 }
             }
+            // Touch sensing references, by operation name, once every operation is read.
+            foreach (var o in xml.Descendants("Operation").Where(o => o.Attribute("touch") != null))
+                scene.Operations.First(op => op.Name == Attr(o, "name")).Get<OperationData>("Operation").TouchSensingOperation = scene.Operations.First(op => op.Name == Attr(o, "touch"));
             return Current = scene;
         }
 
@@ -119,24 +133,45 @@ namespace Raltevio.Host
             PathNode previous = null;
             foreach (var p in operation.Elements("Point"))
             {
-                var rotation = Numbers(Attr(p, "rot", "0,0,0"));
                 var point = new PathNode
                 {
                     Move = Enum(p, "move", MoveType.LINEAR),
                     Motion = Enum(p, "motion", DeviceMotionType.LINEAR),
                     Space = Enum(p, "space", MoveSpace.CARTESIAN),
-                    Frame = new Matrix4X4 { Position = Vector(Attr(p, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) },
+                    Frame = Frame(p),
                     Joints = Numbers(Attr(p, "joints")),
                     Feed = double.Parse(Attr(p, "feed", "0"), CultureInfo.InvariantCulture),
                     Configuration = Attr(p, "config"),
                     Flag = Enum(p, "flag", PathFlag.None),
                     ArcMiddle = Attr(p, "arcMiddle") == "true",
+                    IsTouchSensingPoint = Attr(p, "touchSensing") == "true",
                 };
                 // The direction of the move that reaches the point, unless the scene gives it.
                 var move = previous == null ? default : point.Frame.Position - previous.Frame.Position;
                 point.Direction = p.Attribute("dir") != null ? Vector(Attr(p, "dir")) : move == default ? default : new Vector3(move.X / move.Length, move.Y / move.Length, move.Z / move.Length);
                 previous = engine.Add(point);
+                foreach (var e in p.Elements("Event")) AddEvent(e, point);
             }
+        }
+
+        /// <summary>A frame from pos and rot (degrees about the fixed X, Y, Z axes).</summary>
+        static Matrix4X4 Frame(XElement e)
+        {
+            var rotation = Numbers(Attr(e, "rot", "0,0,0"));
+            return new Matrix4X4 { Position = Vector(Attr(e, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) };
+        }
+
+        /// <summary>A user's event on the point: its type by full name, its properties by name, filed at its index (else where it is valid).</summary>
+        static void AddEvent(XElement e, PathNode point)
+        {
+            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(Attr(e, "type"))).First(t => t != null);
+            var created = (Event)Activator.CreateInstance(type);
+            foreach (var a in e.Attributes().Where(a => a.Name != "type" && a.Name != "index"))
+            {
+                var property = type.GetProperty(a.Name.LocalName);
+                property.SetValue(created, property.PropertyType.IsEnum ? System.Enum.Parse(property.PropertyType, a.Value) : Convert.ChangeType(a.Value, property.PropertyType, CultureInfo.InvariantCulture));
+            }
+            PointManager.AddEventToPathPoint(created, Enum(e, "index", created.ValidEventIndexes), point, null);
         }
     }
 }

@@ -16,11 +16,30 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
         InterruptPointInProximityReached = AFTER_POINT,
+        // Motoman: the post reads BeforePoint / Inline / AfterPoint; the welding post finds the
+        // markers added at During in the list before the point, so During sits before it.
+        During = BEFORE_POINT,
+        BeforePoint = BEFORE_POINT,
+        Inline = INLINE,
+        AfterPoint = AFTER_POINT,
+        // Motoman: arc, weld and shift events are added at Post / Enter ("on arriving at the point").
+        Post = AFTER_POINT,
+        Enter = AFTER_POINT,
+        Exit = AFTER_POINT,
+        // Motoman: user events are valid at Second ("an insertion just after the segment"), weld events at Fifth.
+        Second = AFTER_POINT,
+        Fifth = AFTER_POINT,
     }
 
-    public enum EventCalculationType { PointsBased, Condition }
+    public enum EventCalculationType
+    {
+        PointsBased,
+        Condition,
+        None,
+        OffLine,
+        Discrete,
+    }
 
     /// <summary>A point event; ToString is its command text.</summary>
     [DataContract(Name = "Event")]
@@ -41,16 +60,55 @@ namespace Raltevio.Rise.Event
 
 namespace Raltevio.Device.Path.Types
 {
-    public enum MoveType { JOINT, LINEAR, CIRCULAR, ArcNext, RapidJoint }
-    public enum MoveSpace { CARTESIAN, Joint }
-    public enum DeviceMotionType { JOINT_SPACE, JOINT, LINEAR, CIRCULAR, SPLINE, SPLINE_POINT }
-    public enum PathFlag { None, Contact }
+    public enum MoveType
+    {
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        ArcNext,
+        RapidJoint,
+        Joint = JOINT,
+        Linear = LINEAR,
+        Circular = CIRCULAR,
+    }
+
+    public enum MoveSpace
+    {
+        CARTESIAN,
+        Joint,
+        JointSpace = Joint,
+    }
+
+    public enum DeviceMotionType
+    {
+        JOINT_SPACE,
+        JOINT,
+        LINEAR,
+        CIRCULAR,
+        SPLINE,
+        SPLINE_POINT,
+        Joint = JOINT,
+    }
+
+    public enum PathFlag
+    {
+        None,
+        Contact,
+        Touch,
+    }
     public enum PathType { Event }
 }
 
 namespace Raltevio.Device.Component.Types
 {
-    public enum AxisType { ROTARY, RAIL }
+    public enum AxisType
+    {
+        ROTARY,
+        RAIL,
+        Rotary = ROTARY,
+        Rail = RAIL,
+        Linear = RAIL,
+    }
 }
 
 namespace Raltevio.Device.Component
@@ -66,6 +124,37 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Kinematics
+{
+    public enum BaseConfig
+    {
+        RIGHTY = 1,
+    }
+
+    public enum ElbowConfig
+    {
+        BELOW = 1,
+    }
+
+    public enum WristConfig
+    {
+        DOWN = 1,
+    }
+}
+
+namespace Raltevio.Math
+{
+    public enum EulerConvention
+    {
+        Yaw,
+    }
+
+    public enum FrameConvention
+    {
+        Body,
+    }
+}
+
 namespace Raltevio.Device
 {
     /// <summary>A robot configuration as the scene gives it (for example "FUT 0 0 0").</summary>
@@ -78,12 +167,32 @@ namespace Raltevio.Device
 
 namespace Raltevio.Rise.BaseClasses.Operation.Types
 {
-    public enum OperationType { HomeUserFrame, Task, Target, MOVE_JCONF, HOME = HomeUserFrame, TASK = Task }
+    public enum OperationType
+    {
+        HomeUserFrame,
+        Task,
+        Target,
+        MOVE_JCONF,
+        AdditiveManufacturing,
+        HOME = HomeUserFrame,
+        TASK = Task,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
-    public enum ApplicationType { None, Tool, Weld, RemoteWeld }
+    public enum ApplicationType
+    {
+        None,
+        Tool,
+        Weld,
+        RemoteWeld,
+        Welding,
+        OpenTorchWeld,
+        // Motoman: its touch sensing and welding with touch sensing meet Common's touch point test.
+        TouchSensing = Weld,
+        WeldingWithTouchSensing = RemoteWeld,
+    }
 }
 
 namespace Raltevio.Rise.BaseClasses.Tool

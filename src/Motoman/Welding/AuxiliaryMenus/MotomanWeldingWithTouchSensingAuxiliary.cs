@@ -15,7 +15,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         public MotomanWeldingWithTouchSensingAuxiliary()
         {
             Name = "Motoman Welding With Touch Sensing";
-            ApplicationType = ApplicationType.StationEditing;
+            ApplicationType = ApplicationType.WeldingWithTouchSensing;
             // Names the menu definition file that is loaded for this auxiliary menu, so it must
             // match that file's name.
             AuxiliaryMenuFileName = "MotomanWeldingWithTouchSensingAuxiliaryMenu";

@@ -41,9 +41,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
             bool isValid = base.IsProgramInputValid();
             IEnumerable<CbtNode> operationNodes = ProgramManager.GetOperationNodes(ProgramNode);
 
-            // Only arc welding operations can reference a touch-sensing operation; posting stops
+            // Only welding operations can reference a touch-sensing operation; posting stops
             // at the first reference to one outside this program.
-            foreach (CbtNode op in operationNodes.Where(op => OperationManager.GetApplicationType(op) == ApplicationType.ArcWelding)) {
+            foreach (CbtNode op in operationNodes.Where(op => OperationManager.GetApplicationType(op) == ApplicationType.Welding)) {
                 CbtNode sensingOp = OperationManager.GetTouchSensingOperation(op, OperationCbtRoot);
                 // A null sensing reference means the weld needs no touch sensing and is allowed.
                 if ((sensingOp != null) && !operationNodes.Contains(sensingOp)) {
