@@ -81,8 +81,11 @@ namespace Raltevio.Rise.ApplicationLayer.ExternalMenu
         /// <summary>The value set at the node or its nearest ancestor, else the menu's default; null for an unknown field.</summary>
         public static string GetUserValueForProcessor(string guid, CbtNode node)
         {
+            // The cell is the last of the node's ancestors (operation, program, setup, cell).
             for (var n = node; n != null; n = n.Parent)
                 if (Values(n) != null && Values(n).TryGetValue(guid, out var value)) return value;
+            var cell = Host.Scene.Current?.Cell;
+            if (cell != null && Values(cell) != null && Values(cell).TryGetValue(guid, out var cellValue)) return cellValue;
             return Menus.Values.SelectMany(m => m.Fields).FirstOrDefault(f => f.Guid == guid)?.Default;
         }
 

@@ -48,7 +48,7 @@ namespace Raltevio.Host
         }
 
         static T Enum<T>(XElement e, string name, T fallback) where T : struct =>
-            e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), true);
+            e.Attribute(name) == null ? fallback : (T)System.Enum.Parse(typeof(T), (string)e.Attribute(name), !System.Enum.IsDefined(typeof(T), (string)e.Attribute(name)));
 
         public static Scene Load(string path)
         {

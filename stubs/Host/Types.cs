@@ -87,7 +87,8 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         SPLINE,
         SPLINE_POINT,
-        Joint = JOINT,
+        // Motoman: writes pulses (POSTYPE PULSE) for Joint, so it is the joint space motion.
+        Joint = JOINT_SPACE,
     }
 
     public enum PathFlag

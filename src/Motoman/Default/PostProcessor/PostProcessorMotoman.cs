@@ -269,7 +269,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
                     if (jointList.Where(x => x != null).Where(x => x.AxisType == AxisType.Rotary).Any())
                     {
                         var groupNumbers = jointList.Where(x => x != null).Where(x => x.AxisType == AxisType.Rotary).Select(k => k.Name.Substring(0, 3)).OrderBy(num => num).Distinct().ToList();
-                        formattedControlGroups += string.Join(",", groupNumbers);
+                        formattedControlGroups += (jointList.Any(x => x != null && x.AxisType == AxisType.Linear) ? "," : string.Empty) + string.Join(",", groupNumbers);
                     }
                 }
 
@@ -291,7 +291,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
                     if (jointList.Where(x => x != null).Where(x => x.AxisType == AxisType.Rotary).Any())
                     {
                         var groupNumbers = jointList.Where(x => x != null).Where(x => x.AxisType == AxisType.Rotary).Select(k => k.Name.Substring(0, 3)).OrderBy(num => num).Distinct().ToList();
-                        formattedControlGroups += string.Join(",", groupNumbers);
+                        formattedControlGroups += (jointList.Any(x => x != null && x.AxisType == AxisType.Linear) ? "," : string.Empty) + string.Join(",", groupNumbers);
                     }
                 }
 
@@ -1171,7 +1171,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
             }
             else
             {
-                double j4Angle = PointManager.JointValue(point, JointFormat[@"J4"]);
+                double j4Angle = PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J4")).Name]);
                 // Wrist bit is 1 when J4 lies in (90, 270] or (-270, -90]. Example: 120 gives 1,
                 // 45 gives 0, and -90 gives 1.
                 sta_w = ((j4Angle > 90.0f && j4Angle <= 270.0f) || (j4Angle > -270.0f && j4Angle <= -90.0f) ? 1 : 0);
@@ -1552,7 +1552,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
         }
         internal virtual string FormatLinearMotionApproximation(PathNode point, CbtNode operation)
         {
-            switch (MotomanMotionSettings.GetLinearMotionApproximation(CellSettingsNode))
+            switch (MotomanMotionSettings.GetLinearMotionApproximation(operation))
             {
                 case 0://0 = Disabled
                     return string.Empty;
@@ -1832,7 +1832,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
                             NotifyUser(@"ERROR: Some operations are output with respect to the robot frame (robot root) while the robot is mounted on a rail. We do not support this configuration at the moment.", true, false);
                             return false;
                         }
-                        if (SceneCbtRoot.GetChildren(@"Robot").Single() == null)
+                        if (SceneCbtRoot.GetChildren(@"Robot").Count() > 1)
                         {
                             NotifyUser(@"ERROR: Some operations are output with respect to the robot frame (robot root) with a multi-robot program. We do not support this configuration at the moment.", true, false);
                             return false;

@@ -150,9 +150,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
                     // Rails are checked after rotaries, so when both exist the base-axis
                     // references overwrite the station-axis ones in arguments 2, 4 and 6.
                     if (Rails.Any()) {
-                        macro.Arguments[2] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 3)}";
-                        macro.Arguments[4] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 2)}";
-                        macro.Arguments[6] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 1)}";
+                        macro.Arguments[2] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 3)}";
+                        macro.Arguments[4] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 2)}";
+                        macro.Arguments[6] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 1)}";
                     }
 
                     Moves.WriteLine(macro.ToMotomanCode());
