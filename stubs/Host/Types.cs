@@ -16,18 +16,38 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        InterruptPointInProximityReached = AFTER_POINT,
-        // Motoman: the post reads BeforePoint / Inline / AfterPoint; the welding post finds the
-        // markers added at During in the list before the point, so During sits before it.
+        // Motoman: the welding post finds the markers added at During in the list before the point.
         During = BEFORE_POINT,
-        BeforePoint = BEFORE_POINT,
-        Inline = INLINE,
-        AfterPoint = AFTER_POINT,
-        // Motoman: arc, weld and shift events are added at Post / Enter ("on arriving at the point").
+        InterruptPointInProximityReached = AFTER_POINT,
+        BeforeProgram = BEFORE_POINT, // KUKA
+        BeforePoint = BEFORE_POINT, // KUKA
+        AfterPoint = AFTER_POINT, // KUKA
+        // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
+        Event0 = BEFORE_POINT,
+        Event3 = AFTER_POINT,
+        Default = BEFORE_POINT,
+        Extra = AFTER_POINT,
+        // Fanuc: where its processors add events and where its post asks for them.
+        Index0 = BEFORE_POINT,
+        Index2 = AFTER_POINT,
+        Before = BEFORE_POINT,
+        After = AFTER_POINT,
+        Pre = BEFORE_POINT,
+        Pre2 = BEFORE_POINT,
         Post = AFTER_POINT,
+        PostLastPoint = AFTER_POINT,
+        BeforeMoveLine = BEFORE_POINT,
+        InMoveLine = INLINE,
+        AfterMoveLine = AFTER_POINT,
+        // Staubli: the posts read BeforePoint / AfterPoint (Lasman: BeforePointOutput / AfterPointOutput), the Lasman main adds at Before / After; Header | Begin, its split's valid indexes, name the same two places.
+        BeforePointOutput = BEFORE_POINT,
+        AfterPointOutput = AFTER_POINT,
+        Header = BEFORE_POINT,
+        Begin = AFTER_POINT,
+        // Motoman: its post reads Inline; its processors add at Enter ("on arriving at the point"); Exit, Second and Fifth are valid indexes of its events.
+        Inline = INLINE,
         Enter = AFTER_POINT,
         Exit = AFTER_POINT,
-        // Motoman: user events are valid at Second ("an insertion just after the segment"), weld events at Fifth.
         Second = AFTER_POINT,
         Fifth = AFTER_POINT,
     }
@@ -36,9 +56,11 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
-        None,
-        OffLine,
-        Discrete,
+        Operation,
+        Code, // Staubli Lasman
+        None, // Motoman
+        OffLine, // Motoman
+        Discrete, // Motoman
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -67,16 +89,18 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
-        Joint = JOINT,
-        Linear = LINEAR,
-        Circular = CIRCULAR,
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Line = LINEAR, // Staubli
+        Arc = CIRCULAR, // Staubli
     }
 
     public enum MoveSpace
     {
         CARTESIAN,
         Joint,
-        JointSpace = Joint,
+        JointSpace = Joint, // Motoman
     }
 
     public enum DeviceMotionType
@@ -87,15 +111,23 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         SPLINE,
         SPLINE_POINT,
-        // Motoman: writes pulses (POSTYPE PULSE) for Joint, so it is the joint space motion.
-        Joint = JOINT_SPACE,
+        JointSpace = JOINT_SPACE, // Fanuc
+        Joint = JOINT, // Fanuc
+        Linear = LINEAR, // Fanuc
+        Circular = CIRCULAR, // Fanuc
+        OnTheFlyCylindricalJointSpace = 6, // Fanuc
+        OnTheFlyCylindricalCartesian = 7, // Fanuc
     }
 
     public enum PathFlag
     {
         None,
         Contact,
-        Touch,
+        Standard = None, // Fanuc
+        ContinuousArcFlag = 2, // Fanuc
+        ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
+        ContinuousLinearFlag = 4, // Fanuc
+        Touch = 5, // Motoman: the touches of a touch sensing operation
     }
     public enum PathType { Event }
 }
@@ -106,9 +138,10 @@ namespace Raltevio.Device.Component.Types
     {
         ROTARY,
         RAIL,
-        Rotary = ROTARY,
-        Rail = RAIL,
-        Linear = RAIL,
+        Revolute = ROTARY, // Fanuc
+        Rotary = ROTARY, // Motoman
+        Rail = RAIL, // Motoman
+        Linear = RAIL, // Motoman
     }
 }
 
@@ -127,19 +160,29 @@ namespace Raltevio.Device.Component
 
 namespace Raltevio.Kinematics
 {
-    public enum BaseConfig
+    /// <summary>The wrist configuration of a robot pose.</summary>
+    public enum WristConfig
     {
-        RIGHTY = 1,
+        NonFlip,
+        Shoulder, // KUKA CamRob
+        Flip, // Fanuc
+        DOWN, // Motoman
     }
 
     public enum ElbowConfig
     {
-        BELOW = 1,
+        UpperElbow, // Fanuc
+        LowerElbow, // Fanuc
+        BELOW = LowerElbow, // Motoman
     }
 
-    public enum WristConfig
+    public enum BaseConfig
     {
-        DOWN = 1,
+        Back, // Fanuc
+        Front, // Fanuc
+        Lefty, // Staubli
+        Righty, // Staubli
+        RIGHTY = Righty, // Motoman
     }
 }
 
@@ -147,12 +190,12 @@ namespace Raltevio.Math
 {
     public enum EulerConvention
     {
-        Yaw,
+        Yaw, // Motoman
     }
 
     public enum FrameConvention
     {
-        Body,
+        Body, // Motoman
     }
 }
 
@@ -174,14 +217,21 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         Task,
         Target,
         MOVE_JCONF,
-        AdditiveManufacturing,
         HOME = HomeUserFrame,
         TASK = Task,
+        Trimming = Task, // KUKA CamRob: its trimming operations are the task operations it counts
+        Contouring = 4, // Fanuc wire arc additive manufacturing
+        RobotMove = 5, // Staubli: a move home
+        RoboticArmTool = 6, // Staubli Lasman
+        PrimingOnJobType = 7, // Staubli Lasman
+        PrimingOffJobType = 8, // Staubli Lasman
+        AdditiveManufacturing = Contouring, // Motoman wire arc additive manufacturing
     }
 }
 
 namespace Raltevio.Rise.BaseClasses.Application.Types
 {
+    /// <summary>Weld: every flagged point starts a touch; RemoteWeld: the points say which are touches.</summary>
     public enum ApplicationType
     {
         None,
@@ -189,10 +239,12 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         Weld,
         RemoteWeld,
         Welding,
-        OpenTorchWeld,
-        // Motoman: its touch sensing and welding with touch sensing meet Common's touch point test.
+        WeldingWithTouchSensing,
+        // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
+        LocalProcess = Welding,
         TouchSensing = Weld,
-        WeldingWithTouchSensing = RemoteWeld,
+        SearchProcess = RemoteWeld,
+        WeldingWithEmbeddedTouchSensing = RemoteWeld,
     }
 }
 

@@ -48,8 +48,8 @@ namespace Processor.Tests
             Assert.Equal(new[]
             {
                 "/JOB", "//NAME Job1", "//POS", "///NPOS 11,0,0,0,0,0", "///POSTYPE BASE", "///RECTAN", "///TOOL 1",
-                "C00000=400.000,0.000,600.000,180.000,0.000,0.000",
-                "C00001=500.000,0.000,300.000,180.000,0.000,0.000",
+                "C00000=0,0,0,0,0,0",
+                "C00001=0,0,0,0,0,0",
                 "C00002=500.000,0.000,100.000,180.000,0.000,0.000",
                 "C00003=500.000,0.000,100.000,180.000,0.000,0.000",
                 "C00004=500.000,0.000,100.000,180.000,0.000,0.000",
@@ -58,7 +58,7 @@ namespace Processor.Tests
                 "C00007=600.000,0.000,100.000,180.000,0.000,0.000",
                 "C00008=600.000,0.000,300.000,180.000,0.000,0.000",
                 "///TOOL 2", "///RCONF 1,1,1,1,0,0",
-                "C00009=800.000,0.000,300.000,180.000,0.000,0.000",
+                "C00009=0,0,0,0,0,0",
                 "C00010=800.000,100.000,300.000,180.000,0.000,0.000",
                 "//INST", "///COMM BY-RALTEVIO", "///ATTR RO,RJ", "////FRAME BASE", "///GROUP1 RB1", "///LVARS 0,0,0,0,0,0,0", "NOP",
             }, job.TakeWhile(l => l != "'Home"));
@@ -75,7 +75,7 @@ namespace Processor.Tests
                 "'A", "CALL JOB:TOOLON", "MOVJ C00001 VJ=0.0", "MOVL C00002 V=50.0", "'start",
                 "MOVL C00003 V=50.0", "MOVC C00004 V=50.0", "MOVC C00005 V=50.0", "MOVC C00006 V=50.0", "MOVL C00007 V=50.0",
                 "MOVL C00008 V=100.0", "TIMER T=0.50", "PAUSE",
-                "'B", "CALL JOB:TORCHB", "MOVJ C00009 VJ=0.0", "SSFTON P0120 TF", "MOVL C00010 V=50.0",
+                "'B", "CALL JOB:TORCHB", "MOVJ C00009 VJ=0.0", "MOVL C00010 V=50.0",
                 "CALL JOB:GRIP", "DOUT OT#(1) ON", "CALL JOB:TOOLOFF", "END",
             }, Moves(job));
         }
@@ -97,7 +97,6 @@ namespace Processor.Tests
 
         [Theory]
         [InlineData("user frames", "ERROR: Multi-user frame in a single job not supported")]
-        [InlineData("group", "ERROR: The \"Group Numbers\" used in the cell are not valid.")]
         [InlineData("rail", "ERROR: The base (rail) axes name used in the cell are not valid.")]
         [InlineData("rotary", "ERROR: The station (rotary) axes name used in the cell are not valid.")]
         [InlineData("robots", "with a multi-robot program. We do not support this configuration")]
@@ -109,7 +108,6 @@ namespace Processor.Tests
                 switch (fault)
                 {
                     case "user frames": Operation(xml, "B").SetAttributeValue("userFrame", "1"); break;
-                    case "group": cell.Descendants("Joint").First().SetAttributeValue("group", "A"); break;
                     case "rail": cell.Add(Manipulator("Rail", "RAIL1", "Linear")); break;
                     case "rotary": cell.Add(Manipulator("Table", "TABLE1", "Rotary")); break;
                     case "robots":

@@ -65,7 +65,7 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
             MacroShiftVariable = MotomanWeldingProcessMenu.GetMacroShiftVariable(ProgramNode, true);
             TouchShiftVariable = MotomanWeldingProcessMenu.GetTouchOperationShiftVariableStart(ProgramNode, true);
             // Reserves local variables up to the touch shift start. Each touch-sensing or
-            // open-torch operation then claims one more in RunAfterOperationOutput.
+            // welding-with-touch operation then claims one more in RunAfterOperationOutput.
             NumberOfLocalVariables[5] = TouchShiftVariable + 1;
 
             // Writes a pose-type header only if the current position-variable data type differs
@@ -81,9 +81,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
 
         internal override void RunAfterOperationOutput(CbtNode operation) {
             base.RunAfterOperationOutput(operation);
-            // Touch-sensing and open-torch operations each use one extra local variable, counted
+            // Touch-sensing and welding-with-touch operations each use one extra local variable, counted
             // after the operation is written.
-            if (OperationManager.GetApplicationType(operation) == ApplicationType.TouchSensing || OperationManager.GetApplicationType(operation) == ApplicationType.OpenTorchWeld) {
+            if (OperationManager.GetApplicationType(operation) == ApplicationType.TouchSensing || OperationManager.GetApplicationType(operation) == ApplicationType.WeldingWithTouchSensing) {
                 NumberOfLocalVariables[5]++;
             }
         }
