@@ -206,6 +206,15 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AWeldWithTouchSensingCountsItsTouchRegisterAndLendsItsShift()
+        {
+            var job = Job(SceneRun.Run("MotomanWelding.xml", xml => Operation(xml, "T1").SetAttributeValue("application", "WeldingWithTouchSensing")), "Weld1.JBI");
+
+            Assert.Contains("///LVARS 0,0,0,0,12,0,0", job);
+            Assert.Contains("SFTON LP0000", job);
+        }
+
+        [Fact]
         public void TouchMacroArgumentsNameTheBasePositionsWithARail()
         {
             var job = Job(SceneRun.Run("MotomanWelding.xml", RailAndTable("1")), "Weld1.JBI");
