@@ -31,18 +31,8 @@ namespace Raltevio.Math
 {
     public static partial class ConvertRotationRepresentation
     {
-        public static Vector3 RotationMatrixToEuler(Matrix3X3 m) => RotationMatrixToEuler(m, EulerConvention.Yaw, FrameConvention.Body);
-
-        /// <summary>Yaw first, about the body's axes: m = Rz(yaw) * Ry(pitch) * Rx(roll); gives (yaw, pitch, roll) in degrees.</summary>
-        public static Vector3 RotationMatrixToEuler(Matrix3X3 m, EulerConvention convention, FrameConvention frame)
-        {
-            var pitch = System.Math.Asin(System.Math.Max(-1, System.Math.Min(1, -m.E31)));
-            double yaw, roll;
-            if (System.Math.Abs(m.E31) < 1 - 1e-12) { yaw = System.Math.Atan2(m.E21, m.E11); roll = System.Math.Atan2(m.E32, m.E33); }
-            else { yaw = 0; roll = System.Math.Atan2(-m.E23, m.E22); }
-            const double deg = 180 / System.Math.PI;
-            return new Vector3(yaw * deg, pitch * deg, roll * deg);
-        }
+        /// <summary>Yaw first, about the body's axes (the one convention the package asks for): the angles of the one-argument form.</summary>
+        public static Vector3 RotationMatrixToEuler(Matrix3X3 m, EulerConvention convention, FrameConvention frame) => RotationMatrixToEuler(m);
     }
 }
 

@@ -17,11 +17,22 @@ namespace Raltevio.Rise.Event
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
         // Motoman: the welding post finds the markers added at During in the list before the point.
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
         During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
         AfterPoint = AFTER_POINT, // KUKA
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
@@ -56,6 +67,7 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
+        TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
         None, // Motoman
@@ -89,11 +101,15 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
+        PointToPoint = JOINT, // KUKA CNC
         Joint = JOINT, // Fanuc
-        Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
-        Arc = CIRCULAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
     }
 
     public enum MoveSpace
@@ -158,6 +174,32 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles.
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+        Yaw, // Motoman: yaw first
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+        Body, // Motoman: about the body's axes
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
+    }
+}
+
 namespace Raltevio.Kinematics
 {
     /// <summary>The wrist configuration of a robot pose.</summary>
@@ -174,6 +216,9 @@ namespace Raltevio.Kinematics
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
         BELOW = LowerElbow, // Motoman
+        Up = UpperElbow, // Slim
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim
     }
 
     public enum BaseConfig
@@ -183,19 +228,8 @@ namespace Raltevio.Kinematics
         Lefty, // Staubli
         Righty, // Staubli
         RIGHTY = Righty, // Motoman
-    }
-}
-
-namespace Raltevio.Math
-{
-    public enum EulerConvention
-    {
-        Yaw, // Motoman
-    }
-
-    public enum FrameConvention
-    {
-        Body, // Motoman
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -245,6 +279,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
     }
 }
 
