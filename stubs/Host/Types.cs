@@ -61,6 +61,11 @@ namespace Raltevio.Rise.Event
         Exit = AFTER_POINT,
         Second = AFTER_POINT,
         Fifth = AFTER_POINT,
+        // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
+        BeforeMove = BEFORE_POINT,
+        AfterMove = AFTER_POINT,
+        Plunge = BEFORE_POINT,
+        Retract = BEFORE_POINT,
     }
 
     public enum EventCalculationType
@@ -73,6 +78,7 @@ namespace Raltevio.Rise.Event
         None, // Motoman
         OffLine, // Motoman
         Discrete, // Motoman
+        SimulationOnly, // Igm welding
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -110,6 +116,7 @@ namespace Raltevio.Device.Path.Types
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
+        CircularVia = CIRCULAR, // Igm
     }
 
     public enum MoveSpace
@@ -176,27 +183,31 @@ namespace Raltevio.Device.Component
 
 namespace Raltevio.Math
 {
-    // KUKA CNC: the user frame angles.
+    // KUKA CNC: the user frame angles; Hanwha, Hiwin, Igm, Crp: the point angles (intrinsic Z, Y', X'').
     public enum EulerConvention
     {
         ZyxIntrinsic,
-        Yaw, // Motoman: yaw first
+        ZYX = ZyxIntrinsic,
+        Yaw = ZyxIntrinsic, // Motoman: yaw first
     }
 
     public enum FrameConvention
     {
         Rhs,
-        Body, // Motoman: about the body's axes
+        IntrinsicLocal = Rhs,
+        Body = IntrinsicLocal, // Motoman: about the body's axes
     }
 
     public enum SecondAngleConvention
     {
         Acute,
+        WhateverItTakes = Acute,
     }
 
     public enum SingularityOption
     {
         Zero,
+        NoneSpecial = Zero,
     }
 }
 
@@ -206,6 +217,7 @@ namespace Raltevio.Kinematics
     public enum WristConfig
     {
         NonFlip,
+        Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
         DOWN, // Motoman
@@ -216,7 +228,7 @@ namespace Raltevio.Kinematics
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
         BELOW = LowerElbow, // Motoman
-        Up = UpperElbow, // Slim
+        Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
         Above = UpperElbow, // Slim
     }
@@ -260,6 +272,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
         AdditiveManufacturing = Contouring, // Motoman wire arc additive manufacturing
+        TcpPreparation = 9, // Igm
     }
 }
 
@@ -281,6 +294,7 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
+        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
     }
 }
 
