@@ -113,11 +113,11 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         /// <summary>The frame of the operation's tool.</summary>
         public static Matrix4X4 GetTcpFrameValue(CbtNode op) => GetTool(op)?.Frame.Clone() ?? new Matrix4X4();
 
-        /// <summary>The operation of the program that the weld names as its touch sensing operation, else null.</summary>
+        /// <summary>The operation of the scene that the weld names as its touch sensing operation, else null.</summary>
         public static CbtNode GetTouchSensingOperation(CbtNode op, CbtNode root)
         {
             var name = op.Get<OperationData>("Operation").TouchSensingOperation;
-            return name == null ? null : ProgramManager.GetOperationNodes(op.Parent).FirstOrDefault(o => o.Name == name);
+            return name == null ? null : Host.Scene.Current.Operations.FirstOrDefault(o => o.Name == name);
         }
     }
 

@@ -76,6 +76,7 @@ namespace Raltevio.Host
                     Group = int.Parse(Attr(j, "group", "1")),
                 }).ToList();
                 if (Attr(m, "robot") == "true") manipulator.Components["Robot"] = true;
+                manipulator.Components["Frame"] = Frame(m);
             }
             scene.ReadMenus(cellXml, cell);
 

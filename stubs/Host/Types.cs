@@ -16,6 +16,7 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
+        // Motoman: the welding post finds the markers added at During in the list before the point.
         // KUKA CNC: the spindle event added at During is read from the list before the point.
         During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
@@ -54,6 +55,11 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Motoman: its post reads Inline; its processors add at Enter ("on arriving at the point"); Exit, Second (Abb's, before the point) and Fifth are valid indexes of its events.
+        Inline = INLINE,
+        Enter = AFTER_POINT,
+        Exit = AFTER_POINT,
+        Fifth = AFTER_POINT,
         // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
         BeforeMove = BEFORE_POINT,
         AfterMove = AFTER_POINT,
@@ -85,10 +91,12 @@ namespace Raltevio.Rise.Event
         TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
+        OffLine, // Motoman
+        Discrete, // Motoman
         SimulationOnly, // Igm welding
         BeforeOrAfter, // KUKA wire arc additive manufacturing
         WhenSelected, // Kawasaki welding
-        None, // Abb
+        None, // Motoman, Abb
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -134,7 +142,7 @@ namespace Raltevio.Device.Path.Types
     {
         CARTESIAN,
         Joint,
-        JointSpace = Joint, // KUKA inline forms
+        JointSpace = Joint, // KUKA inline forms, Motoman
     }
 
     public enum DeviceMotionType
@@ -167,6 +175,7 @@ namespace Raltevio.Device.Path.Types
         WeldComplete = 7,
         Sense = 8, // Abb
         Pause = 9, // Abb
+        Touch = 10, // Motoman: the touches of a touch sensing operation
     }
     public enum PathType { Event }
 }
@@ -178,6 +187,9 @@ namespace Raltevio.Device.Component.Types
         ROTARY,
         RAIL,
         Revolute = ROTARY, // Fanuc
+        Rotary = ROTARY, // Motoman
+        Rail = RAIL, // Motoman
+        Linear = RAIL, // Motoman
     }
 }
 
@@ -201,12 +213,14 @@ namespace Raltevio.Math
     {
         ZyxIntrinsic,
         ZYX = ZyxIntrinsic,
+        Yaw = ZyxIntrinsic, // Motoman: yaw first
     }
 
     public enum FrameConvention
     {
         Rhs,
         IntrinsicLocal = Rhs,
+        Body = IntrinsicLocal, // Motoman: about the body's axes
     }
 
     public enum SecondAngleConvention
@@ -231,12 +245,14 @@ namespace Raltevio.Kinematics
         Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
+        DOWN, // Motoman
     }
 
     public enum ElbowConfig
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
+        BELOW = LowerElbow, // Motoman
         Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
         Above = UpperElbow, // Slim
@@ -248,6 +264,7 @@ namespace Raltevio.Kinematics
         Front, // Fanuc
         Lefty, // Staubli
         Righty, // Staubli
+        RIGHTY = Righty, // Motoman
         Right = Righty, // Slim
         Left = Lefty, // Slim
     }
@@ -279,6 +296,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         RoboticArmTool = 6, // Staubli Lasman
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
+        AdditiveManufacturing = Contouring, // Motoman wire arc additive manufacturing
         TcpPreparation = 9, // Igm
         // KUKA wire arc additive manufacturing: its main processor puts arcs on Machine operations, its post declares weld data for WireArcAdditiveManufacturing ones.
         Machine = Task,

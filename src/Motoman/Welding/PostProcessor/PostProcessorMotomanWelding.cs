@@ -41,9 +41,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
             bool isValid = base.IsProgramInputValid();
             IEnumerable<CbtNode> operationNodes = ProgramManager.GetOperationNodes(ProgramNode);
 
-            // Only arc welding operations can reference a touch-sensing operation; posting stops
+            // Only welding operations can reference a touch-sensing operation; posting stops
             // at the first reference to one outside this program.
-            foreach (CbtNode op in operationNodes.Where(op => OperationManager.GetApplicationType(op) == ApplicationType.ArcWelding)) {
+            foreach (CbtNode op in operationNodes.Where(op => OperationManager.GetApplicationType(op) == ApplicationType.Welding)) {
                 CbtNode sensingOp = OperationManager.GetTouchSensingOperation(op, OperationCbtRoot);
                 // A null sensing reference means the weld needs no touch sensing and is allowed.
                 if ((sensingOp != null) && !operationNodes.Contains(sensingOp)) {
@@ -65,7 +65,7 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
             MacroShiftVariable = MotomanWeldingProcessMenu.GetMacroShiftVariable(ProgramNode, true);
             TouchShiftVariable = MotomanWeldingProcessMenu.GetTouchOperationShiftVariableStart(ProgramNode, true);
             // Reserves local variables up to the touch shift start. Each touch-sensing or
-            // open-torch operation then claims one more in RunAfterOperationOutput.
+            // welding-with-touch operation then claims one more in RunAfterOperationOutput.
             NumberOfLocalVariables[5] = TouchShiftVariable + 1;
 
             // Writes a pose-type header only if the current position-variable data type differs
@@ -81,9 +81,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
 
         internal override void RunAfterOperationOutput(CbtNode operation) {
             base.RunAfterOperationOutput(operation);
-            // Touch-sensing and open-torch operations each use one extra local variable, counted
+            // Touch-sensing and welding-with-touch operations each use one extra local variable, counted
             // after the operation is written.
-            if (OperationManager.GetApplicationType(operation) == ApplicationType.TouchSensing || OperationManager.GetApplicationType(operation) == ApplicationType.OpenTorchWeld) {
+            if (OperationManager.GetApplicationType(operation) == ApplicationType.TouchSensing || OperationManager.GetApplicationType(operation) == ApplicationType.WeldingWithTouchSensing) {
                 NumberOfLocalVariables[5]++;
             }
         }
@@ -150,9 +150,9 @@ namespace Raltevio.Processor.Motoman.Welding.PostProcessor {
                     // Rails are checked after rotaries, so when both exist the base-axis
                     // references overwrite the station-axis ones in arguments 2, 4 and 6.
                     if (Rails.Any()) {
-                        macro.Arguments[2] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 3)}";
-                        macro.Arguments[4] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 2)}";
-                        macro.Arguments[6] = $"B{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 1)}";
+                        macro.Arguments[2] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 3)}";
+                        macro.Arguments[4] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 2)}";
+                        macro.Arguments[6] = $"BC{FormatManagerMotoman.TeachingPositionNumberFormatted(NumberOfPositionDataItems[1] - 1)}";
                     }
 
                     Moves.WriteLine(macro.ToMotomanCode());
