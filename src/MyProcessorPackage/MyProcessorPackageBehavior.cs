@@ -519,10 +519,13 @@ namespace Raltevio.Processor.MyProcessorPackage
                         ProcessorPackage.AddDeviceMenu("DensoProcessorSwitches");
                         iBrandProcessType = typeof(IDensoProcess);
                         break;
+                    case "TOSHIBA":
+                        iBrandProcessType = typeof(IToshibaProcess);
+                        break;
                 }
             }
 
-            // Brands with no case here, such as Toshiba, register no processes or auxiliary menus.
+            // Brands with no case here register no processes or auxiliary menus.
             if (iBrandProcessType != null)
             {
                 // Sorted by full name so processes are added in a stable order.

@@ -84,6 +84,7 @@ namespace Raltevio.Device.Path.Types
         Circular = CIRCULAR, // KUKA CamRob, Fanuc
         Line = LINEAR, // Staubli
         Arc = CIRCULAR, // Staubli
+        JointSpace = 5, // Denso
     }
 
     public enum MoveSpace { CARTESIAN, Joint }
@@ -102,6 +103,8 @@ namespace Raltevio.Device.Path.Types
         Circular = CIRCULAR, // Fanuc
         OnTheFlyCylindricalJointSpace = 6, // Fanuc
         OnTheFlyCylindricalCartesian = 7, // Fanuc
+        Rapid = 8, // Panasonic
+        Fly = 9, // Panasonic
     }
 
     public enum PathFlag
@@ -153,6 +156,8 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
+        Above = UpperElbow, // Toshiba
+        Below = LowerElbow, // Toshiba
     }
 
     public enum BaseConfig

@@ -12,7 +12,6 @@ using Raltevio.Processor.Denso.Default.DeviceMenus.MotionSettings;
 using Raltevio.Processor.Denso.Default.DeviceMenus.ProcessorSwitches;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using System;
-using Raltevio.Device.Frame;
 
 namespace Raltevio.Processor.Denso.Default.PostProcessor
 {
@@ -41,26 +40,26 @@ namespace Raltevio.Processor.Denso.Default.PostProcessor
             // controllers only.
             if (ExternalAxesJoints.Any() && DensoProcessorSwitches.GetControllerType(CellSettingsNode) == ControllerType.RC7M)
             {
-                NotifyUser("WARNING: RC7M Denso controllers do not support external axes. Extra axes output will be skipped.", messageMustBeShown: true, writeMessage: false);
+                NotifyUser("WARNING: RC7M Denso controllers do not support external axes. Extra axes output will be skipped.", false, false);
             }
             else
             {
                 if (ExternalAxesJoints.Count() > 2)
                 {
-                    NotifyUser("WARNING: Denso controllers only support up to two external axes. Extra axes output will be skipped.", messageMustBeShown: true, writeMessage: false);
+                    NotifyUser("WARNING: Denso controllers only support up to two external axes. Extra axes output will be skipped.", false, false);
                 }
 
                 // The naming warning is raised only when all axis names are distinct. Axes not
                 // named J7 or J8 are left out of the ExA output.
                 if (ExternalAxesJoints.Select(x => x.Name).Distinct().Count() == ExternalAxesJoints.Count() && !ExternalAxesJoints.All(x => new List<string>() { "J7", "J8" }.Contains(x.Name)))
                 {
-                    NotifyUser("WARNING: Denso external axes should be named J7 and J8. Misnamed axes output will be skipped.", messageMustBeShown: true, writeMessage: false);
+                    NotifyUser("WARNING: Denso external axes should be named J7 and J8. Misnamed axes output will be skipped.", false, false);
                 }
                 // Mixed group numbers are not rejected. FormatTakeArm uses the first external
                 // axis's group.
                 if (ExternalAxesJoints.Any() && !ExternalAxesJoints.All(x => x.GroupNumber == ExternalAxesJoints.First().GroupNumber))
                 {
-                    NotifyUser("WARNING: All the external axes should use the same group number (Arm Group). The first axis group number will be used.", messageMustBeShown: true, writeMessage: false);
+                    NotifyUser("WARNING: All the external axes should use the same group number (Arm Group). The first axis group number will be used.", false, false);
                 }
             }
 

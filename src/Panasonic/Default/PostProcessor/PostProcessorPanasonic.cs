@@ -6,7 +6,6 @@ using Raltevio.PathEngine;
 using Raltevio.Processor.Common.Default.MainProcessor;
 using Raltevio.Processor.Common.Default.PostProcessor;
 using Raltevio.Processor.Panasonic.Default.DeviceMenus.ProcessorSwitches;
-using Raltevio.Rise.ApplicationLayer.Enums;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Settings;
 using System;
@@ -285,8 +284,9 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
         internal virtual void SplitFile(PostFile postFile, CbtNode operationNode, PathNode point)
         {
             // The counter is reset before the new file starts, so point numbering restarts in each
-            // sub-file.
+            // sub-file; the base has already counted the current point, the new file's first.
             ResetPointNumberInPostFile();
+            PointNumberInPostFile++;
             PostFile newPostFile = new PostFile();
             // The file must be added to the main file before StartPostFile, because its extension
             // comes from the child count.

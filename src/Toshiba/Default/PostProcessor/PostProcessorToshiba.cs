@@ -160,26 +160,26 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
             // without a newline, and the end point completes it.
             if (PointManager.IsArcMiddlePoint(point))
             {
-                // The middle point gets no data line; only the end point's pose is written below.
                 MovesSection.StreamWriter.Write("MOVEC P[" + PointNumberInProgram + "]");
             }
             else
             {
                 MovesSection.StreamWriter.WriteLine(" P[" + PointNumberInProgram + "] WITH WORK = WK" + OperationManager.GetUserFrame(operation).Number);
-
-                Matrix4X4 poseMatrix = PointManager.PathPointFrameInUserFrame(point, operation, SceneCbtRoot);
-
-                if (EnableToolFrameExtraRotation)
-                {
-                    poseMatrix.Orientation = poseMatrix.Orientation * ToolFrameExtraRotation;
-                }
-
-                Vector3 euler = RobotFormatter.MatrixToEuler(poseMatrix);
-
-                string s0 = $"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}";
-
-                DataSection.StreamWriter.WriteLine(s0);
             }
+
+            // Both the middle point and the end point get their data line.
+            Matrix4X4 poseMatrix = PointManager.PathPointFrameInUserFrame(point, operation, SceneCbtRoot);
+
+            if (EnableToolFrameExtraRotation)
+            {
+                poseMatrix.Orientation = poseMatrix.Orientation * ToolFrameExtraRotation;
+            }
+
+            Vector3 euler = RobotFormatter.MatrixToEuler(poseMatrix);
+
+            string s0 = $"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}";
+
+            DataSection.StreamWriter.WriteLine(s0);
         }
 
         internal override void OutputJointMove(PathNode point, CbtNode operation)
