@@ -576,11 +576,14 @@ namespace Raltevio.Processor.Denso.Default.PostProcessor
             // The end point of an arc is never split off: a new file starts only at a non-circular
             // point or at an arc middle point, because the middle point and the end point of an
             // arc are written onto one shared line.
-            if (maximumNumberOfPointsPerFile > 0 && PointNumberInPostFile >= maximumNumberOfPointsPerFile)
+            // The base has already counted the current point: past the limit it opens the new
+            // file and is that file's first point.
+            if (maximumNumberOfPointsPerFile > 0 && PointNumberInPostFile > maximumNumberOfPointsPerFile)
             {
                 if (PointManager.MoveType(point) != MoveType.Circular || PointManager.IsArcMiddlePoint(point))
                 {
                     EndPostFile(CurrentPostFile, operation, point);
+                    PointNumberInPostFile++;
 
                     PostFile newPostFile = new PostFile();
                     // The new file is a sibling of the current one under the same main file, so
