@@ -16,11 +16,22 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
-        During = INLINE,
+        // KUKA CNC: the spindle event added at During is read from the list before the point.
+        During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
         BeforeProgram = BEFORE_POINT, // KUKA
         BeforePoint = BEFORE_POINT, // KUKA
         AfterPoint = AFTER_POINT, // KUKA
+        // Slim (Nachi, OTC Daihen): the post reads BeforePointEvent / InlineEvents / AfterPointEvent;
+        // the tool change events are added at PreMotion (before the move), the welding events at AfterMotion.
+        BeforePointEvent = BEFORE_POINT,
+        InlineEvents = INLINE,
+        AfterPointEvent = AFTER_POINT,
+        PreMotion = BEFORE_POINT,
+        AfterMotion = AFTER_POINT,
+        // Slim: the areas of the process tree an event may be placed in (flags of ValidEventIndexes).
+        Program = 8,
+        Applicative = 16,
         // Cloos welding: events at Event0 go before the point, at Event3 after it; Default | Extra, their valid indexes, name the same two places.
         Event0 = BEFORE_POINT,
         Event3 = AFTER_POINT,
@@ -49,6 +60,7 @@ namespace Raltevio.Rise.Event
     {
         PointsBased,
         Condition,
+        TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
     }
@@ -79,11 +91,15 @@ namespace Raltevio.Device.Path.Types
         CIRCULAR,
         ArcNext,
         RapidJoint,
+        PointToPoint = JOINT, // KUKA CNC
         Joint = JOINT, // Fanuc
-        Linear = LINEAR, // Fanuc
-        Circular = CIRCULAR, // KUKA CamRob, Fanuc
+        Linear = LINEAR, // Fanuc, KUKA CNC
+        Circular = CIRCULAR, // KUKA CamRob, Fanuc, KUKA CNC
         Line = LINEAR, // Staubli
-        Arc = CIRCULAR, // Staubli
+        Arc = CIRCULAR, // Staubli, Siemens Sinumerik
+        JointMove = JOINT, // Slim
+        LinearMove = LINEAR, // Slim
+        CircularMove = CIRCULAR, // Slim
         JointSpace = 5, // Denso
     }
 
@@ -142,6 +158,30 @@ namespace Raltevio.Device.Component
     }
 }
 
+namespace Raltevio.Math
+{
+    // KUKA CNC: the user frame angles.
+    public enum EulerConvention
+    {
+        ZyxIntrinsic,
+    }
+
+    public enum FrameConvention
+    {
+        Rhs,
+    }
+
+    public enum SecondAngleConvention
+    {
+        Acute,
+    }
+
+    public enum SingularityOption
+    {
+        Zero,
+    }
+}
+
 namespace Raltevio.Kinematics
 {
     /// <summary>The wrist configuration of a robot pose.</summary>
@@ -156,7 +196,9 @@ namespace Raltevio.Kinematics
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
-        Above = UpperElbow, // Toshiba
+        Up = UpperElbow, // Slim
+        Down = LowerElbow, // Slim
+        Above = UpperElbow, // Slim, Toshiba
         Below = LowerElbow, // Toshiba
     }
 
@@ -166,6 +208,8 @@ namespace Raltevio.Kinematics
         Front, // Fanuc
         Lefty, // Staubli
         Righty, // Staubli
+        Right = Righty, // Slim
+        Left = Lefty, // Slim
     }
 }
 
@@ -214,6 +258,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         TouchSensing = Weld,
         SearchProcess = RemoteWeld,
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
+        // Slim: the welding main processors' weld operations.
+        WeldOperation = Weld,
     }
 }
 
