@@ -144,7 +144,9 @@ namespace Raltevio.Host
             foreach (var type in registered.AuxiliaryMenus)
             {
                 var menu = (AuxiliaryMenu)Activator.CreateInstance(type);
-                Console.WriteLine($"auxiliary menu: {menu.Name} for {menu.ApplicationType}");
+                // A value with several names prints by the first one declared; ToString may pick any of them.
+                var application = menu.ApplicationType.GetType().GetFields().First(f => f.IsLiteral && Equals(f.GetValue(null), menu.ApplicationType)).Name;
+                Console.WriteLine($"auxiliary menu: {menu.Name} for {application}");
                 Load(menu.AuxiliaryMenuFileName, id =>
                 {
                     if (!ExternalMenuManager.AuxiliaryMenuIds.ContainsKey(menu.ApplicationType)) ExternalMenuManager.AuxiliaryMenuIds[menu.ApplicationType] = new HashSet<string>();
