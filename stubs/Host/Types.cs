@@ -59,6 +59,23 @@ namespace Raltevio.Rise.Event
         AfterMove = AFTER_POINT,
         Plunge = BEFORE_POINT,
         Retract = BEFORE_POINT,
+        // KUKA inline forms: the main processors add their events before the point (Start, PrimaryEventIndex); the posts write them around each fold.
+        AfterPreviousMovement = BEFORE_POINT,
+        BeforeNextMovement = AFTER_POINT,
+        Start = BEFORE_POINT,
+        PrimaryEventIndex = BEFORE_POINT,
+        AuxiliaryEventIndex = AFTER_POINT,
+        All = BEFORE_POINT | INLINE | AFTER_POINT,
+        // Kawasaki welding: its main adds WeldStart / WeldEnd at First, its post reads them after the point.
+        First = AFTER_POINT,
+        // Abb: weld events are added at AtPoint and declared valid at End; the welding post reads AtPoint as the inline list.
+        AtPoint = INLINE,
+        End = INLINE,
+        // Abb: force control adds its events at Second, declares OperationInOperationOutput and reads them at BeforePoint.
+        Second = BEFORE_POINT,
+        OperationInOperationOutput = BEFORE_POINT,
+        // Abb: Command and Comment are valid at First and Third (First is Kawasaki's, after the point).
+        Third = AFTER_POINT,
     }
 
     public enum EventCalculationType
@@ -69,6 +86,9 @@ namespace Raltevio.Rise.Event
         Operation,
         Code, // Staubli Lasman
         SimulationOnly, // Igm welding
+        BeforeOrAfter, // KUKA wire arc additive manufacturing
+        WhenSelected, // Kawasaki welding
+        None, // Abb
     }
 
     /// <summary>A point event; ToString is its command text.</summary>
@@ -106,11 +126,17 @@ namespace Raltevio.Device.Path.Types
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
-        JointSpace = 5, // Denso
+        JointSpace = 6, // Denso
         CircularVia = CIRCULAR, // Igm
+        Pause = 5, // Abb
     }
 
-    public enum MoveSpace { CARTESIAN, Joint }
+    public enum MoveSpace
+    {
+        CARTESIAN,
+        Joint,
+        JointSpace = Joint, // KUKA inline forms
+    }
 
     public enum DeviceMotionType
     {
@@ -138,6 +164,12 @@ namespace Raltevio.Device.Path.Types
         ContinuousArcFlag = 2, // Fanuc
         ContinuousArcWithZeroTransitionsFlag = 3, // Fanuc
         ContinuousLinearFlag = 4, // Fanuc
+        // Kawasaki welding: the weld state its post keeps from point to point.
+        WeldStart = 5,
+        WeldContinued = 6,
+        WeldComplete = 7,
+        Sense = 8, // Abb
+        Pause = 9, // Abb
     }
     public enum PathType { Event }
 }
@@ -252,6 +284,9 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
         TcpPreparation = 9, // Igm
+        // KUKA wire arc additive manufacturing: its main processor puts arcs on Machine operations, its post declares weld data for WireArcAdditiveManufacturing ones.
+        Machine = Task,
+        WireArcAdditiveManufacturing = Task,
     }
 }
 
@@ -266,6 +301,11 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         RemoteWeld,
         Welding,
         WeldingWithTouchSensing,
+        TouchSensingTouchOnly, // KUKA inline welding
+        // KUKA inline welding: its post declares weld data for the operations its main processor puts arcs on;
+        // Igm welding with touch sensing registers its auxiliary menu for it.
+        ArcWelding = Welding,
+        SpiralSeamWelding = WeldingWithTouchSensing,
         // Fanuc welding: a touch sensing operation, a weld, and a weld with its own touches.
         LocalProcess = Welding,
         TouchSensing = Weld,
@@ -273,7 +313,8 @@ namespace Raltevio.Rise.BaseClasses.Application.Types
         WeldingWithEmbeddedTouchSensing = RemoteWeld,
         // Slim: the welding main processors' weld operations.
         WeldOperation = Weld,
-        ArcWelding = 6, // Igm welding with touch sensing registers its menu for it
+        WeldingSpot = 7, // Kawasaki welding: arc spot welds
+        VisionTouchSensing = TouchSensing, // Abb
     }
 }
 

@@ -58,7 +58,7 @@ namespace Processor.Tests
             var run = SceneRun.Run("IgmWelding.xml");
 
             Assert.Contains("auxiliary menu: Igm Welding for Welding", run.Output);
-            Assert.Contains("auxiliary menu: Igm Welding with Touch Sensing for ArcWelding", run.Output);
+            Assert.Contains("auxiliary menu: Igm Welding with Touch Sensing for Welding", run.Output);
             Assert.Contains("Weld point 3: before [ArcOn(; Arc On: 5)] inline [] after []", run.Output);
             Assert.Contains("Weld point 6: before [ArcOff(; Arc Off)] inline [] after []", run.Output);
             Assert.Contains("Sensed point 3: before [ArcOn(; Arc On: 7)] inline [] after []", run.Output);
