@@ -134,6 +134,7 @@ namespace Raltevio.Device.Path.Types
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
+        JointSpace = 6, // Denso
         CircularVia = CIRCULAR, // Igm
         Pause = 5, // Abb
     }
@@ -159,6 +160,8 @@ namespace Raltevio.Device.Path.Types
         Circular = CIRCULAR, // Fanuc
         OnTheFlyCylindricalJointSpace = 6, // Fanuc
         OnTheFlyCylindricalCartesian = 7, // Fanuc
+        Rapid = 8, // Panasonic
+        Fly = 9, // Panasonic
     }
 
     public enum PathFlag
@@ -255,7 +258,8 @@ namespace Raltevio.Kinematics
         BELOW = LowerElbow, // Motoman
         Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
-        Above = UpperElbow, // Slim
+        Above = UpperElbow, // Slim, Toshiba
+        Below = LowerElbow, // Toshiba
     }
 
     public enum BaseConfig
