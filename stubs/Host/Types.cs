@@ -16,6 +16,7 @@ namespace Raltevio.Rise.Event
         Border = INLINE,
         LeadOut = AFTER_POINT,
         InterruptPointPositionReached = BEFORE_POINT,
+        // Motoman: the welding post finds the markers added at During in the list before the point.
         // KUKA CNC: the spindle event added at During is read from the list before the point.
         During = BEFORE_POINT,
         InterruptPointInProximityReached = AFTER_POINT,
@@ -54,6 +55,11 @@ namespace Raltevio.Rise.Event
         AfterPointOutput = AFTER_POINT,
         Header = BEFORE_POINT,
         Begin = AFTER_POINT,
+        // Motoman: its post reads Inline; its processors add at Enter ("on arriving at the point"); Exit, Second (Abb's, before the point) and Fifth are valid indexes of its events.
+        Inline = INLINE,
+        Enter = AFTER_POINT,
+        Exit = AFTER_POINT,
+        Fifth = AFTER_POINT,
         // Hanwha's post asks for these; Igm welding adds its arc events at the plunge and retract points, before their moves.
         BeforeMove = BEFORE_POINT,
         AfterMove = AFTER_POINT,
@@ -89,10 +95,12 @@ namespace Raltevio.Rise.Event
         TypeIrrelevant,
         Operation,
         Code, // Staubli Lasman
+        OffLine, // Motoman
+        Discrete, // Motoman
         SimulationOnly, // Igm welding
         BeforeOrAfter, // KUKA wire arc additive manufacturing
         WhenSelected, // Kawasaki welding
-        None, // Abb
+        None, // Motoman, Abb
         InputEvent, // Universal Robots
     }
 
@@ -131,6 +139,7 @@ namespace Raltevio.Device.Path.Types
         JointMove = JOINT, // Slim
         LinearMove = LINEAR, // Slim
         CircularMove = CIRCULAR, // Slim
+        JointSpace = 6, // Denso
         CircularVia = CIRCULAR, // Igm
         Pause = 5, // Abb
         Rapid = RapidJoint, // Techman
@@ -140,7 +149,7 @@ namespace Raltevio.Device.Path.Types
     {
         CARTESIAN,
         Joint,
-        JointSpace = Joint, // KUKA inline forms
+        JointSpace = Joint, // KUKA inline forms, Motoman
     }
 
     public enum DeviceMotionType
@@ -157,6 +166,8 @@ namespace Raltevio.Device.Path.Types
         Circular = CIRCULAR, // Fanuc
         OnTheFlyCylindricalJointSpace = 6, // Fanuc
         OnTheFlyCylindricalCartesian = 7, // Fanuc
+        Rapid = 8, // Panasonic
+        Fly = 9, // Panasonic
     }
 
     public enum PathFlag
@@ -173,6 +184,7 @@ namespace Raltevio.Device.Path.Types
         WeldComplete = 7,
         Sense = 8, // Abb
         Pause = 9, // Abb
+        Touch = 10, // Motoman: the touches of a touch sensing operation
     }
     public enum PathType { Event }
 }
@@ -184,6 +196,9 @@ namespace Raltevio.Device.Component.Types
         ROTARY,
         RAIL,
         Revolute = ROTARY, // Fanuc
+        Rotary = ROTARY, // Motoman
+        Rail = RAIL, // Motoman
+        Linear = RAIL, // Motoman
     }
 }
 
@@ -207,12 +222,14 @@ namespace Raltevio.Math
     {
         ZyxIntrinsic,
         ZYX = ZyxIntrinsic,
+        Yaw = ZyxIntrinsic, // Motoman: yaw first
     }
 
     public enum FrameConvention
     {
         Rhs,
         IntrinsicLocal = Rhs,
+        Body = IntrinsicLocal, // Motoman: about the body's axes
     }
 
     public enum SecondAngleConvention
@@ -237,15 +254,18 @@ namespace Raltevio.Kinematics
         Positive = NonFlip, // Igm
         Shoulder, // KUKA CamRob
         Flip, // Fanuc
+        DOWN, // Motoman
     }
 
     public enum ElbowConfig
     {
         UpperElbow, // Fanuc
         LowerElbow, // Fanuc
+        BELOW = LowerElbow, // Motoman
         Up = UpperElbow, // Slim, Igm
         Down = LowerElbow, // Slim
-        Above = UpperElbow, // Slim
+        Above = UpperElbow, // Slim, Toshiba
+        Below = LowerElbow, // Toshiba
     }
 
     public enum BaseConfig
@@ -254,6 +274,7 @@ namespace Raltevio.Kinematics
         Front, // Fanuc
         Lefty, // Staubli
         Righty, // Staubli
+        RIGHTY = Righty, // Motoman
         Right = Righty, // Slim
         Left = Lefty, // Slim
     }
@@ -285,6 +306,7 @@ namespace Raltevio.Rise.BaseClasses.Operation.Types
         RoboticArmTool = 6, // Staubli Lasman
         PrimingOnJobType = 7, // Staubli Lasman
         PrimingOffJobType = 8, // Staubli Lasman
+        AdditiveManufacturing = Contouring, // Motoman wire arc additive manufacturing
         TcpPreparation = 9, // Igm
         // KUKA wire arc additive manufacturing: its main processor puts arcs on Machine operations, its post declares weld data for WireArcAdditiveManufacturing ones.
         Machine = Task,
