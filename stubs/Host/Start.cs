@@ -90,7 +90,8 @@ namespace Raltevio.Host
             LoadMenus(scene, registered, folder);
             ApplyOptions(scene, host);
 
-            var started = DateTime.Now;
+            var destination = host.SettingFiles.Select(s => s.Properties["DestinationFolder"] == null ? null : s["DestinationFolder"] as string).FirstOrDefault(d => d != null);
+            var before = Snapshot(destination);
             foreach (var operation in scene.Operations)
             {
                 var process = SetupManager.GetConfiguration(OperationManager.GetSetupNode(operation)).Process;
@@ -100,12 +101,16 @@ namespace Raltevio.Host
             foreach (var operation in scene.Operations) PrintEvents(operation);
             if (scene.Programs.Count > 0) registered.PostProcessorDelegate(scene.Programs);
 
-            var destination = host.SettingFiles.Select(s => s.Properties["DestinationFolder"] == null ? null : s["DestinationFolder"] as string).FirstOrDefault(d => d != null);
-            if (!string.IsNullOrWhiteSpace(destination) && Directory.Exists(destination))
-                result.Files.AddRange(Directory.GetFiles(destination, "*", SearchOption.AllDirectories).Where(f => File.GetLastWriteTime(f) >= started.AddSeconds(-1)).OrderBy(f => f));
+            // The files the post created or rewrote in the destination folder.
+            result.Files.AddRange(Snapshot(destination).Where(f => !before.TryGetValue(f.Key, out var time) || time != f.Value).Select(f => f.Key).OrderBy(f => f));
             foreach (var file in result.Files) Console.WriteLine($"file written: {file}");
             return result;
         }
+
+        static Dictionary<string, DateTime> Snapshot(string folder) =>
+            string.IsNullOrWhiteSpace(folder) || !Directory.Exists(folder)
+                ? new Dictionary<string, DateTime>()
+                : Directory.GetFiles(folder, "*", SearchOption.AllDirectories).ToDictionary(f => f, File.GetLastWriteTimeUtc);
 
         static void LoadMenus(Scene scene, ProcessorPackageDefinition registered, string folder)
         {
