@@ -1,4 +1,5 @@
 using Raltevio.Rise.Event;
+using Raltevio.Processor.Common.Default.Processes.Events;
 using System.Runtime.Serialization;
 
 
@@ -9,14 +10,22 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
     /// changing the name breaks them.
     /// </summary>
     [DataContract(Name = "KukaWireArcAdditiveManufacturingArcOff")]
-    public class ArcOff : Event
+    public class ArcOff : Event, ITriggerEvent, IOffStateRobotEvent
     {
         public ArcOff()
         {
             this.EventCalculationType = EventCalculationType.BeforeOrAfter;
             // Arc-off is restricted to the primary event index, like arc-on.
             ValidEventIndexes = EventIndex.PrimaryEventIndex;
+            // The off state carries an invalid material category, and its description is derived
+            // from that value, so set the category first.
+            MaterialCategory = MaterialCategory.Invalid;
+            StateDescription = MaterialCategory.GetDescription();
         }
+
+        public MaterialCategory MaterialCategory { get; set; }
+
+        public string StateDescription { get; set; }
 
         public override string ToString()
         {

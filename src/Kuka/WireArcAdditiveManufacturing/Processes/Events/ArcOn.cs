@@ -1,4 +1,5 @@
 using Raltevio.Rise.Event;
+using Raltevio.Processor.Common.Default.Processes.Events;
 using System.Runtime.Serialization;
 
 
@@ -10,7 +11,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Events
     /// contract rename.
     /// </summary>
     [DataContract(Name = "KukaWireArcAdditiveManufacturingArcOn")]
-    public class ArcOn : Event
+    public class ArcOn : Event, ITriggerEvent, IOnStateRobotEvent
     {
         public ArcOn()
         {
