@@ -11,8 +11,12 @@ namespace Raltevio.Rise.BaseClasses.Settings
     /// <summary>A user frame of the cell: its number and its frame, as the scene gives them.</summary>
     public partial class UserFrame
     {
+        private Matrix4X4 frame = new Matrix4X4();
+
         public int Number { get; set; }
-        public Matrix4X4 Frame { get; set; } = new Matrix4X4();
+
+        /// <summary>Copied in and out, so a frame changed after it was read does not change the scene.</summary>
+        public Matrix4X4 Frame { get => frame.Clone(); set => frame = value.Clone(); }
     }
 }
 
@@ -20,8 +24,10 @@ namespace Raltevio.Rise.BaseClasses.Tool
 {
     public partial class Tool
     {
-        /// <summary>The tool's TCP frame on the flange, as the scene gives it.</summary>
-        public Matrix4X4 Frame { get; set; } = new Matrix4X4();
+        private Matrix4X4 frame = new Matrix4X4();
+
+        /// <summary>The tool's TCP frame on the flange, as the scene gives it; copied in and out.</summary>
+        public Matrix4X4 Frame { get => frame.Clone(); set => frame = value.Clone(); }
     }
 }
 

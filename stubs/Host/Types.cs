@@ -116,7 +116,6 @@ namespace Raltevio.Rise.Event
     [AttributeUsage(AttributeTargets.Property)]
     public partial class MetEventPropertyAttribute : Attribute
     {
-        public MetEventPropertyAttribute(bool isVisible) { IsVisible = isVisible; }
         public bool IsVisible { get; }
     }
 }
