@@ -102,7 +102,7 @@ namespace Raltevio.Host
             if (scene.Programs.Count > 0) registered.PostProcessorDelegate(scene.Programs);
 
             // The files the post created or rewrote in the destination folder.
-            result.Files.AddRange(Snapshot(destination).Where(f => !before.TryGetValue(f.Key, out var time) || time != f.Value).Select(f => f.Key).OrderBy(f => f));
+            result.Files.AddRange(Snapshot(destination).Where(f => !before.TryGetValue(f.Key, out var time) || time != f.Value).Select(f => f.Key).OrderBy(f => f, StringComparer.Ordinal));
             foreach (var file in result.Files) Console.WriteLine($"file written: {file}");
             return result;
         }

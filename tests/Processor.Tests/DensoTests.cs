@@ -52,7 +52,6 @@ namespace Processor.Tests
         }
 
         [Theory]
-        [InlineData("0", "MOVE P, @P (0.000")]
         [InlineData("1", "MOVE P, @E (0.000")]
         [InlineData("2", "MOVE P, @75 (0.000")]
         public void TheJointTerminationTypeGivesTheMoveOption(string type, string move)

@@ -43,10 +43,9 @@ namespace Processor.Tests
         }
 
         [Theory]
-        // Feed units: none, G93 with the feed as it is, G94 with the feed times 60.
+        // Feed units: none, G93 with the feed as it is (G94 with the feed times 60: the job test).
         [InlineData("0", "N1 G90", "F600")]
         [InlineData("1", "N1 G90 G93", "F10")]
-        [InlineData("2", "N1 G90 G94", "F600")]
         public void KukaCncFeedUnitsChooseTheHeaderAndScaleTheFeed(string units, string header, string feed)
         {
             var lines = Lines(SceneRun.Run("KukaCnc.xml", Menu("KukaCncProcessorSwitches", "FeedrateUnits", units)), "Part_A.NC");
@@ -68,9 +67,7 @@ namespace Processor.Tests
         }
 
         [Theory]
-        // The spindle: on clockwise, on counterclockwise (negative speed), stopped at zero speed, stopped by its state.
-        [InlineData("1", "1200", "M3 S1200")]
-        [InlineData("1", "-1200", "M4 S1200")]
+        // The spindle stopped at zero speed, or by its state (on clockwise and counterclockwise: the job test).
         [InlineData("1", "0", "M5")]
         [InlineData("0", "1200", "M5")]
         public void KukaCncSpindleStateAndSpeedGiveTheSpindleBlock(string state, string speed, string expected)
@@ -206,8 +203,7 @@ namespace Processor.Tests
         }
 
         [Theory]
-        // Through an intermediate point (CIP) or by radius in the arc's plane; a tilted arc can only be written as CIP.
-        [InlineData("0", "100,50,10", "N17 CIP X50.0000 Y100.0000 Z10.0000 I1=IC(50.0000) J1=IC(50.0000) K1=IC(0.0000) X1=300.0000 F1200.0")]
+        // By radius in the arc's plane (CIP: the job test); a tilted arc can only be written as CIP.
         [InlineData("1", "100,50,10", "N17 G17 G03 X50.0000 Y100.0000 Z10.0000 CR=50.0000 X1=300.0000 F1200.0")]
         [InlineData("0", "100,50,40", "N17 CIP X50.0000 Y100.0000 Z10.0000 I1=IC(50.0000) J1=IC(50.0000) K1=IC(30.0000) X1=300.0000 F1200.0")]
         [InlineData("1", "100,50,40", null)]
@@ -243,11 +239,12 @@ namespace Processor.Tests
         [Theory]
         // Tool by number or by name; feed as an F1-F9 digit (floored, as it is) or times 60.
         [InlineData("ToolOutputType", "1", "N5 T=\"Mill\" M6 ; Load tool (machine dependent)")]
-        [InlineData("FeedrateOutputType", "0", "$MC_FIXED_FEEDRATE_F1_F9_ACTIV = TRUE ; F1-digit function enabled")]
-        [InlineData("FeedrateOutputType", "0", "N16 G01 X50.0000 Y0.0000 Z10.0000 A=180.0000 B=0.0000 C=180.0000 X1=300.0000  F20")]
-        public void SinumerikSwitchesShapeToolAndFeed(string field, string value, string expected)
+        [InlineData("FeedrateOutputType", "0", "$MC_FIXED_FEEDRATE_F1_F9_ACTIV = TRUE ; F1-digit function enabled",
+            "N16 G01 X50.0000 Y0.0000 Z10.0000 A=180.0000 B=0.0000 C=180.0000 X1=300.0000  F20")]
+        public void SinumerikSwitchesShapeToolAndFeed(string field, string value, params string[] expected)
         {
-            Assert.Contains(expected, Lines(SceneRun.Run("Sinumerik.xml", Menu("SiemensSinumerikProcessorSwitches", field, value)), "Part_B.MPF"));
+            var lines = Lines(SceneRun.Run("Sinumerik.xml", Menu("SiemensSinumerikProcessorSwitches", field, value)), "Part_B.MPF");
+            Assert.All(expected, line => Assert.Contains(line, lines));
         }
 
         [Theory]

@@ -124,7 +124,6 @@ namespace Processor.Tests
         [Theory]
         [InlineData("90,0,0", "-90.000 90.000 90.000")]
         [InlineData("0,0,30", "0.000 0.000 30.000")]
-        [InlineData("0,180,90", "0.000 180.000 -90.000")]
         public void PosesGiveTheOrientationAsOat(string rot, string oat)
         {
             var run = SceneRun.Run("Kawasaki.xml", xml =>

@@ -259,15 +259,16 @@ namespace Processor.Tests
             Assert.Contains("C00001=650.000,0.000,100.000,180.000,0.000,30.000", job);
         }
 
-        [Theory]
-        [InlineData(ApplicationType.Welding, "AM_MotomanWeldingAuxiliaryMenu_465244A0-A92F-42D8-9F01-CC9C2888B2FA")]
-        [InlineData(ApplicationType.TouchSensing, "AM_MotomanTouchSensingAuxiliaryMenu_E0B409E2")]
-        [InlineData(ApplicationType.WeldingWithTouchSensing, "AM_MotomanWeldingWithTouchSensingAuxiliaryMenu_325AC020")]
-        public void TheAuxiliaryMenusRegisterForTheirApplicationTypes(ApplicationType type, string menuId)
+        [Fact]
+        public void TheAuxiliaryMenusRegisterForTheirApplicationTypes()
         {
-            SceneRun.Run("MotomanWelding.xml");
+            var run = SceneRun.Run("MotomanWelding.xml");
 
-            Assert.Equal(new[] { menuId }, ExternalMenuManager.AuxiliaryMenuIds[type]);
+            // TouchSensing is printed by the first name of its value, Weld.
+            Assert.Contains("auxiliary menu: Motoman Touch Sensing for Weld", run.Output);
+            Assert.Contains("auxiliary menu: Motoman Welding for Welding", run.Output);
+            Assert.Contains("auxiliary menu: Motoman Welding With Touch Sensing for WeldingWithTouchSensing", run.Output);
+            Assert.DoesNotContain("no menu file", run.Output);
         }
     }
 }

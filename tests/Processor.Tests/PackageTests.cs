@@ -83,11 +83,7 @@ namespace Processor.Tests
             Assert.True(Settings.Default.OpenEditor);
             Assert.False(Settings.Default.DisplayWarningOnFileOverride);
             Assert.Equal("/bin/true", Settings.Default.EditorApplication);
-            SceneRun.Run("Tooling.xml", xml =>
-            {
-                SceneRun.Option("Open editor", "False")(xml);
-                SceneRun.Option("Display warning messages on file override", "True")(xml);
-            });
+            Settings.Default.Reset();
         }
     }
 }

@@ -1,7 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
+using Raltevio.Processor.Properties;
 using Raltevio.Host;
 using Xunit;
 
@@ -24,6 +27,10 @@ namespace Processor.Tests
             Directory.CreateDirectory(run.Folder);
             var path = Path.Combine(run.Folder, scene);
             xml.Save(path);
+            // Each run starts from the settings' defaults, with '.' as the decimal mark.
+            Settings.Default.Reset();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             var console = Console.Out;
             var writer = new StringWriter();
             var directory = Environment.CurrentDirectory;
@@ -36,6 +43,7 @@ namespace Processor.Tests
             finally
             {
                 Environment.CurrentDirectory = directory;
+                Thread.CurrentThread.CurrentCulture = culture;
                 Console.SetOut(console);
                 run.Output = writer.ToString();
             }

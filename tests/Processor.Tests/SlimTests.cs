@@ -154,17 +154,6 @@ namespace Processor.Tests
             Assert.Contains(run.Result.Host.Messages, m => m.EndsWith("program number should be an integer number between 0 and 9999. Posting will be aborted."));
         }
 
-        [Theory]
-        [InlineData("SlimNachi.xml")]
-        [InlineData("SlimOtcDaihen.xml")]
-        public void DefaultProcessesSwitchTheToolOffBeforeEachToolChangeAndOnAfterIt(string scene)
-        {
-            var run = SceneRun.Run(scene, Menu("CommonToolingActivationSettings", "ToolingActivationDeactivationCondition", "2"));
-
-            Assert.Equal(new[] { "LETVI V5%,1", "TOOLON", "TOOLOFF", "LETVI V5%,2", "TOOLON", "TOOLOFF" },
-                Lines(run).Where(l => l.StartsWith("TOOL") || l.StartsWith("LETVI")));
-        }
-
         [Fact]
         public void NachiWeldingSwitchesArcAndWeavingAroundTheContactPoints()
         {

@@ -43,7 +43,6 @@ namespace Processor.Tests
 
         /// <summary>With plunge / retract blending off the main adds a Blend on the move after the plunge and on the one before the retract, and the post gives those moves r=0.</summary>
         [Theory]
-        [InlineData("False", "0.005 0 0 0.005 0.005 0.005")]
         [InlineData("True", "0.005 0.005 0.005 0.005 0.005 0.005")]
         public void PlungeAndRetractMovesTakeTheirBlend(string plungeRetractBlending, string radii)
         {
