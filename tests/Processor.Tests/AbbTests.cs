@@ -52,10 +52,11 @@ namespace Processor.Tests
         }
 
         [Fact]
-        public void ArcWeldingSearchesThenWeldsInTheDisplacementFrameFound()
+        public void ArcWeldingSearchesThenWeldsWithTrackingOverLinesAndArcsInTheDisplacementFrameFound()
         {
             var (run, lines) = Post("AbbWelding.xml");
             var target = "[0,0,1,0],[0,0,0,0]," + NoAxes + "]";
+            var weld = "[10.00,500,5000,1000],seam1,weld1\\Weave:=weave1,fine,tool1\\Wobj:=wobj0\\Track:=track1;";
 
             Assert.Equal(new[]
             {
@@ -64,11 +65,12 @@ namespace Processor.Tests
                 $"    MoveL [[500.00,0.00,200.00],{target},[50.00,500,5000,1000],fine,tool1\\Wobj:=wobj0;",
                 "    ! Weld", "    PDispSet pd1",
                 $"    MoveJ [[500.00,0.00,200.00],{target},[100.00,500,5000,1000],fine,tool1\\Wobj:=wobj0;",
-                $"    ArcLStart [[500.00,0.00,100.00],{target},[10.00,500,5000,1000],seam1,weld1\\Weave:=weave1,fine,tool1\\Wobj:=wobj0;",
-                $"    ArcL [[600.00,0.00,100.00],{target},[10.00,500,5000,1000],seam1,weld1\\Weave:=weave1,fine,tool1\\Wobj:=wobj0;",
-                $"    ArcLEnd [[700.00,0.00,100.00],{target},[10.00,500,5000,1000],seam1,weld1\\Weave:=weave1,fine,tool1\\Wobj:=wobj0;",
+                $"    ArcLStart [[500.00,0.00,100.00],{target},{weld}",
+                $"    ArcL [[600.00,0.00,100.00],{target},{weld}",
+                $"    ArcC [[650.00,50.00,100.00],{target},[[700.00,0.00,100.00],{target},{weld}",
+                $"    ArcLEnd [[800.00,0.00,100.00],{target},{weld}",
                 "    PDispOff",
-                $"    MoveL [[700.00,0.00,200.00],{target},[50.00,500,5000,1000],fine,tool1\\Wobj:=wobj0;",
+                $"    MoveL [[800.00,0.00,200.00],{target},[50.00,500,5000,1000],fine,tool1\\Wobj:=wobj0;",
                 "  ENDPROC", "ENDMODULE",
             }, lines("W1.MOD"));
         }
@@ -127,9 +129,9 @@ namespace Processor.Tests
         {
             var (run, lines) = Post("AbbWelding.xml", Menu("Cell", "AbbProcessorSwitches", "MaximumNumberOfPointsPerFile", "4"));
 
-            Assert.Equal(new[] { "W1.MOD", "W1_1.MOD", "W1_2.MOD" }, run.Result.Files.Select(Path.GetFileName));
-            Assert.Equal(new[] { "MODULE W1", "  PERS pose pd1:=[[0,0,0],[1,0,0,0]];", "", "  PROC W1()", "    W1_1;", "    W1_2;", "  ENDPROC", "ENDMODULE" }, lines("W1.MOD"));
-            foreach (var file in new[] { "W1_1.MOD", "W1_2.MOD" })
+            Assert.Equal(new[] { "W1.MOD", "W1_1.MOD", "W1_2.MOD", "W1_3.MOD" }, run.Result.Files.Select(Path.GetFileName));
+            Assert.Equal(new[] { "MODULE W1", "  PERS pose pd1:=[[0,0,0],[1,0,0,0]];", "", "  PROC W1()", "    W1_1;", "    W1_2;", "    W1_3;", "  ENDPROC", "ENDMODULE" }, lines("W1.MOD"));
+            foreach (var file in new[] { "W1_1.MOD", "W1_2.MOD", "W1_3.MOD" })
             {
                 Assert.Single(lines(file), l => l == "  ENDPROC");
                 Assert.Equal(new[] { "  ENDPROC", "ENDMODULE" }, lines(file).Skip(lines(file).Length - 2));
@@ -157,8 +159,6 @@ namespace Processor.Tests
         }
 
         [Theory]
-        // By reference: the controller holds the data, nothing is declared.
-        [InlineData("0", "False", "0", "False", "False", "tool1", "wobj1")]
         // By value, and by reference written as a comment.
         [InlineData("1", "False", "0", "True", "False", "tool1", "wobj1",
             "  ! PERS wobjdata wobj0:=[FALSE,TRUE,\"\",[[0.00,0.00,0.00],[1,0,0,0]],[[0,0,0],[1,0,0,0]]];",

@@ -131,13 +131,16 @@ namespace Processor.Tests
             Assert.Empty(run.Result.Files);
         }
 
-        [Fact]
-        public void AListedVal3VersionStopsPosting()
+        [Theory]
+        [InlineData("7", false)]
+        [InlineData("10", true)]
+        public void AListedVal3VersionStopsPostingAndAnUnlistedOnePosts(string version, bool posts)
         {
-            var run = SceneRun.Run("Staubli.xml", xml => xml.Element("Cell").Elements("Menu").First(m => (string)m.Attribute("name") == "StaubliProcessorSwitches").SetAttributeValue("Val3Version", "7"));
+            var run = SceneRun.Run("Staubli.xml", xml => xml.Element("Cell").Elements("Menu").First(m => (string)m.Attribute("name") == "StaubliProcessorSwitches").SetAttributeValue("Val3Version", version));
 
-            Assert.Contains("ERROR: The VAL3 version selected is not supported. Posting will be stopped.", run.Output);
-            Assert.Empty(run.Result.Files);
+            Assert.Equal(!posts, run.Output.Contains("ERROR: The VAL3 version selected is not supported. Posting will be stopped."));
+            Assert.Equal(posts ? new[] { "output/Part.dtx", "output/Part.pjx", "output/start.pgx", "output/stop.pgx" } : new string[0], run.Result.Files);
+            if (posts) Assert.Contains("movec(ptRoutingPath[5],ptRoutingPath[6],tTool[0],mdLineBlend[1])", Code(run));
         }
 
         [Fact]
