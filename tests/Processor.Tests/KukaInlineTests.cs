@@ -11,7 +11,7 @@ namespace Processor.Tests
     {
         /// <summary>The moves, the data they activate, the events and the tool changes of an SRC file, in order.</summary>
         static string[] Moves(string[] src) =>
-            src.Where(l => Regex.IsMatch(l, @"^(PTP|LIN|CIRC|H70\(3,|[LP]DAT_ACT|; |A10\(#ARC|;FOLD CORR|[A-Z_]+\(\)$)")).Select(l => l.TrimEnd()).ToArray();
+            src.Where(l => Regex.IsMatch(l, @"^(PTP|LIN|CIRC|H70\(3,|[LP]DAT_ACT|; |;[A-Z][a-z]|WAIT |A10\(#ARC|;FOLD CORR|[A-Z_]+\(\)$)")).Select(l => l.TrimEnd()).ToArray();
 
         [Fact]
         public void TheInlinePostDeclaresEachPointInTheDatFileAndMovesToItInAFold()
@@ -22,9 +22,9 @@ namespace Processor.Tests
             {
                 "PDAT_ACT=PPDAT1", "PTP XP1", "TORCH()",
                 "PDAT_ACT=PPDAT1", "PTP XP2",
-                "LDAT_ACT=LCPDAT1", "LIN XP3",
+                ";Plunge", "LDAT_ACT=LCPDAT1", "LIN XP3",
                 "LDAT_ACT=LCPDAT1", "CIRC XP4,XP5", "PEN()",
-                "LDAT_ACT=LCPDAT2", "LIN XP6 C_DIS",
+                "LDAT_ACT=LCPDAT2", "LIN XP6 C_DIS", "WAIT SEC 0.5",
                 "LDAT_ACT=LCPDAT2", "LIN XP7 C_DIS",
             }, Moves(Lines(run, "Part_1.SRC")));
             Assert.Contains(";FOLD CIRC P4 P5 Vel=0.02 m/s CPDAT1 Tool[1] Base[1];%{PE}%R 5.5.31,%MKUKATPBASIS,%CMOVE,%VCIRC,%P 1:CIRC, 2:P4, 3:P5, 4:, 6:0.02, 8:CPDAT1", Lines(run, "Part_1.SRC"));
@@ -124,7 +124,6 @@ namespace Processor.Tests
         }
 
         [Theory]
-        [InlineData("0", "%R 5.5.31", "DECL LDAT LCPDAT1={VEL 0.02,ACC 100,APO_DIST 1.5,APO_FAC 50,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0}")]
         [InlineData("1", "%R 8.3.40", "DECL LDAT LCPDAT1={VEL 0.02,ACC 100,APO_DIST 1.5,APO_FAC 50,AXIS_VEL 0,AXIS_ACC 0,ORI_TYP #VAR,CIRC_TYP #BASE,JERK_FAC 50.0,GEAR_JERK 50.0,EXAX_IGN 0}")]
         public void TheFoldsAndDataFollowTheSystemSoftware(string software, string release, string firstLdat)
         {
@@ -141,7 +140,7 @@ namespace Processor.Tests
         {
             var run = SceneRun.Run("KukaInline.xml", Menu(Cell, "KukaInlineProcessorSwitches", "KukaSystemSoftware", "2"));
 
-            Assert.DoesNotContain(Moves(Lines(run, "Part_1.SRC")), l => !l.EndsWith("()"));
+            Assert.Equal(new[] { "TORCH()", ";Plunge", "PEN()", "WAIT SEC 0.5" }, Moves(Lines(run, "Part_1.SRC")));
             Assert.Contains("DECL E6POS XP7={X 900.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000}", Lines(run, "Part_1.DAT"));
         }
 

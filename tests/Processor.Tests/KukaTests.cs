@@ -48,6 +48,8 @@ namespace Processor.Tests
                 "DRILL()",
                 "$TOOL=TOOL_DATA[2]",
                 "PTP {X 800.0000,Y 0.0000,Z 300.0000,A 180.0000,B 0.0000,C 180.0000,E1 200.0000}",
+                ";Drill",
+                "WAIT SEC 0.5",
                 "$VEL.CP=0.05",
                 "LIN {X 800.0000,Y 0.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000,E1 200.0000}",
                 "SPINDLE_OFF(1)",
@@ -115,7 +117,7 @@ namespace Processor.Tests
             Assert.Equal(new[] { "$VEL_AXIS[1]=30", "$ACC_AXIS[1]=40" }, lines.Skip(b + 1).Take(2));
             Assert.Equal(new[] { "$ORI_TYPE=#VAR", "$APO.CDIS=0", "$APO.CORI=2.5", "$APO.CVEL=0", "$APO.CPTP=0" }, lines.Skip(b + 13).Take(5));
             Assert.EndsWith("E1 200.0000} C_PTP", lines[b + 18]);
-            Assert.EndsWith("E1 200.0000} C_ORI", lines[b + 20]);
+            Assert.EndsWith("E1 200.0000} C_ORI", lines.Single(l => l.StartsWith("LIN {X 800")));
             // Operation A keeps the cell's settings: exact stops.
             Assert.EndsWith("E1 100.0000}", lines.Single(l => l.StartsWith("LIN {X 500")));
         }
@@ -184,7 +186,12 @@ namespace Processor.Tests
         [Fact]
         public void TheSinsunSubtypeLoadsItsMotionSettingsMenuAndHasNoPostOfItsOwn()
         {
-            var run = Run("Kuka.xml", xml => xml.SetAttributeValue("subtype", "Sinsun"));
+            var run = Run("Kuka.xml", xml =>
+            {
+                xml.SetAttributeValue("subtype", "Sinsun");
+                // The KUKA process and its events are not offered for this subtype.
+                xml.Descendants("Event").Remove();
+            });
 
             Assert.Contains("device menu: SinsunMotionSettings", run.Output);
             Assert.DoesNotContain("no menu file", run.Output);
