@@ -10,7 +10,7 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
     {
         /// <summary>Whether the point's list at that index holds an event of type T.</summary>
         public static bool HasEvent<T>(PathNode point, EventIndex eventIndex) where T : Rise.Event.Event =>
-            (eventIndex == EventIndex.BEFORE_POINT ? point.EventListBefore : eventIndex == EventIndex.AFTER_POINT ? point.EventListAfter : point.EventListInline).OfType<T>().Any();
+            EventList(point, eventIndex).OfType<T>().Any();
     }
 
     public static partial class OperationNodeExtensions

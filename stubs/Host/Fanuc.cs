@@ -102,7 +102,7 @@ namespace Raltevio.Math
             return true;
         }
 
-        static Vector3 Scale(Vector3 v, double s) => new Vector3(v.X * s, v.Y * s, v.Z * s);
+        static Vector3 Scale(Vector3 v, double s) => Matrix3X3.Scale(v, s);
     }
 }
 

@@ -123,11 +123,13 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
         /// <summary>Files the event in the point's list before it, inline, or after it, as the index says.</summary>
         public static PathNode AddEventToPathPoint(Rise.Event.Event ev, EventIndex eventIndex, PathNode point, CbtNode operation)
         {
-            if (eventIndex == EventIndex.BEFORE_POINT) point.EventListBefore.Add(ev);
-            else if (eventIndex == EventIndex.AFTER_POINT) point.EventListAfter.Add(ev);
-            else point.EventListInline.Add(ev);
+            EventList(point, eventIndex).Add(ev);
             return point;
         }
+
+        /// <summary>The point's list for the index: before, after, else inline.</summary>
+        internal static List<Rise.Event.Event> EventList(PathNode point, EventIndex eventIndex) =>
+            eventIndex == EventIndex.BEFORE_POINT ? point.EventListBefore : eventIndex == EventIndex.AFTER_POINT ? point.EventListAfter : point.EventListInline;
 
         public static PathNode Events(PathNode point) => point;
         public static PathNode NextPoint(PathNode point, CbtNode operation, int offset = 1) => point.Offset(System.Math.Abs(offset));
@@ -146,11 +148,11 @@ namespace Raltevio.Rise.ApplicationLayer.Managers
     {
         public static PathNode NextPoint(this PathNode point, CbtNode operation, int offset = 1) => PointManager.NextPoint(point, operation, offset);
         public static PathNode PreviousPoint(this PathNode point, CbtNode operation, int offset = -1) => PointManager.PreviousPoint(point, operation, offset);
-        public static MoveType MoveType(this PathNode point) => point.Move;
-        public static bool IsArcMiddlePoint(this PathNode point) => point.ArcMiddle;
+        public static MoveType MoveType(this PathNode point) => PointManager.MoveType(point);
+        public static bool IsArcMiddlePoint(this PathNode point) => PointManager.IsArcMiddlePoint(point);
         public static PathSetting PathSetting(this PathNode point) => PointManager.PathSetting(point);
         public static Matrix3X3 TcpOrientation(this PathNode point) => point.Frame.Orientation;
-        public static PathFlag PathFlag(this PathNode point) => point.Flag;
+        public static PathFlag PathFlag(this PathNode point) => PointManager.PathFlag(point);
     }
 
     public static partial class PathImporter

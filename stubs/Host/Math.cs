@@ -87,7 +87,7 @@ namespace Raltevio.Math.Algebra
         }
 
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
-        static Vector3 Scale(Vector3 v, double s) => new Vector3(v.X * s, v.Y * s, v.Z * s);
+        internal static Vector3 Scale(Vector3 v, double s) => new Vector3(v.X * s, v.Y * s, v.Z * s);
         static Vector3 Normalize(Vector3 v) => Scale(v, 1 / v.Length);
 
         public static Matrix3X3 operator *(Matrix3X3 a, Matrix3X3 b)

@@ -131,13 +131,12 @@ namespace Raltevio.Host
             PathNode previous = null;
             foreach (var p in operation.Elements("Point"))
             {
-                var rotation = Numbers(Attr(p, "rot", "0,0,0"));
                 var point = new PathNode
                 {
                     Move = Enum(p, "move", MoveType.LINEAR),
                     Motion = Enum(p, "motion", DeviceMotionType.LINEAR),
                     Space = Enum(p, "space", MoveSpace.CARTESIAN),
-                    Frame = new Matrix4X4 { Position = Vector(Attr(p, "pos", "0,0,0")), Orientation = Matrix3X3.FromEuler(rotation[0], rotation[1], rotation[2]) },
+                    Frame = Frame(p),
                     Joints = Numbers(Attr(p, "joints")),
                     Feed = double.Parse(Attr(p, "feed", "0"), CultureInfo.InvariantCulture),
                     Configuration = Attr(p, "config"),

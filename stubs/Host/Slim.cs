@@ -28,12 +28,9 @@ namespace Raltevio.Math
         /// <summary>Yaw first, about the body's axes: m = Rz(yaw) * Ry(pitch) * Rx(roll); gives (yaw, pitch, roll) in degrees.</summary>
         public static Vector3 RotationMatrixToEuler(Matrix3X3 m)
         {
-            var pitch = System.Math.Asin(System.Math.Max(-1, System.Math.Min(1, -m.E31)));
-            double yaw, roll;
-            if (System.Math.Abs(m.E31) < 1 - 1e-12) { yaw = System.Math.Atan2(m.E21, m.E11); roll = System.Math.Atan2(m.E32, m.E33); }
-            else { yaw = 0; roll = System.Math.Atan2(-m.E23, m.E22); }
-            const double deg = 180 / System.Math.PI;
-            return new Vector3(yaw * deg, pitch * deg, roll * deg);
+            // The formatter's decomposition (about X, Y, Z), given yaw first.
+            var angles = new Rise.BaseClasses.Robot.RobotFormatter().MatrixToEuler(new Matrix4X4 { Orientation = m });
+            return new Vector3(angles.Z, angles.Y, angles.X);
         }
     }
 }
