@@ -182,6 +182,20 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AnAppendedProgramNameHasItsSpacesAsUnderscoresAsInTheModuleName()
+        {
+            var (run, lines) = Post("AbbDefault.xml", xml =>
+            {
+                xml.Descendants("Program").Single().SetAttributeValue("name", "Door 2");
+                Menu("Cell", "AbbProcessorSwitches", "IsAppendProgramNameToToolDataEnabled", "True", "IsAppendProgramNameToWorkObjectEnabled", "True")(xml);
+            });
+            var module = lines("Door_2.MOD");
+
+            Assert.Equal("MODULE Door_2", module[0]);
+            Assert.EndsWith(",tool1_Door_2\\Wobj:=wobj1_Door_2;", module.Single(l => l.StartsWith("    MoveJ [[100.00")));
+        }
+
+        [Fact]
         public void DisplacementFramesAreAssignedInTheProcAndAnInvalidReferenceTakesTheStartNumber()
         {
             var (run, lines) = Post("AbbWelding.xml", xml =>

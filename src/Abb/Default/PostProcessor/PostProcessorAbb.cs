@@ -553,7 +553,7 @@ namespace Raltevio.Processor.Abb.Default.PostProcessor
         internal virtual string FormatToolFrameName(CbtNode operation)
         {
             return AbbProcessorSwitches.GetToolDataName(operation) + OperationManager.GetTcpId(operation) +
-                (AbbProcessorSwitches.GetIsAppendProgramNameToToolDataEnabled(operation) ? "_" + ProgramName : string.Empty);
+                (AbbProcessorSwitches.GetIsAppendProgramNameToToolDataEnabled(operation) ? "_" + ProgramName.Replace(" ", "_") : string.Empty);
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace Raltevio.Processor.Abb.Default.PostProcessor
         internal virtual string FormatWorkObjectName(CbtNode operation)
         {
             return AbbProcessorSwitches.GetWorkObjectDataName(operation) + OperationManager.GetUserFrame(operation).Number +
-                (AbbProcessorSwitches.GetIsAppendProgramNameToWorkObjectEnabled(operation) ? "_" + ProgramName : string.Empty);
+                (AbbProcessorSwitches.GetIsAppendProgramNameToWorkObjectEnabled(operation) ? "_" + ProgramName.Replace(" ", "_") : string.Empty);
         }
 
         /// <summary>
