@@ -49,6 +49,15 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AProgramNameWithSpacesNamesTheFileAndTheProgramWithUnderscores()
+        {
+            var run = SceneRun.Run("Kawasaki.xml", xml => xml.Descendants("Program").Single().SetAttributeValue("name", "glue 1"));
+
+            Assert.Equal(new[] { "output/glue_1.as" }, run.Result.Files);
+            Assert.Contains(".PROGRAM glue_1()", Lines(run, "glue_1.as"));
+        }
+
+        [Fact]
         public void WeldingPostWritesWeldMovesAndConditions()
         {
             var run = SceneRun.Run("KawasakiWelding.xml");

@@ -58,13 +58,13 @@ namespace Raltevio.Processor.Kawasaki.Default.PostProcessor
         internal override void RunBeforeProgramOutput()
         {
             KawasakiMotionSettings.ClearCache();
-            CurrentPostFile.FileName = ProgramName;
+            CurrentPostFile.FileName = ProgramName.Replace(" ", "_");
             CurrentPostFile.FileExtension = ".as";
             AddSection(".TRANS\r\n", ".END\r\n");
             AddSection(".JOINTS\r\n", ".END\r\n");
             // No line break after the program line: lines appended to the header start with one,
             // and the moves start with one.
-            AddSection(".PROGRAM " + ProgramName + "()", ".END\r\n");
+            AddSection(".PROGRAM " + ProgramName.Replace(" ", "_") + "()", ".END\r\n");
             Moves.WriteLine();
         }
 
