@@ -203,9 +203,9 @@ namespace Processor.Tests
         }
 
         [Theory]
-        // By radius in the arc's plane (CIP: the job test); a tilted arc can only be written as CIP.
-        [InlineData("1", "100,50,10", "N17 G17 G03 X50.0000 Y100.0000 Z10.0000 CR=50.0000 X1=300.0000 F1200.0")]
-        [InlineData("0", "100,50,40", "N17 CIP X50.0000 Y100.0000 Z10.0000 I1=IC(50.0000) J1=IC(50.0000) K1=IC(30.0000) X1=300.0000 F1200.0")]
+        // By radius in the arc's plane (CIP: the job test); a tilted arc can only be written as CIP. Both forms write the arc end's rail value.
+        [InlineData("1", "100,50,10", "N17 G17 G03 X50.0000 Y100.0000 Z10.0000 CR=50.0000 X1=350.0000 F1200.0")]
+        [InlineData("0", "100,50,40", "N17 CIP X50.0000 Y100.0000 Z10.0000 I1=IC(50.0000) J1=IC(50.0000) K1=IC(30.0000) X1=350.0000 F1200.0")]
         [InlineData("1", "100,50,40", null)]
         public void SinumerikWritesArcsAsTheSwitchSays(string technology, string middle, string expected)
         {
@@ -213,6 +213,7 @@ namespace Processor.Tests
             {
                 Menu("SiemensSinumerikProcessorSwitches", "CircularInterpolationTechnology", technology)(xml);
                 Point("Rough", 4, "pos", middle)(xml);
+                Point("Rough", 5, "joints", "0,0,90,0,90,0,350")(xml);
             });
 
             if (expected == null)

@@ -146,8 +146,12 @@ namespace Processor.Tests
         [Fact]
         public void ExternalAxesAreReadByNameAndLinkedBySetLink()
         {
-            // One rail named E2 and one rotary R1: each is read under its own name.
-            var run = SceneRun.Run("Staubli.xml", ExternalAxes("E2:RAIL", "R1:ROTARY"));
+            // One rail named E2 and one rotary R1: each is read under its own name. The arc's end has values of its own.
+            var run = SceneRun.Run("Staubli.xml", xml =>
+            {
+                ExternalAxes("E2:RAIL", "R1:ROTARY")(xml);
+                xml.Descendants("Point").Last().SetAttributeValue("joints", "0,0,0,0,0,0,750,720");
+            });
 
             Assert.Contains("output/setLink.pgx", run.Result.Files);
             Assert.Contains("link(fUserFrame,x_fCellule)", Lines(run, "setLink.pgx"));
@@ -156,11 +160,13 @@ namespace Processor.Tests
             var code = Code(run);
             Assert.Contains("$Xmovej(jtPoints[0],nTargetJoint0[0],nTargetJoint0[1],tTool[0],mdJointBlend[0])", code);
             Assert.Contains("$Xmovel(ptRoutingPath[1],nTarget1[0],nTarget1[1],tTool[0],mdLineBlend[0])", code);
-            // An arc's target takes the number after the one before it.
+            // An arc's target takes the number after the one before it, and the values of the arc's end.
             Assert.Contains("$Xmovec(ptRoutingPath[5],ptRoutingPath[6],nTarget6[0],nTarget6[1],tTool[0],mdLineBlend[1])", code);
             var dtx = Lines(run, "Part.dtx");
             Assert.Equal(new[] { "<Value key=\"0\" value=\"700.000\" />", "<Value key=\"1\" value=\"701.000\" />" },
                 dtx.SkipWhile(l => !l.Contains("\"nTarget1\"")).Skip(1).Take(2));
+            Assert.Equal(new[] { "<Value key=\"0\" value=\"750.000\" />", "<Value key=\"1\" value=\"720.000\" />" },
+                dtx.SkipWhile(l => !l.Contains("\"nTarget6\"")).Skip(1).Take(2));
         }
 
         [Fact]

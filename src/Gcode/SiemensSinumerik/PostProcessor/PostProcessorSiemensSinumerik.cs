@@ -375,11 +375,11 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             {
                 if (SiemensSinumerikProcessorSwitches.GetCircularInterpolationTechnology(CellSettingsNode, true) == 0)
                 {
-                    Moves.WriteLine(FormatBlockNumberAddress() + @" " + FormatCircularInterpolationThroughIntermediatePoint(point,operation) + @" " + FormatExternalAxesValues(point) + FormatFeedrateOutput(point));
+                    Moves.WriteLine(FormatBlockNumberAddress() + @" " + FormatCircularInterpolationThroughIntermediatePoint(point,operation) + @" " + FormatExternalAxesValues(PointManager.NextPoint(point, operation, 1)) + FormatFeedrateOutput(point));
                 }
                 else
                 {
-                    Moves.WriteLine(FormatBlockNumberAddress() + @" " + FormatCircularInterpolationUsingCircleRadius(point,operation) + @" " + FormatExternalAxesValues(point) + FormatFeedrateOutput(point));
+                    Moves.WriteLine(FormatBlockNumberAddress() + @" " + FormatCircularInterpolationUsingCircleRadius(point,operation) + @" " + FormatExternalAxesValues(PointManager.NextPoint(point, operation, 1)) + FormatFeedrateOutput(point));
                 }
             }
         }

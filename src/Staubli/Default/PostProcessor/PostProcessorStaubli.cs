@@ -321,7 +321,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
         // The end point is read as pathKey + 1. This relies on the end point being stored right
         // after the middle point, under the next key. ProcessMovementParameters gives the end
         // point no blend, which is fine because no move line uses it.
-        StartXcDataStringBuilder.AppendLine($"      {(ExternalAxesJoints.Any() ? "$X" : IsRtcp ? "$" : string.Empty)}movec{(IsRtcp ? "p" : string.Empty)}({RoutingPathName}[{pathKey}],{RoutingPathName}[{++pathKey}]{(ExternalAxesJoints.Any() ? FormatExternalAxesValues(point) : string.Empty)},{ToolFrameName}[{toolKey}],mdLineBlend[{blendKey}])");
+        StartXcDataStringBuilder.AppendLine($"      {(ExternalAxesJoints.Any() ? "$X" : IsRtcp ? "$" : string.Empty)}movec{(IsRtcp ? "p" : string.Empty)}({RoutingPathName}[{pathKey}],{RoutingPathName}[{++pathKey}]{(ExternalAxesJoints.Any() ? FormatExternalAxesValues(PointManager.NextPoint(point, operation, 1)) : string.Empty)},{ToolFrameName}[{toolKey}],mdLineBlend[{blendKey}])");
       }
       else
       {
