@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -527,8 +528,8 @@ namespace Raltevio.Processor.Abb.Default.DeviceMenus.ProcessorSwitches
         }
 
         /// <summary>
-        /// double.Parse uses the current culture, so a value written as "1.5" may read back
-        /// differently under a comma-decimal culture.
+        /// The stored value is read as invariant text, falling back to the current culture for
+        /// values that were written with it.
         /// </summary>
         internal static double GetToolDataLoadWeight(CbtNode node, bool useCache = true)
         {
@@ -542,7 +543,7 @@ namespace Raltevio.Processor.Abb.Default.DeviceMenus.ProcessorSwitches
                     return (double)value;
                 }
 
-                var projectValue = double.Parse(ExternalMenuManager.GetUserValueForProcessor(
+                var projectValue = ParseLoadWeight(ExternalMenuManager.GetUserValueForProcessor(
                     ToolDataLoadWeightValueEntryGuid, node));
                 Cache.SetValueInCache(
                     ToolDataLoadWeightValueEntryGuid, node, projectValue);
@@ -550,20 +551,27 @@ namespace Raltevio.Processor.Abb.Default.DeviceMenus.ProcessorSwitches
                 return projectValue;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(
+            return ParseLoadWeight(ExternalMenuManager.GetUserValueForProcessor(
                 ToolDataLoadWeightValueEntryGuid, node));
         }
 
+        private static double ParseLoadWeight(string text)
+        {
+            double parsed;
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed)
+                ? parsed
+                : double.Parse(text);
+        }
+
         /// <summary>
-        /// value.ToString also uses the current culture; reading under another culture can give a
-        /// different number or throw.
+        /// The value is written as invariant text, so it reads back the same under any culture.
         /// </summary>
         internal static void SetToolDataLoadWeight(CbtNode node, double value, bool useCache = true)
         {
             ExternalMenuManager.SetUserValueForProcessor(
                 node,
                 ToolDataLoadWeightValueEntryGuid,
-                value.ToString());
+                value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
