@@ -1,6 +1,7 @@
 namespace Raltevio.Processor.Abb.ForceControl.PostProcessor
 {
     using System;
+    using System.Globalization;
     using Raltevio.ComponentBasedTree;
     using Raltevio.Math.Algebra;
     using Raltevio.PathEngine;
@@ -168,9 +169,9 @@ namespace Raltevio.Processor.Abb.ForceControl.PostProcessor
             // matter.
             var forceComponents = new Vector3(AbbForceControlProcessMenu.GetForceX(operationNode), AbbForceControlProcessMenu.GetForceY(operationNode), AbbForceControlProcessMenu.GetForceZ(operationNode));
             // Up to two decimals are kept and trailing zeros are dropped. For example, 3, 4, 0
-            // give "5", and 1, 1, 1 give "1.73". The format follows the current culture's decimal
+            // give "5", and 1, 1, 1 give "1.73". The format always uses a point as the decimal
             // separator.
-            return forceComponents.Length.ToString("0.##");
+            return forceComponents.Length.ToString("0.##", CultureInfo.InvariantCulture);
         }
     }
 }
