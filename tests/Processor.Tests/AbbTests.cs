@@ -69,8 +69,8 @@ namespace Processor.Tests
                 $"    ArcL [[600.00,0.00,100.00],{target},{weld}",
                 $"    ArcC [[650.00,50.00,100.00],{target},[[700.00,0.00,100.00],{target},{weld}",
                 $"    ArcLEnd [[800.00,0.00,100.00],{target},{weld}",
-                "    PDispOff",
                 $"    MoveL [[800.00,0.00,200.00],{target},[50.00,500,5000,1000],fine,tool1\\Wobj:=wobj0;",
+                "    PDispOff",
                 "  ENDPROC", "ENDMODULE",
             }, lines("W1.MOD"));
         }

@@ -176,7 +176,7 @@ namespace Raltevio.Processor.Abb.Welding.MainProcessor
                     this.DisplacementFrameNumber = refTouchSenseOperation.GetDisplacementFrameNumber();
                 }
 
-                // PDispSet goes before the first point and PDispOff before the last point, so the
+                // PDispSet goes before the first point and PDispOff after the last point, so the
                 // displacement covers the weld from start to end.
                 PointManager.AddEventToPathPoint(
                   new PDispSet
@@ -189,7 +189,7 @@ namespace Raltevio.Processor.Abb.Welding.MainProcessor
                   operationNode);
 
                 PointManager.AddEventToPathPoint(new PDispOff(),
-                  EventIndex.Before,
+                  EventIndex.After,
                   operationNode.GetLastPoint(),
                   operationNode);
 
