@@ -185,9 +185,12 @@ namespace Raltevio.Processor.Cloos.Welding.PostProcessor
                                         // Only care about the first GC/ARC statement
                                         if (!hasRootingProcess)
                                         {
-                                            // Only the "GC (n)" form parses. An "ARC (a,b,c)" line
-                                            // fails TryParse and sets the start point to 0.
-                                            int.TryParse(usrLines[j].Replace("GC (", string.Empty).Replace(")", string.Empty), out int gcInt);
+                                            // A "GC (n)" line gives n. An "ARC (a,b,c)" line gives
+                                            // its first point a.
+                                            string startText = usrLines[j].Contains("ARC (")
+                                                ? usrLines[j].Substring(usrLines[j].IndexOf("ARC (") + 5).Split(',')[0]
+                                                : usrLines[j].Replace("GC (", string.Empty).Replace(")", string.Empty);
+                                            int.TryParse(startText, out int gcInt);
                                             newScriptIntNum = gcInt;
                                             hasRootingProcess = true;
                                         }
