@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Processor.Crp.Default.DeviceMenus.MotionSettings;
 using Raltevio.Rise.ApplicationLayer.Managers;
@@ -38,12 +39,12 @@ namespace Raltevio.Processor.Crp.Default.PostProcessor
             {
                 pose.Orientation = pose.Orientation * ToolFrameExtraRotation;
             }
-            // Rotation entries keep seven decimals and positions three, in the current culture's
+            // Rotation entries keep seven decimals and positions three, in the invariant culture's
             // number format.
-            return "Nx=" + pose.E11.ToString("f7") + " Ny=" + pose.E21.ToString("f7") + " Nz=" + pose.E31.ToString("f7")
-                + " Ox=" + pose.E12.ToString("f7") + " Oy=" + pose.E22.ToString("f7") + " Oz=" + pose.E32.ToString("f7")
-                + " Ax=" + pose.E13.ToString("f7") + " Ay=" + pose.E23.ToString("f7") + " Az=" + pose.E33.ToString("f7")
-                + " Px=" + pose.Position.X.ToString("0.000") + " Py=" + pose.Position.Y.ToString("0.000") + " Pz=" + pose.Position.Z.ToString("0.000");
+            return "Nx=" + pose.E11.ToString("f7", CultureInfo.InvariantCulture) + " Ny=" + pose.E21.ToString("f7", CultureInfo.InvariantCulture) + " Nz=" + pose.E31.ToString("f7", CultureInfo.InvariantCulture)
+                + " Ox=" + pose.E12.ToString("f7", CultureInfo.InvariantCulture) + " Oy=" + pose.E22.ToString("f7", CultureInfo.InvariantCulture) + " Oz=" + pose.E32.ToString("f7", CultureInfo.InvariantCulture)
+                + " Ax=" + pose.E13.ToString("f7", CultureInfo.InvariantCulture) + " Ay=" + pose.E23.ToString("f7", CultureInfo.InvariantCulture) + " Az=" + pose.E33.ToString("f7", CultureInfo.InvariantCulture)
+                + " Px=" + pose.Position.X.ToString("0.000", CultureInfo.InvariantCulture) + " Py=" + pose.Position.Y.ToString("0.000", CultureInfo.InvariantCulture) + " Pz=" + pose.Position.Z.ToString("0.000", CultureInfo.InvariantCulture);
         }
 
         /// <summary>
