@@ -235,6 +235,11 @@ namespace Raltevio.Processor.Denso.Default.PostProcessor
         internal virtual string FormatPosition(PathNode point, CbtNode operationNode)
         {
             Matrix4X4 pointPoseInUserFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+            if (EnableToolFrameExtraRotation)
+            {
+                pointPoseInUserFrame.Orientation *= ToolFrameExtraRotation;
+            }
+
             // With RTCP and inverted coordinates, the user-frame pose is written inverted.
             if (IsRtcp && IsInversePointCoordinates)
             {
@@ -292,7 +297,7 @@ namespace Raltevio.Processor.Denso.Default.PostProcessor
 
             // Values are written in the order J7 then J8, and only for keys present in
             // JointFormat. With just J7 present the output is " ExA((v7))".
-            if (ExternalAxesJoints.Any())
+            if (ExternalAxesJoints.Any() && (JointFormat.ContainsKey("J7") || JointFormat.ContainsKey("J8")))
             {
                 if (JointFormat.ContainsKey("J7"))
                 {
