@@ -37,7 +37,7 @@ namespace Processor.Tests
             // B changes the tool frame only: the user frame stays.
             Assert.Equal(new[] { "  21: ;", "  22: ! B ;", "  23: ;", "  24:  UTOOL_NUM = 2 ;" }, mn.SkipWhile(l => !l.StartsWith("  21:")).Take(4));
             var p2 = lines.SkipWhile(l => l != "P[2]{").Take(7).ToArray();
-            Assert.Equal(new[] { "P[2]{", "   GP1:", "\tUF : 1, UT : 1,\tCONFIG : 'N U T, 0, 1, 0',",
+            Assert.Equal(new[] { "P[2]{", "   GP1:", "\tUF : 1, UT : 1,\tCONFIG : 'N U B, 0, 1, 0',",
                 "\tX =     0.000  mm,\tY =     0.000  mm,\tZ =   100.000  mm,", "\tW =     0.000 deg,\tP =     0.000 deg,\tR =     0.000 deg,",
                 "\tE1 =   100.000 mm", "};" }, p2);
             Assert.Contains("\tJ4 =     0.000 deg,\tJ5 =   -90.000 deg,\tJ6 =     0.000 deg,", lines);

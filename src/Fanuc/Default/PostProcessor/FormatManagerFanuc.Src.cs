@@ -61,7 +61,7 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
         /// <summary>
         /// Any configuration other than the two named ones gives an empty string.
         /// </summary>
-        internal static string Formatted(this BaseConfig value) => value == BaseConfig.Front ? "B" : (value == BaseConfig.Back ? "T" : string.Empty);
+        internal static string Formatted(this BaseConfig value) => value == BaseConfig.Front ? "T" : (value == BaseConfig.Back ? "B" : string.Empty);
         internal static string Formatted(this WristConfig value) => value == WristConfig.NonFlip ? "N" : (value == WristConfig.Flip ? "F" : string.Empty);
         internal static string Formatted(this ElbowConfig value) => value == ElbowConfig.LowerElbow ? "D" : (value == ElbowConfig.UpperElbow ? "U" : string.Empty);
 
