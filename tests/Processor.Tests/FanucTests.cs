@@ -121,6 +121,15 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AnArcsInverseTimeFeedTakesTheLengthOfEachHalf()
+        {
+            var lines = Lines(SceneRun.Run("Fanuc.xml", Menu("A", "FanucMotionSettings", "IsInverseTimeFeedrateEnabled", "True")), "WELD_PART.LS");
+
+            // The half circle of radius 50 is 157.08 mm long: 78.54 mm at 10 mm/sec to its end.
+            Assert.Equal(new[] { "  17:C P[5]", "       P[6] 7853 msec FINE ;" }, lines.SkipWhile(l => !l.StartsWith("  17:")).Take(2));
+        }
+
+        [Fact]
         public void ALineLimitSplitsTheProgramUnderAMasterThatCallsEachPart()
         {
             var run = SceneRun.Run("Fanuc.xml", Menu("Cell", "FanucProcessorSwitches", "MaximumLinePerFile", "17"));

@@ -1100,13 +1100,13 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
                     double timeBasedSpeed;
                     if (PointManager.IsArcMiddlePoint(point))
                     {
-                        // The middle point uses fraction times radius. The end point uses the
-                        // rest, (1 - fraction) times radius.
-                        timeBasedSpeed = fraction * radius;
+                        // The middle point uses fraction times the swept angle times radius. The
+                        // end point uses the rest, (1 - fraction) times the swept angle times radius.
+                        timeBasedSpeed = fraction * angle * radius;
                     }
                     else
                     {
-                        timeBasedSpeed = (1 - fraction) * radius;
+                        timeBasedSpeed = (1 - fraction) * angle * radius;
                     }
                     return FormatTimeFromDistance(timeBasedSpeed, point);
                 }
