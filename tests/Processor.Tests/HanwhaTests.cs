@@ -55,6 +55,21 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AnExtraToolRotationTurnsTheInvertedPositionAsWellAsTheAngles()
+        {
+            var run = SceneRun.Run("Hanwha.xml", xml =>
+            {
+                xml.Element("Setup").SetAttributeValue("rtcp", "true");
+                xml.Element("Setup").SetAttributeValue("inverse", "true");
+                // A quarter turn about the tool's Z axis.
+                xml.Element("Cell").Add(new XElement("CustomValue", new XAttribute("name", "_FEATURE_ToolFrameExtraRotationMatrix3X3"), new XAttribute("value", "0,-1,0,1,0,0,0,0,1")));
+            });
+
+            // The arc's points seen from the turned tool: (-50,50) and (-100,0) turn a quarter back.
+            Assert.Contains("moveArc('tcp', poseTrans(base_1,{x:50.000,y:50.000,z:100.000,rx:-180.000,ry:0.000,rz:-90.000}), poseTrans(base_1,{x:0.000,y:100.000,z:100.000,rx:-180.000,ry:0.000,rz:-90.000}), 50, 500, 1);", run.FileLines("Part_A.script"));
+        }
+
+        [Fact]
         public void FramesAndToolsAreWrittenWhenTheyChangeAndDeclaredOncePerProgram()
         {
             var run = SceneRun.Run("Hanwha.xml", xml =>

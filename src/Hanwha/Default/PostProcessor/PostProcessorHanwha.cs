@@ -200,6 +200,10 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             if (IsRtcp && IsInversePointCoordinates)
             {
                 pointFrameInUserFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+                if (EnableToolFrameExtraRotation)
+                {
+                    pointFrameInUserFrame.Orientation *= ToolFrameExtraRotation;
+                }
                 pointFrameInUserFrame = pointFrameInUserFrame.GetInverse();
                 position = pointFrameInUserFrame.Position;
             }
