@@ -20,7 +20,7 @@ namespace Processor.Tests
 
             Assert.Equal(new[]
             {
-                "PDAT_ACT=PPDAT1", "PTP XP1", "TORCH()",
+                "TORCH()", "PDAT_ACT=PPDAT1", "PTP XP1",
                 "PDAT_ACT=PPDAT1", "PTP XP2",
                 ";Plunge", "LDAT_ACT=LCPDAT1", "LIN XP3",
                 "LDAT_ACT=LCPDAT1", "CIRC XP4,XP5", "PEN()",
@@ -118,7 +118,7 @@ namespace Processor.Tests
                 "ToolingActivationMacro", "SPINDLE_ON", "ToolingDeactivationMacro", "SPINDLE_OFF"));
 
             var moves = Moves(Lines(run, "Part_1.SRC"));
-            Assert.Equal(new[] { "TORCH()", "SPINDLE_ON()", "PDAT_ACT=PPDAT1", "PTP XP2" }, moves.Skip(2).Take(4));
+            Assert.Equal(new[] { "TORCH()", "PDAT_ACT=PPDAT1", "PTP XP1", "SPINDLE_ON()", "PDAT_ACT=PPDAT1", "PTP XP2" }, moves.Take(6));
             Assert.Equal(new[] { "LIN XP7 C_DIS", "SPINDLE_OFF()" }, moves.Skip(moves.Length - 2));
             Assert.Single(moves, "SPINDLE_ON()");
         }

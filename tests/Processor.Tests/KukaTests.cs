@@ -36,10 +36,10 @@ namespace Processor.Tests
                 "DEF Part_1( )",
                 "BAS (#INITMOV,0 )",
                 "$ADVANCE=3",
+                "SPINDLE1()",
                 "$BASE=BASE_DATA[1]",
                 "$TOOL=TOOL_DATA[1]",
                 "PTP {A1 0.0000,A2 -90.0000,A3 90.0000,A4 0.0000,A5 45.0000,A6 0.0000,E1 0.0000}",
-                "SPINDLE1()",
                 "SPINDLE_ON()",
                 "PTP {X 500.0000,Y 0.0000,Z 300.0000,A 180.0000,B 0.0000,C 180.0000,E1 100.0000,S 'B010',T 'B010010'}",
                 "$VEL.CP=0.02",
@@ -92,7 +92,7 @@ namespace Processor.Tests
             var run = Run("Kuka.xml", Menu(Cell, "KukaProcessorSwitches", "BaseOutputType", baseType, "ToolOutputType", toolType,
                 "IsBaseFrameOutputAsComment", asComment, "IsToolFrameOutputAsComment", asComment, "ExternalBaseKinematicSystemNumber", "2", "MachineDefinitionNumber", "3"));
 
-            Assert.Equal(expected, Lines(run, "Part_1.SRC").Skip(3).TakeWhile(l => !l.StartsWith("PTP")));
+            Assert.Equal(expected, Lines(run, "Part_1.SRC").Skip(4).TakeWhile(l => !l.StartsWith("PTP")));
         }
 
         [Theory]
@@ -137,14 +137,14 @@ namespace Processor.Tests
         [InlineData("0", "0", "TC", "TC(1)", "TC(2)")]
         public void ToolChangesFollowTheSwitches(string outputType, string nameType, string customName, string afterHome, string beforeB)
         {
-            var lines = Lines(Run("Kuka.xml", Menu(Cell, "KukaProcessorSwitches", "ToolChangeOutputType", outputType, "ToolChangeMacroNameType", nameType, "ToolChangeMacroCustomName", customName)), "Part_1.SRC").ToList();
+            var lines = Lines(Run("Kuka.xml", Menu(Cell, "KukaProcessorSwitches", "ToolChangeOutputType", outputType, "ToolChangeMacroNameType", nameType, "ToolChangeMacroCustomName", customName, "FirstToolChangeOutputCondition", "1")), "Part_1.SRC").ToList();
 
             Assert.Equal(afterHome, lines[6]);
             Assert.StartsWith(beforeB, lines[lines.IndexOf("$TOOL=TOOL_DATA[2]") + (outputType == "1" ? 1 : -1)]);
         }
 
         [Fact]
-        public void EnabledToolChangesAfterHomePutTheFirstToolChangeOnTheHomeOperationOfAOneToolProgram()
+        public void EnabledToolChangesAfterHomePutTheFirstToolChangeOnTheFirstTaskOperationOfAOneToolProgram()
         {
             var lines = Lines(Run("Kuka.xml", xml =>
             {
@@ -153,7 +153,7 @@ namespace Processor.Tests
                 Menu(Cell, "KukaProcessorSwitches", "ToolChangeOutputType", "2", "FirstToolChangeOutputCondition", "1")(xml);
             }), "Part_1.SRC");
 
-            Assert.Equal(new[] { "SPINDLE1()", "$BASE=BASE_DATA[1]", "$TOOL=TOOL_DATA[1]", "PTP {A1 0.0000,A2 -90.0000,A3 90.0000,A4 0.0000,A5 45.0000,A6 0.0000,E1 0.0000}", "SPINDLE_ON()" }, lines.Skip(3).Take(5));
+            Assert.Equal(new[] { "$BASE=BASE_DATA[1]", "$TOOL=TOOL_DATA[1]", "PTP {A1 0.0000,A2 -90.0000,A3 90.0000,A4 0.0000,A5 45.0000,A6 0.0000,E1 0.0000}", "SPINDLE1()", "SPINDLE_ON()" }, lines.Skip(3).Take(5));
             Assert.Single(lines, "SPINDLE1()");
         }
 
@@ -178,7 +178,7 @@ namespace Processor.Tests
             var first = Lines(run, "Part_1.SRC");
             var second = Lines(run, "Part_1_2.SRC");
             // The arc's end point is the fifth point: the arc goes on in the second file, through its middle point.
-            Assert.Equal(new[] { "PTP XP1", "SPINDLE1()", "SPINDLE_ON()", "PTP XP2", "$VEL.CP=0.02", "LIN XP3", "Part_1_2( )", "END" }, first.Skip(5));
+            Assert.Equal(new[] { "SPINDLE1()", "$BASE=BASE_DATA[1]", "$TOOL=TOOL_DATA[1]", "PTP XP1", "SPINDLE_ON()", "PTP XP2", "$VEL.CP=0.02", "LIN XP3", "Part_1_2( )", "END" }, first.Skip(3));
             Assert.Equal(new[] { "DEF Part_1_2( )", "BAS (#INITMOV,0 )", "$ADVANCE=3", "$BASE=BASE_DATA[1]", "$TOOL=TOOL_DATA[1]", "$VEL.CP=0.02", "CIRC XP4,XP5" }, second.Take(7));
             Assert.Equal("DECL E6POS XP4={X 550.0000,Y 50.0000,Z 100.0000,A 180.0000,B 0.0000,C 180.0000,E1 100.0000}", Lines(run, "Part_1_2.DAT")[1]);
         }

@@ -17,7 +17,7 @@ namespace Raltevio.Processor.Kuka.Default.MainProcessor
         internal override void EditOperationBeforeAllPointEdits(CbtNode operation)
         {
             base.IsToolChangeEventForced = KukaProcessorSwitches.GetToolChangeOutputType(CellSettingsNode, true) == KukaProcessorSwitches.GetToolChangeOutputTypeEnum.KukaRobot;
-            base.IsFirstToolChangeOutputBeforeHome = KukaProcessorSwitches.GetFirstToolChangeOutputCondition(CellSettingsNode, true) == KukaProcessorSwitches.GetFirstToolChangeOutputConditionEnum.AfterHomePositionAndAxisSpeed;
+            base.IsFirstToolChangeOutputBeforeHome = KukaProcessorSwitches.GetFirstToolChangeOutputCondition(CellSettingsNode, true) != KukaProcessorSwitches.GetFirstToolChangeOutputConditionEnum.AfterHomePositionAndAxisSpeed;
             AddParenthesesToToolActivationDeactivationMacroEvent(operation);
 
             // Called last, so the flags and the macro names set above are already in place when
