@@ -87,6 +87,29 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AWeldOnTwoArcsLoadsItsStartDataAndEndsOnTheSecondArcsEnd()
+        {
+            var run = SceneRun.Run("KukaInlineWelding.xml", xml =>
+            {
+                // The arc on goes on the first arc's middle point, the arc off on the second arc's end point.
+                var points = Operation(xml, "Weld").Elements("Point").ToArray();
+                points[0].SetAttributeValue("pos", "600,20,100");
+                points[1].AddAfterSelf(new XElement("Point", new XAttribute("pos", "630,10,100"), new XAttribute("rot", "0,180,0"), new XAttribute("feed", "20"), new XAttribute("flag", "Contact")));
+                foreach (var p in Operation(xml, "Weld").Elements("Point").Take(4)) { p.SetAttributeValue("move", "CIRCULAR"); p.SetAttributeValue("motion", "CIRCULAR"); }
+                foreach (var p in Operation(xml, "Weld").Elements("Point").Where((p, i) => i % 2 == 0).Take(2)) p.SetAttributeValue("arcMiddle", "true");
+            });
+
+            var src = Lines(run, "Seam.SRC");
+            Assert.Equal(new[]
+            {
+                "; Arc On", "LDAT_ACT=LCPDAT2", "CIRC XP10,XP11", "A10(#ARC_STRT)",
+                "; Arc Off", "LDAT_ACT=LCPDAT2", "CIRC XP12,XP13", "A10(#ARC_OFF)",
+                "LDAT_ACT=LCPDAT2", "LIN XP14",
+            }, Moves(src).SkipWhile(l => l != "LIN XP9").Skip(1));
+            Assert.Equal("A10(#PRE_ARC_ON,A10BS,A_W_PARA_ACT,A_E_PARA_ACT,1)", src[System.Array.IndexOf(src, "CIRC XP10,XP11") - 1]);
+        }
+
+        [Fact]
         public void TheWireArcAdditiveManufacturingPostDepositsEachLayerBetweenAnArcOnAndAnArcOff()
         {
             var run = SceneRun.Run("KukaWireArcAdditiveManufacturing.xml");

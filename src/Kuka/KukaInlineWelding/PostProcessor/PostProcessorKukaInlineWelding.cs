@@ -623,6 +623,9 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
       }
       else
       {
+        // Output all selected Before Event
+        this.OutputAllSelectedEvents(point, operation, EventIndex.Before);
+
         // Output position in the .Dat File
         this.DatOut.WriteLine(string.Format("DECL E6POS XP{0}={{{1}{2}}}", this.PointNumber, this.FormatPosition(point, operation) + ',' + this.FormatOrientation(point, operation), this.ExternalAxesJoints.Any() ? "," + this.FormatExternalAxesValues(point) : string.Empty));
 
@@ -643,7 +646,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
             {
               case ProcessStatus.ArcOn:
               {
-                // Unlike the linear arc-on move, this one writes no #PRE_ARC_ON call before the
+                // Like the linear arc-on move, this one writes a #PRE_ARC_ON call before the
                 // CIRC line.
                 this.Moves.WriteLine(
                   $";FOLD CIRC P{this.PointNumber - 1} P{this.PointNumber} Vel={FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)} m/s CPDAT{this.LdatNumber} ARC_ON PS S Seam{this.WeldSeamNumber} Tool[{OperationManager.GetTcpId(operation)}] Base[{OperationManager.GetUserFrame(operation).Number}];%{{PE}}%R 5.5.31,%MKUKATPARC,%CARC_ON,%VCIRC,%P 1:CIRC, 2:P{this.PointNumber - 1}, 3:P{this.PointNumber}, 4:, 6:{FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)}, 8:CPDAT{this.LdatNumber}, 11:1, 12:S, 13:Seam{this.WeldSeamNumber}" + "\r\n" +
@@ -651,6 +654,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
                   $"LDAT_ACT=LCPDAT{this.LdatNumber}" + "\r\n" +
                   $"FDAT_ACT=FP{this.PointNumber}" + "\r\n" +
                   $"BAS(#CP_PARAMS,{FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)})" + "\r\n" +
+                  $"A10(#PRE_ARC_ON,A10BS,A_W_PARA_ACT,A_E_PARA_ACT,1)" + "\r\n" +
                   $"CIRC XP{this.PointNumber - 1},XP{this.PointNumber}" + "\r\n" +
                   $"A10(#ARC_STRT)" + "\r\n" +
                   $";ENDFOLD");
@@ -722,7 +726,10 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
       this.PointNumber++;
 
       // Output all selected After Event
-      this.OutputAllSelectedEvents(point, operation, EventIndex.After);
+      if (!PointManager.IsArcMiddlePoint(point))
+      {
+        this.OutputAllSelectedEvents(point, operation, EventIndex.After);
+      }
     }
 
     #endregion
