@@ -435,12 +435,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
                         {
                             case ProcessStatus.ArcOn:
                                 // For an arc-on circle, A10(#ARC_STRT) follows the CIRC. Ignition
-                                // and the arc start data come at the end of the circle.
+                                // comes at the end of the circle.
                                 Moves.WriteLine($";FOLD CIRC P{PointNumber - 1} P{PointNumber} Vel={FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)} m/s CPDAT{LdatNumber} ARC_ON PS S Seam{WeldSeamNumber} Tool[{OperationManager.GetTcpId(operation)}] Base[{OperationManager.GetUserFrame(operation).Number}];%{{PE}}%R 5.5.31,%MKUKATPARC,%CARC_ON,%VCIRC,%P 1:CIRC, 2:P{PointNumber - 1}, 3:P{PointNumber}, 4:, 6:{FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)}, 8:CPDAT{LdatNumber}, 11:1, 12:S, 13:Seam{WeldSeamNumber}\r\n" +
                                                 $"$BWDSTART=FALSE\r\n" +
                                                 $"LDAT_ACT=LCPDAT{LdatNumber}\r\n" +
                                                 $"FDAT_ACT=FP{PointNumber}\r\n" +
                                                 $"BAS(#CP_PARAMS,{FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)})\r\n" +
+                                                "A10(#PRE_ARC_ON,A10BS,A_W_PARA_ACT,A_E_PARA_ACT,1)\r\n" +
                                                 $"CIRC XP{PointNumber - 1},XP{PointNumber}\r\n" +
                                                 $"A10(#ARC_STRT)\r\n" + ";ENDFOLD");
                                 // The next move continues the weld as a switch move.
