@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.ComponentBasedTree;
 
@@ -411,23 +412,32 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.MotionSettings
                 }
                 else
                 {
-                    // double.Parse uses the current culture, and so does value.ToString in the
-                    // setter; a value written under a culture with a comma decimal separator may
-                    // not parse under one that uses a point.
-                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(LinearPositionDistanceId, node));
+                    // The setter writes with the invariant culture; text that is not invariant
+                    // is read with the current culture, as older values were written.
+                    double value = ParseDistance(ExternalMenuManager.GetUserValueForProcessor(LinearPositionDistanceId, node));
                     Cache.SetValueInCache(LinearPositionDistanceId, node, value);
                     return value;
                 }
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor(LinearPositionDistanceId, node));
+                return ParseDistance(ExternalMenuManager.GetUserValueForProcessor(LinearPositionDistanceId, node));
             }
+        }
+
+        private static double ParseDistance(string text)
+        {
+            double parsed;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+            {
+                return parsed;
+            }
+            return double.Parse(text);
         }
 
         internal static void SetLinearPositionDistance(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, LinearPositionDistanceId, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, LinearPositionDistanceId, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache(LinearPositionDistanceId, node, value);
