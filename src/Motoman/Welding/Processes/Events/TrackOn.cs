@@ -1,5 +1,6 @@
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.Event;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 
@@ -42,13 +43,13 @@ namespace Raltevio.Processor.Motoman.Welding.Processes.Events
 
 		#region Methods
 		/// <summary>
-		/// Doubles are formatted with the current culture, so a decimal value such as 1.5 can come
-		/// out as '1,5' on some systems.
+		/// Doubles are formatted with the invariant culture, so a decimal value such as 1.5 always
+		/// comes out as '1.5'.
 		/// </summary>
 		public override string ToString()
 		{
 			// With the defaults the output is 'COMARCON WEV#(1) U/D=240 L/R=1'.
-			return string.Format("{0}{1} WEV#({2}) U/D={3} L/R={4}",
+			return string.Format(CultureInfo.InvariantCulture, "{0}{1} WEV#({2}) U/D={3} L/R={4}",
 				IsSynchronized ? "S" : string.Empty,
 				SeamTrackingOnCommand,
 				WeaveOnFileNumber,
