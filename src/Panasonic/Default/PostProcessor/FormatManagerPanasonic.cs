@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 namespace Raltevio.Processor.Panasonic.Default.PostProcessor
@@ -17,7 +18,7 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
         private const string FrameFormat = "D2";
         internal static string FormatNumber(this double val)
         {
-            return val.ToString(NumFormat); 
+            return val.ToString(NumFormat, CultureInfo.InvariantCulture); 
         }        
         internal static string FormatPointCounter(this int val)
         {
