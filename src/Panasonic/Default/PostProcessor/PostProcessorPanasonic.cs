@@ -113,6 +113,11 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
         {
             Matrix4X4 pointFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
 
+            if (EnableToolFrameExtraRotation)
+            {
+                pointFrame.Orientation = pointFrame.Orientation * ToolFrameExtraRotation;
+            }
+
             // Inversion only happens when both RTCP and inverse coordinates are on. Otherwise the
             // frame is written as seen from the user frame.
             if (IsRtcp && IsInversePointCoordinates)
@@ -147,8 +152,8 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
                 pointFrame = pointFrame.GetInverse();
             }
 
-            // The Euler angles come from the same frame as the position, but only this method
-            // applies the extra tool rotation.
+            // The Euler angles come from the same frame as the position, including the extra
+            // tool rotation.
             Vector3 eulers = RobotFormatter.MatrixToEuler(pointFrame);
             return FormatManagerPanasonic.FormatNumber(eulers[0]) + ", " +
                    FormatManagerPanasonic.FormatNumber(eulers[1]) + ", " + 
