@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 using Raltevio.Kinematics;
@@ -14,8 +15,8 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
         #region Formatting Fields
 
         /// <summary>
-        /// These use string.Format without a provider, so the decimal separator follows the current
-        /// culture.
+        /// Feed and generic values are formatted with the invariant culture, so the decimal separator
+        /// is always a period.
         /// </summary>
         private const string FeedFormat = "{0:0.0}";      //for Feeds, use 1 decimal of precision.
         private const string GenericFormat = "{0:0.000}";   //use this to format regular values with 3 decimals of precision.
@@ -53,7 +54,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
         internal static string FeedFormatted(this int value)
         {
             // An int gains one decimal place, for example 100 gives "100.0".
-            return string.Format(FeedFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, FeedFormat, value);
         }
         /// <summary>
         /// Use this Formatter if you want to round a number to 1 digit for a feedrate value.
@@ -61,14 +62,14 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
         internal static string FeedFormatted(this double value)
         {
             // This rounds to one decimal place, for example 12.34 gives "12.3".
-            return string.Format(FeedFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, FeedFormat, value);
         }
         /// <summary>
         /// Use this Formatter if you want to round a number to 1 digit for a feedrate value.
         /// </summary>
         internal static string FeedFormatted(this float value)
         {
-            return string.Format(FeedFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, FeedFormat, value);
         }
 
         /// <summary>
@@ -76,7 +77,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
         /// </summary>
         internal static string Formatted(this int value)
         {
-            return string.Format(GenericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, GenericFormat, value);
         }
         /// <summary>
         /// Call this Formatter if you want your values to be rounded to 3 digits of precision.
@@ -84,14 +85,14 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
         internal static string Formatted(this double value)
         {
             // For example, 1.23456 gives "1.235".
-            return string.Format(GenericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, GenericFormat, value);
         }
         /// <summary>
         /// Call this Formatter if you want your values to be rounded to 3 digits of precision.
         /// </summary>
         internal static string Formatted(this float value)
         {
-            return string.Format(GenericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, GenericFormat, value);
         }
         /// <summary>
         /// Switch a number to a file extension format.
