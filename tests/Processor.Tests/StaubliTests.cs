@@ -205,6 +205,21 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void LasmanSplitsACutThatOnlyAPrimingOperationGoesBefore()
+        {
+            var run = SceneRun.Run("StaubliLasman.xml", xml =>
+            {
+                // Prime, Cut2, then the approach as the program's task.
+                var operations = xml.Descendants("Operation").ToArray();
+                operations.Take(3).Remove();
+                operations[4].AddAfterSelf(operations[1]);
+            });
+
+            Assert.Contains("Cut2 point 1: before [ToolOn(TOOLON) StaubliLasmanLogicOperationSplit(POINTCOUNT=1,3,1)] inline [] after []", run.Output);
+            Assert.Equal(new[] { "output/PART.txt" }, run.Result.Files);
+        }
+
+        [Fact]
         public void LasmanReportsASecondToolFrameOrUserFrameAndPostsOn()
         {
             var run = SceneRun.Run("StaubliLasman.xml", xml =>

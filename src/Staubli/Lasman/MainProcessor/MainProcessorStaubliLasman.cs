@@ -57,11 +57,12 @@ namespace Raltevio.Processor.Staubli.Lasman.MainProcessor
                         }
 
                         // A PrimingOnJobType operation cannot hold the split itself. The event
-                        // goes after the last point of the operation just before it, which must
-                        // exist at operationBefore - 1.
+                        // goes after the last point of the operation just before it, at
+                        // operationBefore - 1. When there is none, the reference stays as it was.
                         if (OperationManager.GetOperationType(processOperations[operationBefore]) ==
                             OperationType.PrimingOnJobType)
                         {
+                            if (operationBefore == 0) continue;
                             referenceOperationNode = processOperations[operationBefore - 1];
                             referencePoint = OperationManager.GetLastPoint(referenceOperationNode);
                             referencePointEventIndex = EventIndex.After;
