@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -306,7 +307,7 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
             // to whole numbers, so a feed of 12.6 is written as 13. The leave distance is 0 when
             // blending is disabled.
             return
-                $"MOVEL={FormatManagerStaubli.Formatted(position.X)},{FormatManagerStaubli.Formatted(position.Y)},{FormatManagerStaubli.Formatted(position.Z)},{FormatManagerStaubli.Formatted(rotation.X)},{FormatManagerStaubli.Formatted(rotation.Y)},{FormatManagerStaubli.Formatted(rotation.Z)}{(LasmanToolOnFlag ? "/1,0" : string.Empty)}/{PointManager.Feedrate(point).LinearFeedrate:0},{StaubliMotionSettings.GetLinearMotionJointAcceleration(operationNode, true):0}{(LasmanToolOnFlag ? "," + (StaubliMotionSettings.GetIsLinearMotionBlendingEnabled(operationNode, true) ? StaubliMotionSettings.GetLinearMotionLeaveDistance(operationNode, true) : 0.0).ToString() : string.Empty)}{(ExternalAxesJoints.Any() ? "/" + FormatExternalAxesLasman(point) : string.Empty)}";
+                $"MOVEL={FormatManagerStaubli.Formatted(position.X)},{FormatManagerStaubli.Formatted(position.Y)},{FormatManagerStaubli.Formatted(position.Z)},{FormatManagerStaubli.Formatted(rotation.X)},{FormatManagerStaubli.Formatted(rotation.Y)},{FormatManagerStaubli.Formatted(rotation.Z)}{(LasmanToolOnFlag ? "/1,0" : string.Empty)}/{PointManager.Feedrate(point).LinearFeedrate:0},{StaubliMotionSettings.GetLinearMotionJointAcceleration(operationNode, true):0}{(LasmanToolOnFlag ? "," + (StaubliMotionSettings.GetIsLinearMotionBlendingEnabled(operationNode, true) ? StaubliMotionSettings.GetLinearMotionLeaveDistance(operationNode, true) : 0.0).ToString(CultureInfo.InvariantCulture) : string.Empty)}{(ExternalAxesJoints.Any() ? "/" + FormatExternalAxesLasman(point) : string.Empty)}";
         }
 
 
@@ -327,7 +328,7 @@ namespace Raltevio.Processor.Staubli.Lasman.PostProcessor
             // external axes are written only on the end point.
             return PointManager.IsArcMiddlePoint(point)
                 ? $"MOVEC={FormatManagerStaubli.Formatted(position.X)},{FormatManagerStaubli.Formatted(position.Y)},{FormatManagerStaubli.Formatted(position.Z)},{FormatManagerStaubli.Formatted(rotation.X)},{FormatManagerStaubli.Formatted(rotation.Y)},{FormatManagerStaubli.Formatted(rotation.Z)}"
-                : $"/{FormatManagerStaubli.Formatted(position.X)},{FormatManagerStaubli.Formatted(position.Y)},{FormatManagerStaubli.Formatted(position.Z)},{FormatManagerStaubli.Formatted(rotation.X)},{FormatManagerStaubli.Formatted(rotation.Y)},{FormatManagerStaubli.Formatted(rotation.Z)}{(LasmanToolOnFlag ? "/1,0" : string.Empty)}/{PointManager.Feedrate(point).LinearFeedrate:0},{StaubliMotionSettings.GetCircularMotionJointAcceleration(operationNode, true):0}{(LasmanToolOnFlag ? "," + (StaubliMotionSettings.GetIsCircularMotionBlendingEnabled(operationNode, true) ? StaubliMotionSettings.GetCircularMotionLeaveDistance(operationNode, true) : 0.0).ToString() : string.Empty)}{(ExternalAxesJoints.Any() ? "/" + FormatExternalAxesLasman(point) : string.Empty)}\r\n";
+                : $"/{FormatManagerStaubli.Formatted(position.X)},{FormatManagerStaubli.Formatted(position.Y)},{FormatManagerStaubli.Formatted(position.Z)},{FormatManagerStaubli.Formatted(rotation.X)},{FormatManagerStaubli.Formatted(rotation.Y)},{FormatManagerStaubli.Formatted(rotation.Z)}{(LasmanToolOnFlag ? "/1,0" : string.Empty)}/{PointManager.Feedrate(point).LinearFeedrate:0},{StaubliMotionSettings.GetCircularMotionJointAcceleration(operationNode, true):0}{(LasmanToolOnFlag ? "," + (StaubliMotionSettings.GetIsCircularMotionBlendingEnabled(operationNode, true) ? StaubliMotionSettings.GetCircularMotionLeaveDistance(operationNode, true) : 0.0).ToString(CultureInfo.InvariantCulture) : string.Empty)}{(ExternalAxesJoints.Any() ? "/" + FormatExternalAxesLasman(point) : string.Empty)}\r\n";
         }
 
         internal virtual string FormatExternalAxesLasman(PathEngine.PathNode point)
