@@ -874,6 +874,10 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
             if(IsRtcp && IsInversePointCoordinates)
             {
                 var rtcpValue = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+                if (EnableToolFrameExtraRotation)
+                {
+                    rtcpValue.Orientation *= ToolFrameExtraRotation;
+                }
                 rtcpValue = rtcpValue.GetInverse();
                 positionValue = rtcpValue.Position;
             }

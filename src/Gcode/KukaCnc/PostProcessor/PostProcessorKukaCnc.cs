@@ -343,7 +343,11 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
             Vector3 pointPosition = pointFrame.Position;
             if (IsRtcp && IsInversePointCoordinates)
             {
-                pointFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot).GetInverse();
+                if (EnableToolFrameExtraRotation)
+                {
+                    pointFrame.Orientation *= ToolFrameExtraRotation;
+                }
+                pointFrame = pointFrame.GetInverse();
                 pointPosition = pointFrame.Position;
             }
             return $@"X{pointPosition.X:0.0000} Y{pointPosition.Y:0.0000} Z{pointPosition.Z:0.0000} ";

@@ -453,6 +453,10 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             if (IsRtcp && IsInversePointCoordinates)
             {
                 toolPathFrameInCurrentUserFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+                if (EnableToolFrameExtraRotation)
+                {
+                    toolPathFrameInCurrentUserFrame.Orientation *= ToolFrameExtraRotation;
+                }
                 toolPathFrameInCurrentUserFrame = toolPathFrameInCurrentUserFrame.GetInverse();
                 position = toolPathFrameInCurrentUserFrame.Position;
             }
@@ -472,6 +476,10 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             if (IsRtcp && IsInversePointCoordinates)
             {
                 toolPathFrameInCurrentUserFrame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+                if (EnableToolFrameExtraRotation)
+                {
+                    toolPathFrameInCurrentUserFrame.Orientation *= ToolFrameExtraRotation;
+                }
                 toolPathFrameInCurrentUserFrame = toolPathFrameInCurrentUserFrame.GetInverse();
                 position = toolPathFrameInCurrentUserFrame.Position;
             }

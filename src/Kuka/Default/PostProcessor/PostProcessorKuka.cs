@@ -452,6 +452,11 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
         internal virtual string FormatPosition(PathNode point, CbtNode operation)
         {
             var frame = PointManager.PathPointFrameInUserFrame(point, operation, SceneCbtRoot);
+            if (EnableToolFrameExtraRotation)
+            {
+                frame.Orientation = frame.Orientation * ToolFrameExtraRotation;
+            }
+
             if (IsRtcp && IsInversePointCoordinates)
             {
                 frame = frame.GetInverse();

@@ -1198,7 +1198,11 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
             {
                 // With RTCP and inverted coordinates, the position comes from the inverse of the
                 // point frame.
-                toolFrameInUserFrame = PointManager.PathPointFrameInUserFrame(point, operation, SceneCbtRoot).GetInverse();
+                if (EnableToolFrameExtraRotation)
+                {
+                    toolFrameInUserFrame.Orientation *= ToolFrameExtraRotation;
+                }
+                toolFrameInUserFrame = toolFrameInUserFrame.GetInverse();
                 position = toolFrameInUserFrame.Position;
             }
 

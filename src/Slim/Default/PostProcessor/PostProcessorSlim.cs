@@ -398,6 +398,10 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
             // Positions are written in the operation's user frame, to match the CHGCOORD written
             // for the operation.
             var transformation = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+            if (EnableToolFrameExtraRotation)
+            {
+                transformation.Orientation *= ToolFrameExtraRotation;
+            }
 
             if (IsRtcp && IsInversePointCoordinates)
             {

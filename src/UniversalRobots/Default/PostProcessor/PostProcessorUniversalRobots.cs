@@ -277,6 +277,10 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
         internal virtual string FormatPosition(PathNode point, CbtNode operationNode)
         {
             Matrix4X4 frame = PointManager.PathPointFrameInUserFrame(point, operationNode, SceneCbtRoot);
+            if (EnableToolFrameExtraRotation)
+            {
+                frame.Orientation *= ToolFrameExtraRotation;
+            }
 
             // The inverted frame is used only when RTCP and inverse point coordinates are both on.
             if (IsRtcp && IsInversePointCoordinates)
