@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.ComponentBasedTree;
 
@@ -455,9 +456,9 @@ namespace Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches
     }
 
     /// <summary>
-    /// double.Parse uses the current culture. The text must use the same decimal separator as the
-    /// one written by the setter's value.ToString(); for example "0.05" fails to parse under a
-    /// culture that uses a comma.
+    /// double.Parse uses the invariant culture, as does the setter's value.ToString, so the
+    /// decimal separator is always a point; for example "0.05" parses the same under a culture
+    /// that uses a comma.
     /// </summary>
     internal static double GetKukaCncToolpathPosTolerance(CbtNode node, bool useCache = true)
     {
@@ -468,22 +469,22 @@ namespace Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches
         // the unbox throw.
         if (cachedValue != null)
           return (double)cachedValue;
-        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node));
+        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node, value);
         return value;
       }
       else
-        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node));
+        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
-    /// value.ToString() writes in the current culture and may round the value. The cache keeps the
+    /// value.ToString writes invariant-culture text and may round the value. The cache keeps the
     /// exact double, so a cached read can differ slightly from a later uncached parse of the menu
     /// text.
     /// </summary>
     internal static void SetKukaCncToolpathPosTolerance(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
         Cache.SetValueInCache("{CE0F5CFF-9943-499E-9BFE-366EB11168F1}", node, value);
@@ -497,17 +498,17 @@ namespace Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches
         object cachedValue = Cache.GetValueFromCache("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node);
         if (cachedValue != null)
           return (double)cachedValue;
-        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node));
+        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node, value);
         return value;
       }
       else
-        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node));
+        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node), CultureInfo.InvariantCulture);
     }
 
     internal static void SetKukaCncToolpathOrientationTolerance(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{FA56A580-8291-4DE2-8AE1-1316524242F4}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{FA56A580-8291-4DE2-8AE1-1316524242F4}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
         Cache.SetValueInCache("{FA56A580-8291-4DE2-8AE1-1316524242F4}", node, value);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.ComponentBasedTree;
 
@@ -50,7 +51,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches
     }
 
     /// <summary>
-    /// The speed is parsed with the current culture, like the tolerance getters, and must match the
+    /// The speed is parsed with the invariant culture, like the tolerance getters, matching the
     /// format written by SetSpindleSpeedInRpm.
     /// </summary>
     internal static double GetSpindleSpeedInRpm(CbtNode node, bool useCache = true)
@@ -60,20 +61,20 @@ namespace Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches
         object cachedValue = Cache.GetValueFromCache("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node);
         if (cachedValue != null)
           return (double)cachedValue;
-        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node));
+        double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node, value);
         return value;
       }
       else
-        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node));
+        return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
-    /// The menu receives the culture-formatted text, while the cache keeps the exact double.
+    /// The menu receives the invariant-culture text, while the cache keeps the exact double.
     /// </summary>
     internal static void SetSpindleSpeedInRpm(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{F3E72DFC-8582-476A-896B-7464A2E5249C}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{F3E72DFC-8582-476A-896B-7464A2E5249C}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
         Cache.SetValueInCache("{F3E72DFC-8582-476A-896B-7464A2E5249C}", node, value);

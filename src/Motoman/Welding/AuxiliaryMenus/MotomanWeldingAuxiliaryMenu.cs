@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.ComponentBasedTree;
 
@@ -199,8 +200,8 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         }
 
         /// <summary>
-        /// The timers are stored as text. Double.Parse uses the current culture, so a value written
-        /// as "1,5" under one culture reads differently under another.
+        /// The timers are stored as text. Double.Parse uses the invariant culture, so a value
+        /// written as "1.5" reads the same under any culture.
         /// </summary>
         internal static double GetWeldOnTimer(CbtNode node, bool useCache = true)
         {
@@ -215,20 +216,19 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 }
                 else
                 {
-                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node));
+                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node, value);
                     return value;
                 }
             }
-            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node));
+            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node), CultureInfo.InvariantCulture);
         }
 
         internal static void SetWeldOnTimer(CbtNode node, double value, bool useCache = true)
         {
-            // value.ToString() uses the current culture, and the getter parses it back with the
-            // same kind of culture rule. Both sides must run under the same culture for the round
-            // trip to hold.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{3AA36E2D-4447-4075-AD33-37C51EE0A270}", value.ToString());
+            // value.ToString uses the invariant culture, and the getter parses it back with the
+            // same culture rule, so the round trip holds under any current culture.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{3AA36E2D-4447-4075-AD33-37C51EE0A270}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node, value);
@@ -246,17 +246,17 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 }
                 else
                 {
-                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node));
+                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node, value);
                     return value;
                 }
             }
-            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node));
+            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node), CultureInfo.InvariantCulture);
         }
 
         internal static void SetWeldOffTimer(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node, value);
@@ -339,17 +339,17 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 }
                 else
                 {
-                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node));
+                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node, value);
                     return value;
                 }
             }
-            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node));
+            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node), CultureInfo.InvariantCulture);
         }
 
         internal static void SetUdSensingCondition(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{01FD9A25-3007-4DEC-911C-F34386E4D96A}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{01FD9A25-3007-4DEC-911C-F34386E4D96A}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node, value);
@@ -367,17 +367,17 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 }
                 else
                 {
-                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node));
+                    double value = Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node, value);
                     return value;
                 }
             }
-            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node));
+            return Double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node), CultureInfo.InvariantCulture);
         }
 
         internal static void SetLrSensingCondition(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node, value);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -351,7 +352,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 else
                 {
                     // If the value isn't available in the cache, retrieve the value.
-                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node));
+                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node), CultureInfo.InvariantCulture);
                     // Set value in cache.
                     Cache.SetValueInCache("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node, value);
                     // Return value.
@@ -361,7 +362,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
             else
             {
                 // Just return the value from the node.
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3AA36E2D-4447-4075-AD33-37C51EE0A270}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -373,9 +374,9 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>Weld On Timer </returns>
         internal static void SetWeldOnTimer(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            // double.ToString uses the current culture, matching the getter's double.Parse only
-            // while the culture is the same.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{3AA36E2D-4447-4075-AD33-37C51EE0A270}", value.ToString());
+            // double.ToString uses the invariant culture, matching the getter's double.Parse under
+            // any culture.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{3AA36E2D-4447-4075-AD33-37C51EE0A270}", value.ToString(CultureInfo.InvariantCulture));
 
             // If the cache is skipped, any cached double for this node is left as it was.
             if (useCache)
@@ -398,8 +399,8 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 // Retrieve value from the cache.
                 var cachedValue = Cache.GetValueFromCache("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node);
 
-                // A null result means a cache miss, and the stored text is parsed with the current
-                // culture.
+                // A null result means a cache miss, and the stored text is parsed with the
+                // invariant culture.
                 if (cachedValue != null)
                 {
                     // If value is available in the cache, return it.
@@ -408,7 +409,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 else
                 {
                     // If the value isn't available in the cache, retrieve the value.
-                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node));
+                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node), CultureInfo.InvariantCulture);
                     // Set value in cache.
                     Cache.SetValueInCache("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node, value);
                     // Return value.
@@ -418,7 +419,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
             else
             {
                 // Just return the value from the node.
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -430,9 +431,9 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>Weld Off Timer </returns>
         internal static void SetWeldOffTimer(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            // The value is written in current-culture format, and the getter reads it back the
+            // The value is written in invariant-culture format, and the getter reads it back the
             // same way.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B7F6F2F0-BD69-4EB1-AB77-2658BCB2E877}", value.ToString(CultureInfo.InvariantCulture));
 
             // If the cache is skipped, the previously cached double stays until ClearCache runs.
             if (useCache)
@@ -568,8 +569,8 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 // Retrieve value from the cache.
                 var cachedValue = Cache.GetValueFromCache("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node);
 
-                // A null result means a cache miss, and the stored text is parsed with the current
-                // culture.
+                // A null result means a cache miss, and the stored text is parsed with the
+                // invariant culture.
                 if (cachedValue != null)
                 {
                     // If value is available in the cache, return it.
@@ -578,7 +579,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 else
                 {
                     // If the value isn't available in the cache, retrieve the value.
-                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node));
+                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node), CultureInfo.InvariantCulture);
                     // Set value in cache.
                     Cache.SetValueInCache("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node, value);
                     // Return value.
@@ -588,7 +589,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
             else
             {
                 // Just return the value from the node.
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{01FD9A25-3007-4DEC-911C-F34386E4D96A}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -600,9 +601,9 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>UD Sensing Condition</returns>
         internal static void SetUdSensingCondition(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            // The value is written as current-culture text, so it must be read back under the same
+            // The value is written as invariant-culture text, so it reads back the same under any
             // culture.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{01FD9A25-3007-4DEC-911C-F34386E4D96A}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{01FD9A25-3007-4DEC-911C-F34386E4D96A}", value.ToString(CultureInfo.InvariantCulture));
 
             // If the cache is skipped, a stale cached double remains until ClearCache runs.
             if (useCache)
@@ -634,7 +635,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 else
                 {
                     // If the value isn't available in the cache, retrieve the value.
-                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node));
+                    double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node), CultureInfo.InvariantCulture);
                     // Set value in cache.
                     Cache.SetValueInCache("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node, value);
                     // Return value.
@@ -644,7 +645,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
             else
             {
                 // Just return the value from the node.
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -656,8 +657,8 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>LR Sensing Condition</returns>
         internal static void SetLrSensingCondition(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            // The value is written in current-culture format, matching the getter's parse.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", value.ToString());
+            // The value is written in invariant-culture format, matching the getter's parse.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B17B6DBB-73F0-4DF8-B64D-64E37DD7474F}", value.ToString(CultureInfo.InvariantCulture));
 
             // If the cache is skipped, an earlier cached double stays in use.
             if (useCache)

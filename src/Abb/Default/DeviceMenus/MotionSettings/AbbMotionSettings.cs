@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
@@ -439,24 +440,24 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// double.Parse uses the current culture. A string written under a culture whose decimal separator
-// is a comma, such as "2,5", parses differently, or fails, under a culture that expects a period.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node));
+// double.Parse uses the invariant culture. A string written by the setter, such as "2.5", parses
+// the same under a culture whose decimal separator is a comma as under one that expects a period.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomTcpPathSize(CbtNode node, double value, bool useCache = true)
 {
-    // value.ToString() also formats with the current culture, so the menu string only round-trips
-    // through the getter when reading and writing share a culture. For example, 2.5 is written as
-    // "2,5" under German settings. The cache stores the double itself and is not affected.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{77388DF1-FCC5-471A-8350-8E80ADD634B1}", value.ToString());
+    // value.ToString also formats with the invariant culture, so the menu string round-trips
+    // through the getter whatever culture the reading and writing run under. For example, 2.5 is
+    // written as "2.5" under German settings too. The cache stores the double itself.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{77388DF1-FCC5-471A-8350-8E80ADD634B1}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{77388DF1-FCC5-471A-8350-8E80ADD634B1}", node, value);
@@ -471,21 +472,21 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// This follows the same culture-dependent double parse as GetZoneDataCustomTcpPathSize.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node));
+// This follows the same invariant-culture double parse as GetZoneDataCustomTcpPathSize.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomReorientationPathSize(CbtNode node, double value, bool useCache = true)
 {
-    // The value is formatted with the current culture, as in SetZoneDataCustomTcpPathSize.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", value.ToString());
+    // The value is formatted with the invariant culture, as in SetZoneDataCustomTcpPathSize.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{4B6DFDB1-23C5-4499-B7D9-274CB766126E}", node, value);
@@ -500,21 +501,21 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// This follows the same culture-dependent double parse as GetZoneDataCustomTcpPathSize.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node));
+// This follows the same invariant-culture double parse as GetZoneDataCustomTcpPathSize.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomExternalAxesPathSize(CbtNode node, double value, bool useCache = true)
 {
-    // The value is formatted with the current culture, as in SetZoneDataCustomTcpPathSize.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{F794F859-293C-4B9C-AA5D-B71FFEB01316}", value.ToString());
+    // The value is formatted with the invariant culture, as in SetZoneDataCustomTcpPathSize.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{F794F859-293C-4B9C-AA5D-B71FFEB01316}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{F794F859-293C-4B9C-AA5D-B71FFEB01316}", node, value);
@@ -529,21 +530,21 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// This follows the same culture-dependent double parse as GetZoneDataCustomTcpPathSize.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B3E738A-C241-44FB-B756-627B11DABB82}", node));
+// This follows the same invariant-culture double parse as GetZoneDataCustomTcpPathSize.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B3E738A-C241-44FB-B756-627B11DABB82}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{4B3E738A-C241-44FB-B756-627B11DABB82}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B3E738A-C241-44FB-B756-627B11DABB82}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4B3E738A-C241-44FB-B756-627B11DABB82}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomReorientationSize(CbtNode node, double value, bool useCache = true)
 {
-    // The value is formatted with the current culture, as in SetZoneDataCustomTcpPathSize.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{4B3E738A-C241-44FB-B756-627B11DABB82}", value.ToString());
+    // The value is formatted with the invariant culture, as in SetZoneDataCustomTcpPathSize.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{4B3E738A-C241-44FB-B756-627B11DABB82}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{4B3E738A-C241-44FB-B756-627B11DABB82}", node, value);
@@ -558,21 +559,21 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// This follows the same culture-dependent double parse as GetZoneDataCustomTcpPathSize.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node));
+// This follows the same invariant-culture double parse as GetZoneDataCustomTcpPathSize.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomLinearExternalAxesSize(CbtNode node, double value, bool useCache = true)
 {
-    // The value is formatted with the current culture, as in SetZoneDataCustomTcpPathSize.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", value.ToString());
+    // The value is formatted with the invariant culture, as in SetZoneDataCustomTcpPathSize.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{83D77CFA-024C-4C70-974A-99E7B14D1BF1}", node, value);
@@ -587,21 +588,21 @@ if (currentValue != null)
 {
 return (double)currentValue;
 }
-// This follows the same culture-dependent double parse as GetZoneDataCustomTcpPathSize.
-var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node));
+// This follows the same invariant-culture double parse as GetZoneDataCustomTcpPathSize.
+var valueFromNode = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node), CultureInfo.InvariantCulture);
 Cache.SetValueInCache("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node, valueFromNode);
 return valueFromNode;
 }
 else
 {
-return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node));
+return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node), CultureInfo.InvariantCulture);
 }
 }
 
 internal static void SetZoneDataCustomRotaryExternalAxesSize(CbtNode node, double value, bool useCache = true)
 {
-    // The value is formatted with the current culture, as in SetZoneDataCustomTcpPathSize.
-    ExternalMenuManager.SetUserValueForProcessor(node, "{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", value.ToString());
+    // The value is formatted with the invariant culture, as in SetZoneDataCustomTcpPathSize.
+    ExternalMenuManager.SetUserValueForProcessor(node, "{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", value.ToString(CultureInfo.InvariantCulture));
     if (useCache)
     {
         Cache.SetValueInCache("{240E3EFF-5004-4C8B-B03D-EA25AB85A10B}", node, value);

@@ -2,6 +2,7 @@ using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using System;
+using System.Globalization;
 
 namespace Raltevio.Processor.Fanuc.Welding.AuxiliaryMenus.FanucWelding
 {
@@ -307,25 +308,25 @@ namespace Raltevio.Processor.Fanuc.Welding.AuxiliaryMenus.FanucWelding
                 }
                 else
                 {
-                    // double.Parse and the setter's ToString both use the current culture, so text
-                    // written under one decimal separator may fail to parse under another.
-                    var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node));
+                    // double.Parse and the setter's ToString both use the invariant culture, so the
+                    // text reads back the same whatever decimal separator the current culture uses.
+                    var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache(RootPassMemorizationRegistryNumberUuid, node, value);
                     return value;
                 }
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node), CultureInfo.InvariantCulture);
             }
         }
 
         internal static void SetRootPassMemorizationRegistryNumber(CbtNode node, double value, bool useCache = true)
         { 
 
-            // ToString here follows the current culture, so 1.5 is written as "1,5" where the
+            // ToString here uses the invariant culture, so 1.5 is written as "1.5" even where the
             // comma is the decimal separator.
-            ExternalMenuManager.SetUserValueForProcessor(node,RootPassMemorizationRegistryNumberUuid,value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node,RootPassMemorizationRegistryNumberUuid,value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {

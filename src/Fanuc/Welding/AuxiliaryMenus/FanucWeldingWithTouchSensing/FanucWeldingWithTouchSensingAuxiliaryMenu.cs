@@ -2,6 +2,7 @@ using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using System;
+using System.Globalization;
 
 namespace Raltevio.Processor.Fanuc.Welding.AuxiliaryMenus.FanucWeldingWithTouchSensing
 {
@@ -297,23 +298,23 @@ namespace Raltevio.Processor.Fanuc.Welding.AuxiliaryMenus.FanucWeldingWithTouchS
                 }
                 else
                 {
-                    var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node));
+                    var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache(RootPassMemorizationRegistryNumberUuid, node, value);
                     return value;
                 }
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor(RootPassMemorizationRegistryNumberUuid, node), CultureInfo.InvariantCulture);
             }
         }
 
         internal static void SetRootPassMemorizationRegistryNumber(CbtNode node, double value, bool useCache = true)
         { 
 
-            // Culture-dependent formatting; it must stay consistent with the double.Parse in the
+            // Invariant-culture formatting; it must stay consistent with the double.Parse in the
             // getter.
-            ExternalMenuManager.SetUserValueForProcessor(node,RootPassMemorizationRegistryNumberUuid,value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node,RootPassMemorizationRegistryNumberUuid,value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -50,10 +51,10 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
                 if (value != null)
                     return (double)value;
             }
-            // Parsing uses the current culture and throws if the stored text is empty or not a
+            // Parsing uses the invariant culture and throws if the stored text is empty or not a
             // number.
             var userValue = double.Parse(
-				ExternalMenuManager.GetUserValueForProcessor("{2510BE96-7C5E-4098-8F41-DFF30067B9BA}", node));
+				ExternalMenuManager.GetUserValueForProcessor("{2510BE96-7C5E-4098-8F41-DFF30067B9BA}", node), CultureInfo.InvariantCulture);
             if (useCache)
                 Cache.SetValueInCache(cacheName, node, userValue);
             return userValue;
@@ -64,10 +65,10 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
 		/// </summary>
 		static internal void SetJointMaximumVelocity(CbtNode node, double value, bool useCache = true)
 		{
-			// ToString uses the current culture, matching the culture-dependent parse in the
+			// ToString uses the invariant culture, matching the invariant-culture parse in the
 			// getter.
 			ExternalMenuManager.SetUserValueForProcessor(node, 
-				"{2510BE96-7C5E-4098-8F41-DFF30067B9BA}",  value.ToString());
+				"{2510BE96-7C5E-4098-8F41-DFF30067B9BA}",  value.ToString(CultureInfo.InvariantCulture));
 			// With useCache false, a value cached earlier stays stale; call ClearCache or read
 			// with useCache false.
 			if (useCache) 
@@ -88,7 +89,7 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
                     return (double)value;
             }
             var userValue = double.Parse(
-				ExternalMenuManager.GetUserValueForProcessor("{C12EB14C-BF90-4218-B665-5173BEE027BE}", node));
+				ExternalMenuManager.GetUserValueForProcessor("{C12EB14C-BF90-4218-B665-5173BEE027BE}", node), CultureInfo.InvariantCulture);
             if (useCache)
                 Cache.SetValueInCache(cacheName, node, userValue);
             return userValue;
@@ -96,7 +97,7 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
 		static internal void SetJointMaximumAcceleration(CbtNode node, double value, bool useCache = true)
 		{
 			ExternalMenuManager.SetUserValueForProcessor(node, 
-				"{C12EB14C-BF90-4218-B665-5173BEE027BE}",  value.ToString());
+				"{C12EB14C-BF90-4218-B665-5173BEE027BE}",  value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) 
 				Cache.SetValueInCache(
 					"{C12EB14C-BF90-4218-B665-5173BEE027BE}", node, value);
@@ -115,7 +116,7 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
                     return (double)value;
             }
             var userValue = double.Parse(
-				ExternalMenuManager.GetUserValueForProcessor("{512D9A52-B62F-4CA9-9537-E798F3F84C21}", node));
+				ExternalMenuManager.GetUserValueForProcessor("{512D9A52-B62F-4CA9-9537-E798F3F84C21}", node), CultureInfo.InvariantCulture);
             if (useCache)
                 Cache.SetValueInCache(cacheName, node, userValue);
             return userValue;
@@ -123,7 +124,7 @@ namespace Raltevio.Processor.Hanwha.Default.DeviceMenus.MotionSettings
 		static internal void SetLinearArcMaximumAcceleration(CbtNode node, double value, bool useCache = true)
 		{
 			ExternalMenuManager.SetUserValueForProcessor(node, 
-				"{512D9A52-B62F-4CA9-9537-E798F3F84C21}",  value.ToString());
+				"{512D9A52-B62F-4CA9-9537-E798F3F84C21}",  value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) 
 				Cache.SetValueInCache(
 					"{512D9A52-B62F-4CA9-9537-E798F3F84C21}", node, value);

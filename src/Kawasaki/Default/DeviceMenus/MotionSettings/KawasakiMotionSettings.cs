@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -56,11 +57,11 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
                 var value = Cache.GetValueFromCache("{9A637E62-5520-4829-94EB-7E63D80F0748}", node);
                 if (value == null)
                 {
-                    // Double.Parse uses the current culture, so a stored "0.5" can fail or misread
-                    // under a culture with a comma decimal separator; a null or non-numeric menu
-                    // value throws here and nothing is cached.
+                    // Double.Parse uses the invariant culture, so a stored "0.5" reads the same
+                    // even under a culture with a comma decimal separator; a null or non-numeric
+                    // menu value throws here and nothing is cached.
                     double jointAxisVelocity = Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{9A637E62-5520-4829-94EB-7E63D80F0748}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{9A637E62-5520-4829-94EB-7E63D80F0748}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{9A637E62-5520-4829-94EB-7E63D80F0748}", node, jointAxisVelocity);
                     return jointAxisVelocity;
                 } 
@@ -74,7 +75,7 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
             else
             {
                 return Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{9A637E62-5520-4829-94EB-7E63D80F0748}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{9A637E62-5520-4829-94EB-7E63D80F0748}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -85,9 +86,9 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
         /// </summary>
         internal static void SetJointAxisVelocity(CbtNode node, double value, bool useCache = true)
         {
-            // ToString uses the current culture, which must match the culture used by Double.Parse
+            // ToString uses the invariant culture, which matches the culture used by Double.Parse
             // when reading back.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{9A637E62-5520-4829-94EB-7E63D80F0748}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{9A637E62-5520-4829-94EB-7E63D80F0748}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{9A637E62-5520-4829-94EB-7E63D80F0748}", node, value);
@@ -151,7 +152,7 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
                 if (value == null)
                 {
                     double jointMotionAccuracy = Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node, jointMotionAccuracy);
                     return jointMotionAccuracy;
                 }
@@ -163,13 +164,13 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
             else
             {
                 return Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node), CultureInfo.InvariantCulture);
             }
         }
 
         internal static void SetJointMotionAccuracy(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{BDCE6672-8678-4C91-95ED-8AC6607E9A72}", node, value);
@@ -335,7 +336,7 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
         }
 
         /// <summary>
-        /// Parsed with the current culture, like the other double settings.
+        /// Parsed with the invariant culture, like the other double settings.
         /// </summary>
         internal static double GetLinCircMotionAccuracy(CbtNode node, bool useCache = true)
         {
@@ -345,7 +346,7 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
                 if (value == null)
                 {
                     double linCircMotionAccuracy = Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node), CultureInfo.InvariantCulture);
                     Cache.SetValueInCache("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node, linCircMotionAccuracy);
                     return linCircMotionAccuracy;
                 }
@@ -357,13 +358,13 @@ namespace Raltevio.Processor.Kawasaki.Default.DeviceMenus.MotionSettings
             else
             {
                 return Double.Parse(
-                    ExternalMenuManager.GetUserValueForProcessor("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node));
+                    ExternalMenuManager.GetUserValueForProcessor("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node), CultureInfo.InvariantCulture);
             }
         }
 
         internal static void SetLinCircMotionAccuracy(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{1AE62BEB-580B-40B8-95D2-C7DA966E1415}", node, value);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise;
@@ -47,21 +48,21 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 				// A cached entry is always a boxed double, because only doubles are stored by the
 				// getter and setter below.
 				if (value != null) return (double)value;
-				// Parsing uses the current culture, so "1.5" and "1,5" read differently depending
-				// on the regional settings.
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingSpeedIdentifier, node));
+				// Parsing uses the invariant culture, so "1.5" reads the same whatever the regional
+				// settings are.
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingSpeedIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(WeldingSpeedIdentifier, node, result);
 				return result;
 			}
 			// Bypasses the cache entirely; neither reads nor refreshes it.
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingSpeedIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingSpeedIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetWeldingSpeed(CbtNode node, double value, bool useCache = true)
 		{
-			// Written with the current culture's ToString, matching the culture-dependent Parse in
-			// the getter.
-			ExternalMenuManager.SetUserValueForProcessor(node, WeldingSpeedIdentifier, value.ToString());
+			// Written with the invariant culture's ToString, matching the invariant-culture Parse
+			// in the getter.
+			ExternalMenuManager.SetUserValueForProcessor(node, WeldingSpeedIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			// With useCache false the menu changes but an older cached value stays, and cached
 			// getters still return that older value.
 			if (useCache) Cache.SetValueInCache(WeldingSpeedIdentifier, node, value);
@@ -81,16 +82,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(WeldingCurrentIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingCurrentIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingCurrentIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(WeldingCurrentIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingCurrentIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingCurrentIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetWeldingCurrent(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, WeldingCurrentIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, WeldingCurrentIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(WeldingCurrentIdentifier, node, value);
 		}
 
@@ -108,16 +109,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(WeldingVoltageIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingVoltageIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingVoltageIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(WeldingVoltageIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingVoltageIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeldingVoltageIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetWeldingVoltage(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, WeldingVoltageIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, WeldingVoltageIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(WeldingVoltageIdentifier, node, value);
 		}
 
@@ -135,16 +136,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(WeavingWidthIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingWidthIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingWidthIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(WeavingWidthIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingWidthIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingWidthIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetWeavingWidth(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, WeavingWidthIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, WeavingWidthIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(WeavingWidthIdentifier, node, value);
 		}
 
@@ -162,16 +163,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(WeavingFrequencyIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingFrequencyIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingFrequencyIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(WeavingFrequencyIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingFrequencyIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(WeavingFrequencyIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetWeavingFrequency(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, WeavingFrequencyIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, WeavingFrequencyIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(WeavingFrequencyIdentifier, node, value);
 		}
 
@@ -190,16 +191,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(PatternNumberIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(PatternNumberIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(PatternNumberIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(PatternNumberIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(PatternNumberIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(PatternNumberIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetPatternNumber(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, PatternNumberIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, PatternNumberIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(PatternNumberIdentifier, node, value);
 		}
 
@@ -217,16 +218,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(PoleRatioIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(PoleRatioIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(PoleRatioIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(PoleRatioIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(PoleRatioIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(PoleRatioIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetPoleRatio(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, PoleRatioIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, PoleRatioIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(PoleRatioIdentifier, node, value);
 		}
 
@@ -244,16 +245,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(ArcSpotTimeIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotTimeIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotTimeIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(ArcSpotTimeIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotTimeIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotTimeIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetArcSpotTime(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotTimeIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotTimeIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(ArcSpotTimeIdentifier, node, value);
 		}
 
@@ -268,16 +269,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(ArcSpotWeldingCurrentIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingCurrentIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingCurrentIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(ArcSpotWeldingCurrentIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingCurrentIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingCurrentIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetArcSpotWeldingCurrent(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotWeldingCurrentIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotWeldingCurrentIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(ArcSpotWeldingCurrentIdentifier, node, value);
 		}
 
@@ -292,16 +293,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(ArcSpotWeldingVoltageIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingVoltageIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingVoltageIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(ArcSpotWeldingVoltageIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingVoltageIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotWeldingVoltageIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetArcSpotWeldingVoltage(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotWeldingVoltageIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotWeldingVoltageIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(ArcSpotWeldingVoltageIdentifier, node, value);
 		}
 
@@ -316,16 +317,16 @@ namespace Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus
 			{
 				object value = Cache.GetValueFromCache(ArcSpotPoleRatioIdentifier, node);
 				if (value != null) return (double)value;
-				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotPoleRatioIdentifier, node));
+				double result = double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotPoleRatioIdentifier, node), CultureInfo.InvariantCulture);
 				Cache.SetValueInCache(ArcSpotPoleRatioIdentifier, node, result);
 				return result;
 			}
-			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotPoleRatioIdentifier, node));
+			return double.Parse(ExternalMenuManager.GetUserValueForProcessor(ArcSpotPoleRatioIdentifier, node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetArcSpotPoleRatio(CbtNode node, double value, bool useCache = true)
 		{
-			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotPoleRatioIdentifier, value.ToString());
+			ExternalMenuManager.SetUserValueForProcessor(node, ArcSpotPoleRatioIdentifier, value.ToString(CultureInfo.InvariantCulture));
 			if (useCache) Cache.SetValueInCache(ArcSpotPoleRatioIdentifier, node, value);
 		}
 

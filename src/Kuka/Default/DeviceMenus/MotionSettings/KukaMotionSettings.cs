@@ -5,6 +5,7 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
     using Raltevio.ComponentBasedTree;
     using Raltevio.Rise.ApplicationLayer.ExternalMenu;
     using System;
+    using System.Globalization;
 
     #endregion
 
@@ -547,14 +548,14 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                // double.Parse uses the current culture, so the text must match the separators
-                // that value.ToString produced under the same culture in the setter.
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EAC65839-1B54-4850-9C00-DC95B697017F}", node));
+                // double.Parse uses the invariant culture, matching the separators that
+                // value.ToString produced with the invariant culture in the setter.
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EAC65839-1B54-4850-9C00-DC95B697017F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{EAC65839-1B54-4850-9C00-DC95B697017F}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EAC65839-1B54-4850-9C00-DC95B697017F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EAC65839-1B54-4850-9C00-DC95B697017F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -565,10 +566,9 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetTcpSwivelVelocity(CbtNode node, double value, bool useCache = true)
         {
-            // value.ToString uses the current culture, for example 1.5 becomes "1,5" under a
-            // comma-decimal culture; reading it back under a different culture can parse
-            // differently or throw.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{EAC65839-1B54-4850-9C00-DC95B697017F}", value.ToString());
+            // value.ToString uses the invariant culture, so 1.5 becomes "1.5" even under a
+            // comma-decimal culture, and reading it back under any culture gives the same value.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{EAC65839-1B54-4850-9C00-DC95B697017F}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -598,12 +598,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -614,9 +614,9 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetTcpRotationalVelocity(CbtNode node, double value, bool useCache = true)
         {
-            // Culture-dependent text form, read back by the culture-dependent double.Parse in the
+            // Invariant-culture text form, read back by the invariant-culture double.Parse in the
             // getter.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{FFD55FCD-C80D-49FE-A44D-CD5EF4C3339F}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -643,12 +643,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -659,8 +659,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetTcpSwivelAcceleration(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{5AD74268-95EC-47B3-B8CF-6A58D8622C38}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -687,12 +687,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -703,8 +703,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetTcpRotationalAcceleration(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{49FD3CB5-AE43-4B0D-B1D5-A02BEFFFAA76}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -731,12 +731,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3CD52672-754B-4CFE-8C1F-72B3A2427716}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3CD52672-754B-4CFE-8C1F-72B3A2427716}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{3CD52672-754B-4CFE-8C1F-72B3A2427716}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3CD52672-754B-4CFE-8C1F-72B3A2427716}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3CD52672-754B-4CFE-8C1F-72B3A2427716}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -747,8 +747,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetTcpPathAcceleration(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{3CD52672-754B-4CFE-8C1F-72B3A2427716}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{3CD52672-754B-4CFE-8C1F-72B3A2427716}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -821,12 +821,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{1CD252AC-9286-4228-A9C9-11C706E0DA90}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{1CD252AC-9286-4228-A9C9-11C706E0DA90}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{1CD252AC-9286-4228-A9C9-11C706E0DA90}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{1CD252AC-9286-4228-A9C9-11C706E0DA90}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{1CD252AC-9286-4228-A9C9-11C706E0DA90}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -837,8 +837,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetApproximationDistanceParameter(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{1CD252AC-9286-4228-A9C9-11C706E0DA90}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{1CD252AC-9286-4228-A9C9-11C706E0DA90}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -865,12 +865,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -881,8 +881,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetApproximationOrientationParameter(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B8E4ECFF-F657-4CFF-B7C6-A7357910E6D3}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {
@@ -954,12 +954,12 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
                     return (double)inCache;
                 }
 
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BC607C63-1718-4FD6-98B0-843D26EA3B25}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BC607C63-1718-4FD6-98B0-843D26EA3B25}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{BC607C63-1718-4FD6-98B0-843D26EA3B25}", node, value);
                 return value;
             }
 
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BC607C63-1718-4FD6-98B0-843D26EA3B25}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BC607C63-1718-4FD6-98B0-843D26EA3B25}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -970,8 +970,8 @@ namespace Raltevio.Processor.Kuka.Default.DeviceMenus.MotionSettings
         /// <param name="useCache">Indicates whether to use cache for better performance.</param>
         internal static void SetApproximationVelocityParameter(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as current-culture text, cached as the original double.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{BC607C63-1718-4FD6-98B0-843D26EA3B25}", value.ToString());
+            // Stored as invariant-culture text, cached as the original double.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{BC607C63-1718-4FD6-98B0-843D26EA3B25}", value.ToString(CultureInfo.InvariantCulture));
 
             if (useCache)
             {

@@ -5,6 +5,7 @@ using Raltevio.Rise.BaseClasses;
 using Raltevio.Rise.BaseClasses.Application.Types;
 using Raltevio.Rise.BaseClasses.Settings;
 using System;
+using System.Globalization;
 using Raltevio.Rise.Event;
 using System.Linq.Expressions;
 
@@ -181,22 +182,22 @@ namespace Raltevio.Processor.Kuka.KukaCamRob.Processes.ProcessMenus
 				}
 				else
 				{
-					// double.Parse uses the current culture, as does value.ToString in the setter,
-					// so both sides must run under the same culture for the value to survive the
-					// round trip.
-					var result = double.Parse(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.GetUserValueForProcessor("{2B983104-8324-472E-835E-1F9460253E39}", node));
+					// double.Parse uses the invariant culture, as does value.ToString in the
+					// setter, so the value survives the round trip whatever culture the write and
+					// the read run under.
+					var result = double.Parse(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.GetUserValueForProcessor("{2B983104-8324-472E-835E-1F9460253E39}", node), CultureInfo.InvariantCulture);
 					Cache.SetValueInCache("{2B983104-8324-472E-835E-1F9460253E39}", node, result);
 					return result;
 				}
 
 			}
 
-			return double.Parse(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.GetUserValueForProcessor("{2B983104-8324-472E-835E-1F9460253E39}", node));
+			return double.Parse(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.GetUserValueForProcessor("{2B983104-8324-472E-835E-1F9460253E39}", node), CultureInfo.InvariantCulture);
 		}
 
 		internal static void SetSpindleSpeedInRpm(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
 		{
-			Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.SetUserValueForProcessor(node, "{2B983104-8324-472E-835E-1F9460253E39}", value.ToString());
+			Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.SetUserValueForProcessor(node, "{2B983104-8324-472E-835E-1F9460253E39}", value.ToString(CultureInfo.InvariantCulture));
 
 			if (useCache)
 			{

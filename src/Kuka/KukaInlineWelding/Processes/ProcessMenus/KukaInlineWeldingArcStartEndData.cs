@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -105,14 +106,14 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcStartWeldVoltageGuid, node);
                 if (result != null)
                     return (double)result;
-                // double.Parse uses the current culture, and so does value.ToString() in the
-                // setter, so the stored text reads back only under a matching culture; an empty or
+                // double.Parse uses the invariant culture, and so does value.ToString in the
+                // setter, so the stored text reads back the same under any culture; an empty or
                 // non-numeric value throws FormatException and nothing is cached.
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWeldVoltageGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWeldVoltageGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcStartWeldVoltageGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWeldVoltageGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWeldVoltageGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -123,9 +124,9 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcStartWeldVoltage(CbtNode node, double value, bool useCache = true)
         {
-            // The value is saved as culture-formatted text, for example 21.5 may be written as
-            // "21,5" under a culture with a comma separator.
-            ExternalMenuManager.SetUserValueForProcessor(node, arcStartWeldVoltageGuid, value.ToString());
+            // The value is saved as invariant-culture text, for example 21.5 is written as "21.5"
+            // even under a culture with a comma separator.
+            ExternalMenuManager.SetUserValueForProcessor(node, arcStartWeldVoltageGuid, value.ToString(CultureInfo.InvariantCulture));
             // With useCache false the menu is updated but a value cached earlier is left as it
             // was, so a later cached read can return the old number.
             if (useCache)
@@ -145,11 +146,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcStartWireVelocityGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWireVelocityGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWireVelocityGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcStartWireVelocityGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWireVelocityGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartWireVelocityGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -160,7 +161,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcStartWireVelocity(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcStartWireVelocityGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcStartWireVelocityGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcStartWireVelocityGuid, node, value);
         }
@@ -178,11 +179,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcStartTimeGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartTimeGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartTimeGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcStartTimeGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartTimeGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartTimeGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -193,7 +194,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcStartTime(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcStartTimeGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcStartTimeGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcStartTimeGuid, node, value);
         }
@@ -211,11 +212,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcStartPreGasTimeGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartPreGasTimeGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartPreGasTimeGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcStartPreGasTimeGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartPreGasTimeGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcStartPreGasTimeGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -226,7 +227,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcStartPreGasTime(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcStartPreGasTimeGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcStartPreGasTimeGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcStartPreGasTimeGuid, node, value);
         }
@@ -277,11 +278,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcEndWeldVoltageGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWeldVoltageGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWeldVoltageGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcEndWeldVoltageGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWeldVoltageGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWeldVoltageGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -292,7 +293,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcEndWeldVoltage(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcEndWeldVoltageGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcEndWeldVoltageGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcEndWeldVoltageGuid, node, value);
         }
@@ -310,11 +311,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcEndWireVelocityGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWireVelocityGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWireVelocityGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcEndWireVelocityGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWireVelocityGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndWireVelocityGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -325,7 +326,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcEndWireVelocity(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcEndWireVelocityGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcEndWireVelocityGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcEndWireVelocityGuid, node, value);
         }
@@ -343,11 +344,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcEndTimeGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndTimeGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndTimeGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcEndTimeGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndTimeGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndTimeGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -358,7 +359,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcEndTime(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcEndTimeGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcEndTimeGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcEndTimeGuid, node, value);
         }
@@ -376,11 +377,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcEndBurnbackTimeGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndBurnbackTimeGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndBurnbackTimeGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcEndBurnbackTimeGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndBurnbackTimeGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcEndBurnbackTimeGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -391,7 +392,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcEndBurnbackTime(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcEndBurnbackTimeGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcEndBurnbackTimeGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcEndBurnbackTimeGuid, node, value);
         }

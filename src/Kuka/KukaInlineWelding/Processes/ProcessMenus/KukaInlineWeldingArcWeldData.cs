@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -83,13 +84,13 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcWeldVelocityGuid, node);
                 if (result != null)
                     return (double)result;
-                // double.Parse uses the current culture, matching value.ToString() in the setter;
+                // double.Parse uses the invariant culture, matching value.ToString in the setter;
                 // an empty or non-numeric value throws and nothing is cached.
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVelocityGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVelocityGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcWeldVelocityGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVelocityGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVelocityGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -100,7 +101,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcWeldVelocity(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldVelocityGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldVelocityGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcWeldVelocityGuid, node, value);
         }
@@ -118,11 +119,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcWeldVoltageGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVoltageGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVoltageGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcWeldVoltageGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVoltageGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldVoltageGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -133,7 +134,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcWeldVoltage(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldVoltageGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldVoltageGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcWeldVoltageGuid, node, value);
         }
@@ -151,11 +152,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(arcWeldWireVelocityGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldWireVelocityGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldWireVelocityGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(arcWeldWireVelocityGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldWireVelocityGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(arcWeldWireVelocityGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -166,7 +167,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetArcWeldWireVelocity(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldWireVelocityGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, arcWeldWireVelocityGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(arcWeldWireVelocityGuid, node, value);
         }
@@ -229,11 +230,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(weaveLengthGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveLengthGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveLengthGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(weaveLengthGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveLengthGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveLengthGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -244,8 +245,8 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetWeaveLength(CbtNode node, double value, bool useCache = true)
         {
-            // Stored as culture-formatted text, read back by double.Parse under the same culture.
-            ExternalMenuManager.SetUserValueForProcessor(node, weaveLengthGuid, value.ToString());
+            // Stored as invariant-culture text, read back by double.Parse under any culture.
+            ExternalMenuManager.SetUserValueForProcessor(node, weaveLengthGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(weaveLengthGuid, node, value);
         }
@@ -263,11 +264,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(weaveAmplitudeGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveAmplitudeGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveAmplitudeGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(weaveAmplitudeGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveAmplitudeGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weaveAmplitudeGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -278,7 +279,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetWeaveAmplitude(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, weaveAmplitudeGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, weaveAmplitudeGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(weaveAmplitudeGuid, node, value);
         }
@@ -296,11 +297,11 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
                 var result = Cache.GetValueFromCache(weavePlaneGuid, node);
                 if (result != null)
                     return (double)result;
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weavePlaneGuid, node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor(weavePlaneGuid, node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache(weavePlaneGuid, node, value);
                 return value;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weavePlaneGuid, node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor(weavePlaneGuid, node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -311,7 +312,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.Processes.ProcessMenus
         /// <param name="useCache">Whether to use cache.</param>
         internal static void SetWeavePlane(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, weavePlaneGuid, value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, weavePlaneGuid, value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache(weavePlaneGuid, node, value);
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
 namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.ProcessMenus
@@ -66,8 +67,8 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         }
 
         /// <summary>
-        /// The menu stores text; it is parsed with the current culture, so "12.5" fails or misreads
-        /// where the decimal separator is a comma. Empty or null text throws.
+        /// The menu stores text; it is parsed with the invariant culture, so "12.5" reads as 12.5
+        /// under any current culture. Empty or null text throws.
         /// </summary>
         internal static double GetArcStartWeldVoltage(Raltevio.ComponentBasedTree.CbtNode node, bool useCache = true)
         {
@@ -82,23 +83,23 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 }
                 // Parsing happens before caching, so a value that fails to parse is never cached
                 // and throws on each call.
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node), CultureInfo.InvariantCulture);
             }
         }
 
         /// <summary>
-        /// ToString uses the current culture, matching the parse in the getter only while the
-        /// culture stays the same between write and read.
+        /// ToString uses the invariant culture, matching the parse in the getter even when the
+        /// culture changes between write and read.
         /// </summary>
         internal static void SetArcStartWeldVoltage(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{AAA56503-580C-4F90-ABD0-686FE6FE4783}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{AAA56503-580C-4F90-ABD0-686FE6FE4783}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{AAA56503-580C-4F90-ABD0-686FE6FE4783}", node, value);
@@ -118,13 +119,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -133,7 +134,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcStartWireVelocity(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{BB7BA7E5-BAF3-4A94-84DA-34D42B7F147D}", node, value);
@@ -152,13 +153,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -167,7 +168,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcStartTime(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{CC0CA769-0787-4B1C-8025-6C09459B4417}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{CC0CA769-0787-4B1C-8025-6C09459B4417}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{CC0CA769-0787-4B1C-8025-6C09459B4417}", node, value);
@@ -186,13 +187,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -201,7 +202,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcStartPreGasTime(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{DD33B1EA-6CD0-42B3-859F-2A39AADA8D7E}", node, value);
@@ -255,13 +256,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -270,7 +271,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcEndWeldVoltage(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{EE4931ED-593B-459B-8A4E-CD38A6DECA4A}", node, value);
@@ -289,13 +290,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -304,7 +305,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcEndWireVelocity(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{FF54A06D-4870-405D-8130-B6C09A6784AC}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{FF54A06D-4870-405D-8130-B6C09A6784AC}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{FF54A06D-4870-405D-8130-B6C09A6784AC}", node, value);
@@ -323,13 +324,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -338,7 +339,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcEndTime(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{GG0CD738-40AE-40AD-818D-6272B3A4D686}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{GG0CD738-40AE-40AD-818D-6272B3A4D686}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{GG0CD738-40AE-40AD-818D-6272B3A4D686}", node, value);
@@ -357,13 +358,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -372,7 +373,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcEndBurnbackTime(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{HH0D30D5-FCE7-42DD-80B5-60D243DAF4BC}", node, value);

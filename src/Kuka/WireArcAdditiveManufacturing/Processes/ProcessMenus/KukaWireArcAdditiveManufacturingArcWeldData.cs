@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
 namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.ProcessMenus
@@ -60,7 +61,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         }
 
         /// <summary>
-        /// The menu text is parsed with the current culture. Empty, null or non-numeric text
+        /// The menu text is parsed with the invariant culture. Empty, null or non-numeric text
         /// throws, and failures are never cached.
         /// </summary>
         internal static double GetArcWeldVelocity(Raltevio.ComponentBasedTree.CbtNode node, bool useCache = true)
@@ -72,23 +73,23 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{IIC723F5-C8DA-4736-9678-913847395B85}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{IIC723F5-C8DA-4736-9678-913847395B85}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{IIC723F5-C8DA-4736-9678-913847395B85}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{IIC723F5-C8DA-4736-9678-913847395B85}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{IIC723F5-C8DA-4736-9678-913847395B85}", node), CultureInfo.InvariantCulture);
             }
         }
 
         /// <summary>
-        /// ToString and the getter's Parse must run under the same culture for the value to
-        /// round-trip.
+        /// ToString and the getter's Parse both use the invariant culture, so the value round-trips
+        /// under any culture.
         /// </summary>
         internal static void SetArcWeldVelocity(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{IIC723F5-C8DA-4736-9678-913847395B85}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{IIC723F5-C8DA-4736-9678-913847395B85}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{IIC723F5-C8DA-4736-9678-913847395B85}", node, value);
@@ -107,13 +108,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -122,7 +123,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcWeldVoltage(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{JJ37E39A-583F-47E9-9DCA-B40C398078F7}", node, value);
@@ -141,13 +142,13 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
                 {
                     return (double)cacheValue;
                 }
-                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node));
+                var value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node, value);
                 return value;
             }
             else
             {
-                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node));
+                return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node), CultureInfo.InvariantCulture);
             }
         }
 
@@ -156,7 +157,7 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.Processes.Process
         /// </summary>
         internal static void SetArcWeldWireVelocity(Raltevio.ComponentBasedTree.CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{KK755CC6-B581-4513-A8ED-B6BAD813633C}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{KK755CC6-B581-4513-A8ED-B6BAD813633C}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
             {
                 Cache.SetValueInCache("{KK755CC6-B581-4513-A8ED-B6BAD813633C}", node, value);

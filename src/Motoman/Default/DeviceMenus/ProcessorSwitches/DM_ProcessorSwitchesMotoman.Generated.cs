@@ -1,6 +1,7 @@
 namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
 {
     using System;
+    using System.Globalization;
     using Raltevio.ComponentBasedTree;
     using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -565,7 +566,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
 
         /// <summary>
         /// The per-axis calibration getters from here to the end all follow one pattern. Each
-        /// parses a double with the current culture and caches the exact double that was parsed.
+        /// parses a double with the invariant culture and caches the exact double that was parsed.
         /// </summary>
         internal static double GetJ1DegToPulseFactor(CbtNode node, bool useCache = true)
         {
@@ -576,14 +577,14 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 // double parameter of the setter, so this unboxing matches.
                 if (cached != null)
                     return (double)cached;
-                // double.Parse uses the current culture. A string written under a culture that
-                // uses a comma as the decimal separator, such as "1,5", is read differently under
-                // one that uses a point. Write and read must therefore run under the same culture.
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3004115-B477-47B4-9EFB-060F61374A2F}", node));
+                // double.Parse uses the invariant culture, so a value stored as "1.5" is read the
+                // same under any current culture, including one that uses a comma as the decimal
+                // separator.
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3004115-B477-47B4-9EFB-060F61374A2F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{C3004115-B477-47B4-9EFB-060F61374A2F}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3004115-B477-47B4-9EFB-060F61374A2F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3004115-B477-47B4-9EFB-060F61374A2F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -595,9 +596,9 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ1DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            // The string is formatted with the current culture, so the getter must parse it under
-            // the same culture to get the same number back.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{C3004115-B477-47B4-9EFB-060F61374A2F}", value.ToString());
+            // The string is formatted with the invariant culture, so the getter parses it back to
+            // the same number under any current culture.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{C3004115-B477-47B4-9EFB-060F61374A2F}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{C3004115-B477-47B4-9EFB-060F61374A2F}", node, value);
         }
@@ -609,11 +610,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{531585F7-2563-46E9-B18F-8A73307A2C40}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{531585F7-2563-46E9-B18F-8A73307A2C40}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{531585F7-2563-46E9-B18F-8A73307A2C40}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{531585F7-2563-46E9-B18F-8A73307A2C40}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{531585F7-2563-46E9-B18F-8A73307A2C40}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{531585F7-2563-46E9-B18F-8A73307A2C40}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -622,7 +623,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ1ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{531585F7-2563-46E9-B18F-8A73307A2C40}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{531585F7-2563-46E9-B18F-8A73307A2C40}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{531585F7-2563-46E9-B18F-8A73307A2C40}", node, value);
         }
@@ -634,11 +635,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -647,7 +648,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ2DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{4BFD6BE0-2C3C-45CF-8880-512CC9A0ED71}", node, value);
         }
@@ -659,11 +660,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -672,7 +673,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ2ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{0BA0B15B-E5B8-4D0B-BF25-7D67625B4640}", node, value);
         }
@@ -684,11 +685,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -697,7 +698,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ3DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{DED2B13B-9E37-45F1-8D57-DC292740A372}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{DED2B13B-9E37-45F1-8D57-DC292740A372}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{DED2B13B-9E37-45F1-8D57-DC292740A372}", node, value);
         }
@@ -709,11 +710,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{6406A486-0111-459A-99B3-D286E877FFB5}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{6406A486-0111-459A-99B3-D286E877FFB5}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{6406A486-0111-459A-99B3-D286E877FFB5}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{6406A486-0111-459A-99B3-D286E877FFB5}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{6406A486-0111-459A-99B3-D286E877FFB5}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{6406A486-0111-459A-99B3-D286E877FFB5}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -722,7 +723,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ3ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{6406A486-0111-459A-99B3-D286E877FFB5}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{6406A486-0111-459A-99B3-D286E877FFB5}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{6406A486-0111-459A-99B3-D286E877FFB5}", node, value);
         }
@@ -734,11 +735,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -747,7 +748,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ4DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{2685FEEA-B1E4-42FD-B90C-7676CC93533F}", node, value);
         }
@@ -759,11 +760,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -772,7 +773,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ4ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{A5674BC6-D5DF-4533-8735-66FBCE9D8D54}", node, value);
         }
@@ -784,11 +785,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -797,7 +798,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ5DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{DDEDF894-DD4C-4D21-B4CC-A6B4B2FD5F2F}", node, value);
         }
@@ -809,11 +810,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -822,7 +823,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ5ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{E223C26E-77CA-45FA-ABF1-BA9CB33BD2B8}", node, value);
         }
@@ -834,11 +835,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -847,7 +848,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ6DegToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{BCB746AE-D3B3-4DC6-8087-B490C54233C7}", node, value);
         }
@@ -859,11 +860,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -872,7 +873,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetJ6ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{B69A8D03-422F-4EA3-BBC4-2A0134B4213E}", node, value);
         }
@@ -889,11 +890,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -902,7 +903,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation1DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{367D1A25-EE39-46FC-A8BA-21B440ACF9DE}", node, value);
         }
@@ -914,11 +915,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -927,7 +928,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation1ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{E4D930EC-5F91-4563-BD5E-C1304F993729}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{E4D930EC-5F91-4563-BD5E-C1304F993729}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{E4D930EC-5F91-4563-BD5E-C1304F993729}", node, value);
         }
@@ -939,11 +940,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -952,7 +953,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation2DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{2DA87ACC-BD31-467E-A555-02EAD5B7DB86}", node, value);
         }
@@ -964,11 +965,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -977,7 +978,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation2ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{C3A2C78D-D792-4D43-99DC-17658FE2F7FF}", node, value);
         }
@@ -989,11 +990,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1002,7 +1003,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation3DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{152B0D25-4283-4C72-BF01-ED9E4B4843C0}", node, value);
         }
@@ -1014,11 +1015,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1027,7 +1028,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation3ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{25E7A5D3-5348-4EB7-89EB-4AB360A5E57E}", node, value);
         }
@@ -1039,11 +1040,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1052,7 +1053,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation4DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{AA9B0AAA-C1B4-4BAF-84D8-E209EA80C65F}", node, value);
         }
@@ -1064,11 +1065,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1077,7 +1078,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetStation4ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{7C08F467-5B6B-4030-AC02-7FD9151D7F91}", node, value);
         }
@@ -1093,11 +1094,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{D957375B-B601-4087-8E83-6D0001B998C0}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{D957375B-B601-4087-8E83-6D0001B998C0}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{D957375B-B601-4087-8E83-6D0001B998C0}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{D957375B-B601-4087-8E83-6D0001B998C0}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{D957375B-B601-4087-8E83-6D0001B998C0}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{D957375B-B601-4087-8E83-6D0001B998C0}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1106,7 +1107,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase1DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{D957375B-B601-4087-8E83-6D0001B998C0}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{D957375B-B601-4087-8E83-6D0001B998C0}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{D957375B-B601-4087-8E83-6D0001B998C0}", node, value);
         }
@@ -1118,11 +1119,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1131,7 +1132,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase1ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{15D4E085-DE97-449B-8DAA-823A9B3E495D}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{15D4E085-DE97-449B-8DAA-823A9B3E495D}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{15D4E085-DE97-449B-8DAA-823A9B3E495D}", node, value);
         }
@@ -1143,11 +1144,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1156,7 +1157,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase2DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{E3231B26-30D1-440C-BF1C-52CD89BF3564}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{E3231B26-30D1-440C-BF1C-52CD89BF3564}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{E3231B26-30D1-440C-BF1C-52CD89BF3564}", node, value);
         }
@@ -1168,11 +1169,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1181,7 +1182,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase2ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{293F7FE3-FC7E-45A4-B542-8A0773C14FA3}", node, value);
         }
@@ -1193,11 +1194,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1206,7 +1207,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase3DegreeToPulseFactor(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{A9529D1B-9A1F-43AA-94AF-753225972B54}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{A9529D1B-9A1F-43AA-94AF-753225972B54}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{A9529D1B-9A1F-43AA-94AF-753225972B54}", node, value);
         }
@@ -1218,11 +1219,11 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
                 var cached = Cache.GetValueFromCache("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node);
                 if (cached != null)
                     return (double)cached;
-                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node));
+                var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node, result);
                 return result;
             }
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1231,7 +1232,7 @@ namespace Raltevio.Processor.Motoman.Default.DeviceMenus.ProcessorSwitches
         /// </summary>
         internal static void SetBase3ZeroPulseValue(CbtNode node, double value, bool useCache = true)
         {
-            ExternalMenuManager.SetUserValueForProcessor(node, "{C2696886-55AE-4A32-8348-75995CAD9F9E}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{C2696886-55AE-4A32-8348-75995CAD9F9E}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{C2696886-55AE-4A32-8348-75995CAD9F9E}", node, value);
         }

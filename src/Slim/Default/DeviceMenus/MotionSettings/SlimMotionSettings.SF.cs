@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 
@@ -44,16 +45,16 @@ namespace Raltevio.Processor.Slim.Default.DeviceMenus.MotionSettings
                 if (fromCache != null)
                     return (double)fromCache;
 
-                // double.Parse uses the current culture and throws on null, empty or malformed
+                // double.Parse uses the invariant culture and throws on null, empty or malformed
                 // text. Nothing is cached when it throws, so the next call retries the parse.
-                double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node));
+                double value = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node), CultureInfo.InvariantCulture);
                 Cache.SetValueInCache("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node, value);
                 return value;
             }
 
             // This path ignores any cached value, so it can return something different from a
             // cached read of the same node.
-            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node));
+            return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -63,10 +64,9 @@ namespace Raltevio.Processor.Slim.Default.DeviceMenus.MotionSettings
         /// </summary>
         internal static void SetJointSpeed(CbtNode node, double value, bool useCache = true)
         {
-            // ToString formats with the current culture, and double.Parse in the getter reads it
-            // back the same way. Changing only one side breaks the round trip, for example "1,5"
-            // written and then parsed under an invariant culture.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{2352B510-8BBF-4A60-A312-9EB475DF7778}", value.ToString());
+            // ToString formats with the invariant culture, and double.Parse in the getter reads it
+            // back the same way, so "1.5" is written and read as 1.5 under any current culture.
+            ExternalMenuManager.SetUserValueForProcessor(node, "{2352B510-8BBF-4A60-A312-9EB475DF7778}", value.ToString(CultureInfo.InvariantCulture));
             if (useCache)
                 Cache.SetValueInCache("{2352B510-8BBF-4A60-A312-9EB475DF7778}", node, value);
         }

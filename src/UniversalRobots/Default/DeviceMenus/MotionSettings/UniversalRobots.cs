@@ -1,3 +1,4 @@
+using System.Globalization;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu;
 using Raltevio.Rise.ApplicationLayer.ExternalMenu.Model;
@@ -45,15 +46,15 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
         // A null from the cache means there is no entry yet. A cached value is unboxed straight to
         // double, so the cache must only ever hold a double under this key.
         var value = Cache.GetValueFromCache("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node); if (value != null) { return (double)value; }
-        // double.Parse uses the current culture and throws on null, empty or malformed text. A
-        // string written under one culture, for example "0,5", can fail or give another number
-        // under a different culture.
-        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node));
+        // double.Parse uses the invariant culture and throws on null, empty or malformed text. A
+        // string written by the setter, for example "0.5", gives the same number under any
+        // culture.
+        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node, result);
         return result;
       }
       // This path bypasses the cache completely, neither reading it nor filling it.
-      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node));
+      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -63,9 +64,9 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
     /// </summary>
     internal static void SetJointSpeed(CbtNode node, double value, bool useCache = true)
     {
-      // ToString uses the current culture, and its output must parse back with the matching
+      // ToString uses the invariant culture, and its output must parse back with the matching
       // double.Parse in GetJointSpeed.
-      ExternalMenuManager.SetUserValueForProcessor(node, "{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
          Cache.SetValueInCache("{A1BDCAF9-615B-4DFE-AC8C-A5884160E0D7}", node, value);
@@ -77,16 +78,16 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
       if (useCache)
       {
         var value = Cache.GetValueFromCache("{A7889B55-1041-43FF-AE05-2125585AD193}", node); if (value != null) { return (double)value; }
-        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A7889B55-1041-43FF-AE05-2125585AD193}", node));
+        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A7889B55-1041-43FF-AE05-2125585AD193}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{A7889B55-1041-43FF-AE05-2125585AD193}", node, result);
         return result;
       }
-      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A7889B55-1041-43FF-AE05-2125585AD193}", node));
+      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{A7889B55-1041-43FF-AE05-2125585AD193}", node), CultureInfo.InvariantCulture);
     }
 
     internal static void SetJointAcceleration(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{A7889B55-1041-43FF-AE05-2125585AD193}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{A7889B55-1041-43FF-AE05-2125585AD193}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
          Cache.SetValueInCache("{A7889B55-1041-43FF-AE05-2125585AD193}", node, value);
@@ -125,16 +126,16 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
       if (useCache)
       {
         var value = Cache.GetValueFromCache("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node); if (value != null) { return (double)value; }
-        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node));
+        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node, result);
         return result;
       }
-      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node));
+      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node), CultureInfo.InvariantCulture);
     }
 
     internal static void SetMotionBlendRadiusForJointMove(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{3C61D616-0236-4667-B810-84E1ACB5E79F}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{3C61D616-0236-4667-B810-84E1ACB5E79F}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
          Cache.SetValueInCache("{3C61D616-0236-4667-B810-84E1ACB5E79F}", node, value);
@@ -167,16 +168,16 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
       if (useCache)
       {
         var value = Cache.GetValueFromCache("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node); if (value != null) { return (double)value; }
-        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node));
+        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node, result);
         return result;
       }
-      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node));
+      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node), CultureInfo.InvariantCulture);
     }
 
     internal static void SetMotionBlendRadiusForLinearAndCircularMove(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{14505791-EE4A-4A47-A57B-E2FB84BC926C}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{14505791-EE4A-4A47-A57B-E2FB84BC926C}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
          Cache.SetValueInCache("{14505791-EE4A-4A47-A57B-E2FB84BC926C}", node, value);
@@ -188,16 +189,16 @@ namespace Raltevio.Processor.UniversalRobots.Default.DeviceMenus.MotionSettings
       if (useCache)
       {
         var value = Cache.GetValueFromCache("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node); if (value != null) { return (double)value; }
-        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node));
+        var result = double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node), CultureInfo.InvariantCulture);
         Cache.SetValueInCache("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node, result);
         return result;
       }
-      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node));
+      return double.Parse(ExternalMenuManager.GetUserValueForProcessor("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node), CultureInfo.InvariantCulture);
     }
 
     internal static void SetTcpPathAcceleration(CbtNode node, double value, bool useCache = true)
     {
-      ExternalMenuManager.SetUserValueForProcessor(node, "{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", value.ToString());
+      ExternalMenuManager.SetUserValueForProcessor(node, "{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", value.ToString(CultureInfo.InvariantCulture));
       if (useCache)
       {
          Cache.SetValueInCache("{AB6BCDD6-5676-4EC6-AB0A-27FC5FAE2AD5}", node, value);
