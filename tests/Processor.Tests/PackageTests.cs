@@ -30,6 +30,43 @@ namespace Processor.Tests
             Assert.False(Raltevio.Rise.ApplicationLayer.ExternalMenu.ExternalMenuManager.Menus.ContainsKey("KawasakiProcessorSwitches"));
         }
 
+        [Theory]
+        [InlineData("AbbDefault.xml")]
+        [InlineData("AbbForceControl.xml")]
+        [InlineData("AbbWelding.xml")]
+        [InlineData("Crp.xml")]
+        [InlineData("Fanuc.xml")]
+        [InlineData("FanucWaam.xml")]
+        [InlineData("FanucWelding.xml")]
+        [InlineData("Hanwha.xml")]
+        [InlineData("Hiwin.xml")]
+        [InlineData("Igm.xml")]
+        [InlineData("IgmWelding.xml")]
+        [InlineData("KawasakiWelding.xml")]
+        [InlineData("Kuka.xml")]
+        [InlineData("KukaCamRob.xml")]
+        [InlineData("KukaCnc.xml")]
+        [InlineData("KukaInline.xml")]
+        [InlineData("KukaInlineWelding.xml")]
+        [InlineData("KukaWireArcAdditiveManufacturing.xml")]
+        [InlineData("MotomanWelding.xml")]
+        [InlineData("Panasonic.xml")]
+        [InlineData("Sinumerik.xml")]
+        [InlineData("SlimNachi.xml")]
+        [InlineData("SlimOtcDaihen.xml")]
+        [InlineData("SlimWelding.xml")]
+        [InlineData("Toshiba.xml")]
+        [InlineData("UniversalRobots.xml")]
+        public void AMachineWithACommaAsItsDecimalMarkWritesTheSameFiles(string scene)
+        {
+            var invariant = SceneRun.Run(scene);
+            var comma = SceneRun.Run(scene, culture: "de-DE");
+
+            Assert.Equal(invariant.Result.Files, comma.Result.Files);
+            foreach (var file in invariant.Result.Files)
+                Assert.Equal(File.ReadAllLines(Path.Combine(invariant.Folder, file)), File.ReadAllLines(Path.Combine(comma.Folder, file)));
+        }
+
         [Fact]
         public void GenericMainProcessorAddsToolChangesAndToolingAtEveryPath()
         {

@@ -19,7 +19,7 @@ namespace Processor.Tests
         public string Output { get; private set; }
         public string Folder { get; private set; }
 
-        public static SceneRun Run(string scene, Action<XElement> edit = null, string folder = null)
+        public static SceneRun Run(string scene, Action<XElement> edit = null, string folder = null, string culture = "")
         {
             var xml = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenes", scene));
             edit?.Invoke(xml);
@@ -27,10 +27,10 @@ namespace Processor.Tests
             Directory.CreateDirectory(run.Folder);
             var path = Path.Combine(run.Folder, scene);
             xml.Save(path);
-            // Each run starts from the settings' defaults, with '.' as the decimal mark.
+            // Each run starts from the settings' defaults, with '.' as the decimal mark unless a culture is named.
             Settings.Default.Reset();
-            var culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            var machineCulture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
             var console = Console.Out;
             var writer = new StringWriter();
             var directory = Environment.CurrentDirectory;
@@ -43,7 +43,7 @@ namespace Processor.Tests
             finally
             {
                 Environment.CurrentDirectory = directory;
-                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentCulture = machineCulture;
                 Console.SetOut(console);
                 run.Output = writer.ToString();
             }

@@ -1,11 +1,13 @@
 namespace Raltevio.Processor.Abb.Default.PostProcessor
 {
+    using System.Globalization;
+
     internal static class FormatManagerAbb
     {
         #region Fields
 
         /// <summary>
-        /// Two decimals for feeds, so 12.345 becomes "12.35" (formatted with the current culture).
+        /// Two decimals for feeds, so 12.345 becomes "12.35" (formatted with the invariant culture).
         /// </summary>
         private static string feedFormat = "{0:0.00}";
         private static string genericFormat = "{0:0.00}";
@@ -25,13 +27,13 @@ namespace Raltevio.Processor.Abb.Default.PostProcessor
 
         #region Methods
 
-        internal static string Formatted(this float value) => string.Format(genericFormat, value);
+        internal static string Formatted(this float value) => string.Format(CultureInfo.InvariantCulture, genericFormat, value);
 
-        internal static string Formatted(this double value) => string.Format(genericFormat, value);
+        internal static string Formatted(this double value) => string.Format(CultureInfo.InvariantCulture, genericFormat, value);
 
-        internal static string FeedFormatted(this double value) => string.Format(feedFormat, value);
+        internal static string FeedFormatted(this double value) => string.Format(CultureInfo.InvariantCulture, feedFormat, value);
 
-        internal static string QuaternionsFormatted(this double value) => string.Format(quaternionsOutputFormat, value);
+        internal static string QuaternionsFormatted(this double value) => string.Format(CultureInfo.InvariantCulture, quaternionsOutputFormat, value);
 
         #endregion Methods
     }

@@ -53,19 +53,19 @@ namespace Raltevio.Processor.Crp.Default.PostProcessor
         /// </summary>
         virtual internal string FormatJointValues(PathEngine.PathNode point)
         {
-            return "J1 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]).ToString("f3") +
-                " J2 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]).ToString("f3") +
-                " J3 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]).ToString("f3") +
-                " J4 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]).ToString("f3") +
-                " J5 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]).ToString("f3") +
-                " J6 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]).ToString("f3");
+            return "J1 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]).ToString("f3", CultureInfo.InvariantCulture) +
+                " J2 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]).ToString("f3", CultureInfo.InvariantCulture) +
+                " J3 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]).ToString("f3", CultureInfo.InvariantCulture) +
+                " J4 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]).ToString("f3", CultureInfo.InvariantCulture) +
+                " J5 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]).ToString("f3", CultureInfo.InvariantCulture) +
+                " J6 " + PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]).ToString("f3", CultureInfo.InvariantCulture);
         }
 
         override internal void OutputLinearMove(PathEngine.PathNode point, CbtNode operationNode)
         {
             // Linear speed comes from the point's feedrate, while blending, acceleration and
             // deceleration come from the operation's menu values.
-            CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString() + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
+            CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString(CultureInfo.InvariantCulture) + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
         }
 
         override internal void OutputCircularMove(PathEngine.PathNode point, CbtNode operationNode)
@@ -74,11 +74,11 @@ namespace Raltevio.Processor.Crp.Default.PostProcessor
             // for any other arc point.
             if (PointManager.IsArcMiddlePoint(point))
             {
-                CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString() + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " POINT=2 COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
+                CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString(CultureInfo.InvariantCulture) + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " POINT=2 COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
             }
             else
             {
-                CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString() + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " POINT=3 COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
+                CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVL VL=" + (PointManager.Feedrate(point).LinearFeedrate).ToString(CultureInfo.InvariantCulture) + " PL=" + CrpMotionSettings.GetCrpLinPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpLinAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpLinDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " POINT=3 COUNT=0 J1=0 J2=0 J3=0 J4=0 J5=0 J6=0 J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Raltevio.Processor.Crp.Default.PostProcessor
         {
             // Joint moves write both the joint values, looked up by the exact keys "J1" to "J6",
             // and the Cartesian pose.
-            CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVJ VL=" + CrpMotionSettings.GetCrpJointSpeed(operationNode) + " PL=" + CrpMotionSettings.GetCrpJointPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpJointAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpJointDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " COUNT=0 J1=" + PointManager.JointValue(point, JointFormat["J1"]).ToString("0.00") + " J2=" + PointManager.JointValue(point, JointFormat["J2"]).ToString("0.00") + " J3=" + PointManager.JointValue(point, JointFormat["J3"]).ToString("0.00") + " J4=" + PointManager.JointValue(point, JointFormat["J4"]).ToString("0.00") + " J5=" + PointManager.JointValue(point, JointFormat["J5"]).ToString("0.00") + " J6=" + PointManager.JointValue(point, JointFormat["J6"]).ToString("0.00") + " J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
+            CurrentPostFile.FileSection.StreamWriter.WriteLine("MOVJ VL=" + CrpMotionSettings.GetCrpJointSpeed(operationNode) + " PL=" + CrpMotionSettings.GetCrpJointPL(operationNode) + " ACC=" + CrpMotionSettings.GetCrpJointAcc(operationNode) + " DEC=" + CrpMotionSettings.GetCrpJointDec(operationNode) + " TOOL=" + OperationManager.GetTcpId(operationNode).ToString() + " BASE=0 USE=" + OperationManager.GetUserFrame(operationNode).Number.ToString() + " COUNT=0 J1=" + PointManager.JointValue(point, JointFormat["J1"]).ToString("0.00", CultureInfo.InvariantCulture) + " J2=" + PointManager.JointValue(point, JointFormat["J2"]).ToString("0.00", CultureInfo.InvariantCulture) + " J3=" + PointManager.JointValue(point, JointFormat["J3"]).ToString("0.00", CultureInfo.InvariantCulture) + " J4=" + PointManager.JointValue(point, JointFormat["J4"]).ToString("0.00", CultureInfo.InvariantCulture) + " J5=" + PointManager.JointValue(point, JointFormat["J5"]).ToString("0.00", CultureInfo.InvariantCulture) + " J6=" + PointManager.JointValue(point, JointFormat["J6"]).ToString("0.00", CultureInfo.InvariantCulture) + " J7=0 J8=0 " + FormatPosition(point, operationNode) + "  E=1.00000 N" + PointNumberInProgram);
 
         }
 

@@ -165,7 +165,7 @@ namespace Raltevio.Processor.Denso.Default.PostProcessor
                 case MoveType.Circular:
                     if (previousPoint == null || PointManager.MoveType(previousPoint) == MoveType.Joint || PointManager.Feedrate(point).LinearFeedrate != PointManager.Feedrate(previousPoint).LinearFeedrate)
                     {
-                        return $"SPEED {PointManager.Feedrate(point).LinearFeedrate} {Environment.NewLine}";
+                        return FormattableString.Invariant($"SPEED {PointManager.Feedrate(point).LinearFeedrate} {Environment.NewLine}");
                     }
                     break;
             }

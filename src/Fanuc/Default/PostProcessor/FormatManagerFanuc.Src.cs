@@ -23,41 +23,41 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
         /// </summary>
         internal static string AsRegistry(this int value, int enable) => enable == 1 ? $" R[{value.ToString()}]" : value.ToString();
         /// <summary>
-        /// The register form uses the current culture while the plain form is invariant, so 1.5 may
-        /// become " R[1,5]" on some cultures.
+        /// Both the register form and the plain form use the invariant culture, so 1.5 becomes
+        /// " R[1.5]" or "1.5" on every culture.
         /// </summary>
-        internal static string AsRegistry(this double value, int enable) => enable == 1 ? $" R[{value.ToString()}]" : value.ToString(CultureInfo.InvariantCulture);
-        internal static string AsRegistry(this float value, int enable) => enable == 1 ? $" R[{value.ToString()}]" : value.ToString(CultureInfo.InvariantCulture);
+        internal static string AsRegistry(this double value, int enable) => enable == 1 ? $" R[{value.ToString(CultureInfo.InvariantCulture)}]" : value.ToString(CultureInfo.InvariantCulture);
+        internal static string AsRegistry(this float value, int enable) => enable == 1 ? $" R[{value.ToString(CultureInfo.InvariantCulture)}]" : value.ToString(CultureInfo.InvariantCulture);
         internal static string AsRegistry(this string value, int enable) => enable == 1 ? $" R[{value}]" : value;
 
         internal static string WithTimeInSecondsUnits(this string value) => value + " sec";
         internal static string WithTimeInMilisecondsUnits(this string value) => value + " msec";
         internal static string WithSpeedUnits(this int value) => value + " mm/sec";
-        internal static string WithSpeedUnits(this double value) => value + " mm/sec";
-        internal static string WithSpeedUnits(this float value) => value + " mm/sec";
+        internal static string WithSpeedUnits(this double value) => value.ToString(CultureInfo.InvariantCulture) + " mm/sec";
+        internal static string WithSpeedUnits(this float value) => value.ToString(CultureInfo.InvariantCulture) + " mm/sec";
         internal static string WithSpeedUnits(this string value) => value + " mm/sec";
         /// <summary>
         /// Right-aligned in 9 characters with three decimals, e.g. 12.5 gives "   12.500  mm"; a
         /// string argument is not numeric, so it is printed unformatted.
         /// </summary>
-        internal static string WithLenghUnit(this int value) => string.Format(LengthOutputFormat, value) + "  mm";
-        internal static string WithLenghUnit(this double value) => string.Format(LengthOutputFormat, value) + "  mm";
-        internal static string WithLenghUnit(this float value) => string.Format(LengthOutputFormat, value) + "  mm";
+        internal static string WithLenghUnit(this int value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + "  mm";
+        internal static string WithLenghUnit(this double value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + "  mm";
+        internal static string WithLenghUnit(this float value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + "  mm";
         internal static string WithLenghUnit(this string value) => string.Format(LengthOutputFormat, value) + "  mm";
         /// <summary>
         /// Uses the same length format, e.g. 90.0 gives "   90.000 deg".
         /// </summary>
-        internal static string WithAngularUnit(this int value) => string.Format(LengthOutputFormat, value) + " deg";
-        internal static string WithAngularUnit(this double value) => string.Format(LengthOutputFormat, value) + " deg";
-        internal static string WithAngularUnit(this float value) => string.Format(LengthOutputFormat, value) + " deg";
+        internal static string WithAngularUnit(this int value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + " deg";
+        internal static string WithAngularUnit(this double value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + " deg";
+        internal static string WithAngularUnit(this float value) => string.Format(CultureInfo.InvariantCulture, LengthOutputFormat, value) + " deg";
         /// <summary>
         /// Line numbers are padded on the left to 4 characters, e.g. 7 gives "   7"; longer numbers
         /// are not cut.
         /// </summary>
         internal static string WithLeftPadding(this int value) => value.ToString().PadLeft(LineNumberPaddingWidth);
-        internal static string Formatted(this int value) => string.Format(JointValueOutputFormat, value);
-        internal static string Formatted(this double value) => string.Format(JointValueOutputFormat, value);
-        internal static string Formatted(this float value) => string.Format(JointValueOutputFormat, value);
+        internal static string Formatted(this int value) => string.Format(CultureInfo.InvariantCulture, JointValueOutputFormat, value);
+        internal static string Formatted(this double value) => string.Format(CultureInfo.InvariantCulture, JointValueOutputFormat, value);
+        internal static string Formatted(this float value) => string.Format(CultureInfo.InvariantCulture, JointValueOutputFormat, value);
         /// <summary>
         /// Any configuration other than the two named ones gives an empty string.
         /// </summary>

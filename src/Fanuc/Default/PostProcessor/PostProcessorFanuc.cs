@@ -341,12 +341,12 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
 
                 // Components 1 to 3 of the position register take X, Y and Z. Components 4 to 6
                 // take the Euler angles. The whole register is then copied into the frame.
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},1] = {userFrameValue.Position.X.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},2] = {userFrameValue.Position.Y.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},3] = {userFrameValue.Position.Z.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},4] = {userFrameEulerValues.X.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},5] = {userFrameEulerValues.Y.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},6] = {userFrameEulerValues.Z.ToString("0.000")} ; ");  
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},1] = {userFrameValue.Position.X.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},2] = {userFrameValue.Position.Y.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},3] = {userFrameValue.Position.Z.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},4] = {userFrameEulerValues.X.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},5] = {userFrameEulerValues.Y.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)},6] = {userFrameEulerValues.Z.ToString("0.000", CultureInfo.InvariantCulture)} ; ");  
                 CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  {(IsRtcp ? "UTOOL" : "UFRAME")}[{userFrame.Number}] = PR[{(IsRtcp ? toolFrameRegisterNumber : userFrameRegisterNumber)}] ; ");
                 CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  {(IsRtcp ? "UTOOL_NUM = " : "UFRAME_NUM = ")}{userFrame.Number} ;");
             }
@@ -381,12 +381,12 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
                 var toolFrameRegisterNumber = FanucProcessorSwitches.GetToolFrameRegisterNumber(CellSettingsNode);
                 var userFrameRegisterNumber = FanucProcessorSwitches.GetUserFrameRegisterNumber(CellSettingsNode);
 
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},1] = {toolFrameValue.Position.X.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},2] = {toolFrameValue.Position.Y.ToString("0.000")} ; "); 
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},3] = {toolFrameValue.Position.Z.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},4] = {toolFrameEulerValues.X.ToString("0.000")} ; "); 
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},5] = {toolFrameEulerValues.Y.ToString("0.000")} ; ");
-                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},6] = {toolFrameEulerValues.Z.ToString("0.000")} ; ");                
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},1] = {toolFrameValue.Position.X.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},2] = {toolFrameValue.Position.Y.ToString("0.000", CultureInfo.InvariantCulture)} ; "); 
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},3] = {toolFrameValue.Position.Z.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},4] = {toolFrameEulerValues.X.ToString("0.000", CultureInfo.InvariantCulture)} ; "); 
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},5] = {toolFrameEulerValues.Y.ToString("0.000", CultureInfo.InvariantCulture)} ; ");
+                CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)},6] = {toolFrameEulerValues.Z.ToString("0.000", CultureInfo.InvariantCulture)} ; ");                
                 CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  {(IsRtcp ? "UFRAME" : "UTOOL")}[{OperationManager.GetTcpId(operation)}] = PR[{(IsRtcp ? userFrameRegisterNumber : toolFrameRegisterNumber)}] ; ");
                 CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}:  {(IsRtcp ? "UFRAME_NUM = " : "UTOOL_NUM = ")}{OperationManager.GetTcpId(operation)} ;");
             }
@@ -406,12 +406,12 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
 
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ;");
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ! TOOL FRAME {OperationManager.GetTcpId(operation)} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  X={toolFrameValue.Position.X:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Y={toolFrameValue.Position.Y:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Z={toolFrameValue.Position.Z:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  W={toolFrameEulerValues.X:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  P={toolFrameEulerValues.Y:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  R={toolFrameEulerValues.Z:0.000} ;");
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  X={toolFrameValue.Position.X:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Y={toolFrameValue.Position.Y:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Z={toolFrameValue.Position.Z:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  W={toolFrameEulerValues.X:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  P={toolFrameEulerValues.Y:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  R={toolFrameEulerValues.Z:0.000} ;"));
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ;");                    
         }
 
@@ -423,12 +423,12 @@ namespace Raltevio.Processor.Fanuc.Default.PostProcessor
 
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ;");
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ! USER FRAME {userFrame.Number} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  X={userFrameValue.Position.X:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Y={userFrameValue.Position.Y:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Z={userFrameValue.Position.Z:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  W={userFrameEulerValues.X:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  P={userFrameEulerValues.Y:0.000} ;");
-            CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  R={userFrameEulerValues.Z:0.000} ;");
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  X={userFrameValue.Position.X:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Y={userFrameValue.Position.Y:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  Z={userFrameValue.Position.Z:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  W={userFrameEulerValues.X:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  P={userFrameEulerValues.Y:0.000} ;"));
+            CurrentMoveSectionWriter.WriteLine(FormattableString.Invariant($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: !  R={userFrameEulerValues.Z:0.000} ;"));
             CurrentMoveSectionWriter.WriteLine($"{FormatManagerFanuc.WithLeftPadding(++LineNumberOfCurrentFile)}: ;");            
         }
 

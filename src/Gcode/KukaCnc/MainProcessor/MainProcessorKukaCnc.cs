@@ -5,6 +5,7 @@ using Raltevio.Processor.Gcode.KukaCnc.Events;
 using Raltevio.Processor.Gcode.KukaCnc.ProcessorSwitches;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Raltevio.Processor.Gcode.KukaCnc.MainProcessor
@@ -123,11 +124,11 @@ namespace Raltevio.Processor.Gcode.KukaCnc.MainProcessor
       {
         if(spindleSpeed > 0)
         {
-          spidleOnCommand = String.Format("M3 S{0}", System.Math.Abs(spindleSpeed));
+          spidleOnCommand = String.Format(CultureInfo.InvariantCulture, "M3 S{0}", System.Math.Abs(spindleSpeed));
         }
         else if (spindleSpeed < 0)
         {
-          spidleOnCommand = String.Format("M4 S{0}", System.Math.Abs(spindleSpeed));
+          spidleOnCommand = String.Format(CultureInfo.InvariantCulture, "M4 S{0}", System.Math.Abs(spindleSpeed));
         }
         else if (System.Math.Abs(spindleSpeed) < 0.01)
         {

@@ -350,7 +350,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
                 pointFrame = pointFrame.GetInverse();
                 pointPosition = pointFrame.Position;
             }
-            return $@"X{pointPosition.X:0.0000} Y{pointPosition.Y:0.0000} Z{pointPosition.Z:0.0000} ";
+            return FormattableString.Invariant($@"X{pointPosition.X:0.0000} Y{pointPosition.Y:0.0000} Z{pointPosition.Z:0.0000} ");
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
                 pointFrame = pointFrame.GetInverse();
             }
             Vector3 pointOrientation = RobotFormatter.MatrixToEuler(pointFrame);
-            return $@"A{pointOrientation[0]:0.0000} B{pointOrientation[1]:0.0000} C{pointOrientation[2]:0.0000}";
+            return FormattableString.Invariant($@"A{pointOrientation[0]:0.0000} B{pointOrientation[1]:0.0000} C{pointOrientation[2]:0.0000}");
         }
 
         /// <summary>
@@ -378,17 +378,17 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
         /// </summary>
         internal virtual string FormatJointValues([NotNull] PathNode point)
         {
-            return $@"X{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J1")).Name]):0.0000} " +
-                   $@"Y{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J2")).Name]):0.0000} " +
-                   $@"Z{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J3")).Name]):0.0000} " +
-                   $@"A{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J4")).Name]):0.0000} " +
-                   $@"B{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J5")).Name]):0.0000} " +
-                   $@"C{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J6")).Name]):0.0000}";
+            return FormattableString.Invariant($@"X{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J1")).Name]):0.0000} ") +
+                   FormattableString.Invariant($@"Y{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J2")).Name]):0.0000} ") +
+                   FormattableString.Invariant($@"Z{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J3")).Name]):0.0000} ") +
+                   FormattableString.Invariant($@"A{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J4")).Name]):0.0000} ") +
+                   FormattableString.Invariant($@"B{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J5")).Name]):0.0000} ") +
+                   FormattableString.Invariant($@"C{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains(@"J6")).Name]):0.0000}");
         }
         
         internal virtual string FormatCircularMoveRadius(double radius)
         {
-            return $@" R{radius:0.0000}";
+            return FormattableString.Invariant($@" R{radius:0.0000}");
         }
 
         /// <summary>
@@ -403,23 +403,23 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
                 string e1Value;
                 e1Value = !JointFormat.TryGetValue(@"E1", out int indexE1)
                     ? string.Empty
-                    : $@" {KukaCncProcessorSwitches.GetKukaCncSRot1(SetupNode)}{PointManager.JointValue(point, indexE1):0.0000}";
+                    : FormattableString.Invariant($@" {KukaCncProcessorSwitches.GetKukaCncSRot1(SetupNode)}{PointManager.JointValue(point, indexE1):0.0000}");
                 string e2Value;
                 e2Value = !JointFormat.TryGetValue(@"E2", out int indexE2)
                     ? string.Empty
-                    : $@" {KukaCncProcessorSwitches.GetKukaCncSRot2(SetupNode)}{PointManager.JointValue(point, indexE2):0.0000}";
+                    : FormattableString.Invariant($@" {KukaCncProcessorSwitches.GetKukaCncSRot2(SetupNode)}{PointManager.JointValue(point, indexE2):0.0000}");
                 string e3Value;
                 e3Value = !JointFormat.TryGetValue(@"E3", out int indexE3)
                     ? string.Empty
-                    : $@" {KukaCncProcessorSwitches.GetKukaCncSRail1(SetupNode)}{PointManager.JointValue(point, indexE3):0.0000}";
+                    : FormattableString.Invariant($@" {KukaCncProcessorSwitches.GetKukaCncSRail1(SetupNode)}{PointManager.JointValue(point, indexE3):0.0000}");
                 string e4Value;
                 e4Value = !JointFormat.TryGetValue(@"E4", out int indexE4)
                     ? string.Empty
-                    : $@" {KukaCncProcessorSwitches.GetKukaCncSRail2(SetupNode)}{PointManager.JointValue(point, indexE4):0.0000}";
+                    : FormattableString.Invariant($@" {KukaCncProcessorSwitches.GetKukaCncSRail2(SetupNode)}{PointManager.JointValue(point, indexE4):0.0000}");
                 string e5Value;
                 e5Value = !JointFormat.TryGetValue(@"E5", out int indexE5)
                     ? string.Empty
-                    : $@" {KukaCncProcessorSwitches.GetKukaCncSRail3(SetupNode)}{PointManager.JointValue(point, indexE5):0.0000}";
+                    : FormattableString.Invariant($@" {KukaCncProcessorSwitches.GetKukaCncSRail3(SetupNode)}{PointManager.JointValue(point, indexE5):0.0000}");
                 return $@"{e1Value}{e2Value}{e3Value}{e4Value}{e5Value}";
             }
 
@@ -437,7 +437,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
             if (System.Math.Abs(CachedFeedRate - feedrate) > 0.01)
             {
                 CachedFeedRate = feedrate;
-                return $@" F{CachedFeedRate:0.##}";
+                return FormattableString.Invariant($@" F{CachedFeedRate:0.##}");
             }
             return string.Empty;
         }
@@ -454,7 +454,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
                 (KukaCncProcessorSwitches.GetKukaCncG131(SetupNode) < 0 ? string.Empty : FormatLineNumber() + @"G131 = " + KukaCncProcessorSwitches.GetKukaCncG131(SetupNode) + "\r\n") + 
                 (KukaCncProcessorSwitches.GetKukaCncG133(SetupNode) < 0 ? string.Empty : FormatLineNumber() + @"G133 = " + KukaCncProcessorSwitches.GetKukaCncG133(SetupNode) + "\r\n") + 
                 (KukaCncProcessorSwitches.GetKukaCncG134(SetupNode) < 0 ? string.Empty : FormatLineNumber() + @"G134 = " + KukaCncProcessorSwitches.GetKukaCncG134(SetupNode) + "\r\n") + "\r\n" +
-                $@"#HSC [BSPLINE PATH_DEV {KukaCncProcessorSwitches.GetKukaCncToolpathPosTolerance(SetupNode):0.0000} TRACK_DEV {KukaCncProcessorSwitches.GetKukaCncToolpathOrientationTolerance(SetupNode):0.0000}]" + "\r\n\r\n";
+                FormattableString.Invariant($@"#HSC [BSPLINE PATH_DEV {KukaCncProcessorSwitches.GetKukaCncToolpathPosTolerance(SetupNode):0.0000} TRACK_DEV {KukaCncProcessorSwitches.GetKukaCncToolpathOrientationTolerance(SetupNode):0.0000}]") + "\r\n\r\n";
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace Raltevio.Processor.Gcode.KukaCnc.PostProcessor
             if (KukaCncProcessorSwitches.GetUserFrameOut(SetupNode) == 1)
             {
                 return FormatLineNumber() + @"#CS OFF ALL" + "\r\n" +
-                       FormatLineNumber() + $@"#CS DEF[{userFrame.Number}][{userFrameInReferenceFrame.Position.X:0.0000},{userFrameInReferenceFrame.Position.Y:0.0000},{userFrameInReferenceFrame.Position.Z:0.0000},{userFrameOrientation.Z:0.0000},{userFrameOrientation.Y:0.0000},{userFrameOrientation.X:0.0000}]" + "\r\n" +
+                       FormatLineNumber() + FormattableString.Invariant($@"#CS DEF[{userFrame.Number}][{userFrameInReferenceFrame.Position.X:0.0000},{userFrameInReferenceFrame.Position.Y:0.0000},{userFrameInReferenceFrame.Position.Z:0.0000},{userFrameOrientation.Z:0.0000},{userFrameOrientation.Y:0.0000},{userFrameOrientation.X:0.0000}]") + "\r\n" +
                        FormatLineNumber() + $@"#CS ON[{userFrame.Number}]" + "\r\n\r\n";
             }
             if (KukaCncProcessorSwitches.GetUserFrameOut(SetupNode) == 2)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -289,12 +290,12 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
                         postFile.FileSection.Header += @"$P_UIFR[" + OperationManager
                                                            .GetUserFrame(operation).Number
                                                        + @"]=CTRANS(X," +
-                                                       $"{offset.Position.X:0.0000}" +
-                                                       @",Y," + $"{offset.Position.Y:0.0000}" + @",Z," +
-                                                       $"{offset.Position.Z:0.0000}" + @"):CTOR(X," +
-                                                       $"{call.X:0.0000}" + @",Y," +
-                                                       $"{call.Y:0.0000}" + @",Z," +
-                                                       $"{call.Z:0.0000}" + @")" + "\r\n";
+                                                       FormattableString.Invariant($"{offset.Position.X:0.0000}") +
+                                                       @",Y," + FormattableString.Invariant($"{offset.Position.Y:0.0000}") + @",Z," +
+                                                       FormattableString.Invariant($"{offset.Position.Z:0.0000}") + @"):CTOR(X," +
+                                                       FormattableString.Invariant($"{call.X:0.0000}") + @",Y," +
+                                                       FormattableString.Invariant($"{call.Y:0.0000}") + @",Z," +
+                                                       FormattableString.Invariant($"{call.Z:0.0000}") + @")" + "\r\n";
 
                         liste.Add(OperationManager.GetUserFrame(operation).Number);
                     }
@@ -436,12 +437,12 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             var j6 = RobotJoints.Single(j => j.Name.Contains(@"J6"));
 
             return
-                (j1.IsVisible ? j1.Name + @"=" + PointManager.JointValue(point, JointFormat[j1.Name]).ToString(@"0.0000") + @" " : string.Empty) +
-                (j2.IsVisible ? j2.Name + @"=" + PointManager.JointValue(point, JointFormat[j2.Name]).ToString(@"0.0000") + @" " : string.Empty) +
-                (j3.IsVisible ? j3.Name + @"=" + PointManager.JointValue(point, JointFormat[j3.Name]).ToString(@"0.0000") + @" " : string.Empty) +
-                (j4.IsVisible ? j4.Name + @"=" + PointManager.JointValue(point, JointFormat[j4.Name]).ToString(@"0.0000") + @" " : string.Empty) +
-                (j5.IsVisible ? j5.Name + @"=" + PointManager.JointValue(point, JointFormat[j5.Name]).ToString(@"0.0000") + @" " : string.Empty) +
-                (j6.IsVisible ? j6.Name + @"=" + PointManager.JointValue(point, JointFormat[j6.Name]).ToString(@"0.0000") : string.Empty);
+                (j1.IsVisible ? j1.Name + @"=" + PointManager.JointValue(point, JointFormat[j1.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) + @" " : string.Empty) +
+                (j2.IsVisible ? j2.Name + @"=" + PointManager.JointValue(point, JointFormat[j2.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) + @" " : string.Empty) +
+                (j3.IsVisible ? j3.Name + @"=" + PointManager.JointValue(point, JointFormat[j3.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) + @" " : string.Empty) +
+                (j4.IsVisible ? j4.Name + @"=" + PointManager.JointValue(point, JointFormat[j4.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) + @" " : string.Empty) +
+                (j5.IsVisible ? j5.Name + @"=" + PointManager.JointValue(point, JointFormat[j5.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) + @" " : string.Empty) +
+                (j6.IsVisible ? j6.Name + @"=" + PointManager.JointValue(point, JointFormat[j6.Name]).ToString(@"0.0000", CultureInfo.InvariantCulture) : string.Empty);
         }
 
         internal virtual string FormatPosition(PathNode point, CbtNode operationNode)
@@ -465,7 +466,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             // point.
             CachedPreviousPointPositionInUserFrame = position;
 
-            return $@"X{position.X:0.0000} Y{position.Y:0.0000} Z{position.Z:0.0000}";
+            return FormattableString.Invariant($@"X{position.X:0.0000} Y{position.Y:0.0000} Z{position.Z:0.0000}");
         }
 
         internal virtual string FormatModalPosition(PathNode point, CbtNode operationNode)
@@ -489,9 +490,9 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             // even for omitted axes.
             var data = new[]
             {
-                System.Math.Abs(CachedPreviousPointPositionInUserFrame.X - position.X) >= 0.0001 ? $@"X{position.X:0.0000}" : string.Empty,
-                System.Math.Abs(CachedPreviousPointPositionInUserFrame.Y - position.Y) >= 0.0001 ? $@"Y{position.Y:0.0000}" : string.Empty,
-                System.Math.Abs(CachedPreviousPointPositionInUserFrame.Z - position.Z) >= 0.0001 ? $@"Z{position.Z:0.0000}" : string.Empty
+                System.Math.Abs(CachedPreviousPointPositionInUserFrame.X - position.X) >= 0.0001 ? FormattableString.Invariant($@"X{position.X:0.0000}") : string.Empty,
+                System.Math.Abs(CachedPreviousPointPositionInUserFrame.Y - position.Y) >= 0.0001 ? FormattableString.Invariant($@"Y{position.Y:0.0000}") : string.Empty,
+                System.Math.Abs(CachedPreviousPointPositionInUserFrame.Z - position.Z) >= 0.0001 ? FormattableString.Invariant($@"Z{position.Z:0.0000}") : string.Empty
             };
 
             CachedPreviousPointPositionInUserFrame = position;
@@ -519,7 +520,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
             CachedPreviousPointOrientationInUserFrame = a;
 
-            return $@"A={a[0]:0.0000} B={a[1]:0.0000} C={a[2]:0.0000}";
+            return FormattableString.Invariant($@"A={a[0]:0.0000} B={a[1]:0.0000} C={a[2]:0.0000}");
         }
 
         internal virtual string FormatModalOrientation(PathNode point, CbtNode operationNode)
@@ -540,9 +541,9 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             
             var data = new[]
             {
-                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[0] - a[0]) >= 0.0001 ? $@" A={a[0]:0.0000}" : string.Empty,
-                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[1] - a[1]) >= 0.0001 ? $@" B={a[1]:0.0000}" : string.Empty,
-                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[2] - a[2]) >= 0.0001 ? $@" C={a[2]:0.0000}" : string.Empty
+                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[0] - a[0]) >= 0.0001 ? FormattableString.Invariant($@" A={a[0]:0.0000}") : string.Empty,
+                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[1] - a[1]) >= 0.0001 ? FormattableString.Invariant($@" B={a[1]:0.0000}") : string.Empty,
+                System.Math.Abs(CachedPreviousPointOrientationInUserFrame[2] - a[2]) >= 0.0001 ? FormattableString.Invariant($@" C={a[2]:0.0000}") : string.Empty
             };
 
             CachedPreviousPointOrientationInUserFrame = a;
@@ -552,7 +553,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
         internal virtual string FormatExternalAxesValues(PathNode point)
         {
-            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => $@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} "));
+            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => FormattableString.Invariant($@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} ")));
 
 
             return string.Empty;
@@ -560,7 +561,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
         internal virtual string FormatModalExternalAxesValues(PathNode point)
         {
-            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => $@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} "));
+            if ( ExternalAxesJoints.Any() ) return string.Concat(ExternalAxesJoints.Select(j => FormattableString.Invariant($@"{j.Name}={PointManager.JointValue(point, JointFormat[j.Name]):0.0000} ")));
 
             return string.Empty;
         }
@@ -574,7 +575,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             // The intermediate point is given incrementally from the arc start, and the end point
             // absolutely. For example, a start at X10 and a middle at X15 give I1=IC(5.0000).
             // FormatPosition on the end point also sets the cached position to the arc end.
-            return @"CIP " + FormatPosition(PointManager.NextPoint(point, operationNode, 1),operationNode) + @" " + $@"I1=IC({point2InCurrentUserFrame.Position.X - point1InCurrentUserFrame.Position.X:0.0000}) J1=IC({point2InCurrentUserFrame.Position.Y - point1InCurrentUserFrame.Position.Y:0.0000}) K1=IC({point2InCurrentUserFrame.Position.Z - point1InCurrentUserFrame.Position.Z:0.0000})";
+            return @"CIP " + FormatPosition(PointManager.NextPoint(point, operationNode, 1),operationNode) + @" " + FormattableString.Invariant($@"I1=IC({point2InCurrentUserFrame.Position.X - point1InCurrentUserFrame.Position.X:0.0000}) J1=IC({point2InCurrentUserFrame.Position.Y - point1InCurrentUserFrame.Position.Y:0.0000}) K1=IC({point2InCurrentUserFrame.Position.Z - point1InCurrentUserFrame.Position.Z:0.0000})");
         }
 
         internal virtual string FormatCircularInterpolationUsingCircleRadius(PathNode point, CbtNode operationNode)
@@ -584,7 +585,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
             return FormatWorkingPlane(workingPlane) + @" " + 
                    FormatCircularInterpolationDirection(circularInterpolationDirection) + @" " + 
                    FormatPosition(PointManager.NextPoint(point, operationNode, 1),operationNode) + @" " + 
-                   $@"CR={circleRadius:0.0000}";
+                   FormattableString.Invariant($@"CR={circleRadius:0.0000}");
         }
 
         internal virtual void ProcessCircularInterpolationUsingCircleRadius(PathNode point, CbtNode operationNode,
@@ -699,7 +700,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
                 CachedFeedRate = System.Math.Floor(feedRate);
 
-                return $@"F{CachedFeedRate}";
+                return FormattableString.Invariant($@"F{CachedFeedRate}");
             }
             else
             {
@@ -713,7 +714,7 @@ namespace Raltevio.Processor.Gcode.SiemensSinumerik.PostProcessor
 
                 CachedFeedRate = feedRate;
 
-                return $@"F{CachedFeedRate:0.0#}";
+                return FormattableString.Invariant($@"F{CachedFeedRate:0.0#}");
             }
         }
 

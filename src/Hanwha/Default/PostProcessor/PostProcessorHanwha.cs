@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -101,10 +102,10 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
         {
             // In RTCP mode the base variable is indexed by the TCP id instead of the user-frame
             // number, which matches the base_N that FormatToolFrame declares in that mode.
-            Moves.WriteLine("moveLinear('tcp', poseTrans(base_{0},{{{1},{2}}}), {3}, {4}, 1);",
+            Moves.WriteLine(string.Format(CultureInfo.InvariantCulture, "moveLinear('tcp', poseTrans(base_{0},{{{1},{2}}}), {3}, {4}, 1);",
                 IsRtcp ? OperationManager.GetTcpId(operation) : OperationManager.GetUserFrame(operation).Number,
                 FormatPosition(point, operation), FormatOrientation(point, operation), 
-                PointManager.Feedrate(point).LinearFeedrate, HanwhaMotionSettings.GetLinearArcMaximumAcceleration(operation));
+                PointManager.Feedrate(point).LinearFeedrate, HanwhaMotionSettings.GetLinearArcMaximumAcceleration(operation)));
         }
 
         internal override void OutputCircularMove(PathNode point, CbtNode operation)
@@ -116,23 +117,23 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             {
                 return;
             }
-            Moves.WriteLine("moveArc('tcp', poseTrans(base_{0},{{{1},{2}}}), poseTrans(base_{0},{{{3},{4}}}), {5}, {6}, 1);",
+            Moves.WriteLine(string.Format(CultureInfo.InvariantCulture, "moveArc('tcp', poseTrans(base_{0},{{{1},{2}}}), poseTrans(base_{0},{{{3},{4}}}), {5}, {6}, 1);",
                 IsRtcp ? OperationManager.GetTcpId(operation) : OperationManager.GetUserFrame(operation).Number,
                 FormatPosition(startPoint, operation), FormatOrientation(startPoint, operation),
                 FormatPosition(point, operation), FormatOrientation(point, operation), 
-                PointManager.Feedrate(point).LinearFeedrate, HanwhaMotionSettings.GetLinearArcMaximumAcceleration(operation));
+                PointManager.Feedrate(point).LinearFeedrate, HanwhaMotionSettings.GetLinearArcMaximumAcceleration(operation)));
         }
 
         internal override void OutputJointMove(PathNode point, CbtNode operation)
         {
-            Moves.WriteLine("moveJoint({0}, {1}, {2}, 0);", FormatJointValues(point), 
-                HanwhaMotionSettings.GetJointMaximumVelocity(operation), HanwhaMotionSettings.GetJointMaximumAcceleration(operation));
+            Moves.WriteLine(string.Format(CultureInfo.InvariantCulture, "moveJoint({0}, {1}, {2}, 0);", FormatJointValues(point), 
+                HanwhaMotionSettings.GetJointMaximumVelocity(operation), HanwhaMotionSettings.GetJointMaximumAcceleration(operation)));
         }
 
         internal override void OutputJointSpaceMove(PathNode point, CbtNode operation)
         {
-            Moves.WriteLine("moveJoint({0}, {1}, {2}, 0);", FormatJointValues(point), 
-                HanwhaMotionSettings.GetJointMaximumVelocity(operation), HanwhaMotionSettings.GetJointMaximumAcceleration(operation));
+            Moves.WriteLine(string.Format(CultureInfo.InvariantCulture, "moveJoint({0}, {1}, {2}, 0);", FormatJointValues(point), 
+                HanwhaMotionSettings.GetJointMaximumVelocity(operation), HanwhaMotionSettings.GetJointMaximumAcceleration(operation)));
         }
 
         /// <summary>
@@ -148,7 +149,7 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             Vector3 orientation = RobotFormatter.MatrixToEuler(userFrameValues);
             if (IsRtcp)
             {
-                return string.Format("setToolCenterPoint({{x:{0:0.000},y:{1:0.000},z:{2:0.000},rx:{3:0.000},ry:{4:0.000},rz:{5:0.000}}});",
+                return string.Format(CultureInfo.InvariantCulture, "setToolCenterPoint({{x:{0:0.000},y:{1:0.000},z:{2:0.000},rx:{3:0.000},ry:{4:0.000},rz:{5:0.000}}});",
                     position.X, position.Y, position.Z, orientation.X, orientation.Y, orientation.Z);
             }
             // A frame number seen before returns nothing. Repeated operations on frame 2 therefore
@@ -156,7 +157,7 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             if (UsedBaseFrameList.FindIndex(a => a == userFrame.Number) == -1)
             {
                 UsedBaseFrameList.Add(userFrame.Number);
-                return string.Format("var base_{0} = {{x:{1:0.000},y:{2:0.000},z:{3:0.000},rx:{4:0.000},ry:{5:0.000},rz:{6:0.000}}};",
+                return string.Format(CultureInfo.InvariantCulture, "var base_{0} = {{x:{1:0.000},y:{2:0.000},z:{3:0.000},rx:{4:0.000},ry:{5:0.000},rz:{6:0.000}}};",
                     userFrame.Number, position.X, position.Y, position.Z, orientation.X, orientation.Y, orientation.Z);
             }
             return string.Empty;
@@ -179,13 +180,13 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             Vector3 orientation = RobotFormatter.MatrixToEuler(tcpFrame);
             if (!IsRtcp)
             {
-                return string.Format("setToolCenterPoint({{x:{0:0.000},y:{1:0.000},z:{2:0.000},rx:{3:0.000},ry:{4:0.000},rz:{5:0.000}}});",
+                return string.Format(CultureInfo.InvariantCulture, "setToolCenterPoint({{x:{0:0.000},y:{1:0.000},z:{2:0.000},rx:{3:0.000},ry:{4:0.000},rz:{5:0.000}}});",
                     position.X, position.Y, position.Z, orientation.X, orientation.Y, orientation.Z);
             }
             if (UsedBaseFrameList.FindIndex(a => a == OperationManager.GetTcpId(operationNode)) == -1)
             {
                 UsedBaseFrameList.Add(OperationManager.GetTcpId(operationNode));
-                return string.Format("var base_{0} = {{x:{1:0.000},y:{2:0.000},z:{3:0.000},rx:{4:0.000},ry:{5:0.000},rz:{6:0.000}}};",
+                return string.Format(CultureInfo.InvariantCulture, "var base_{0} = {{x:{1:0.000},y:{2:0.000},z:{3:0.000},rx:{4:0.000},ry:{5:0.000},rz:{6:0.000}}};",
                     OperationManager.GetTcpId(operationNode), position.X, position.Y, position.Z, orientation.X, orientation.Y, orientation.Z);
             }
             return string.Empty;
@@ -208,7 +209,7 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
                 position = pointFrameInUserFrame.Position;
             }
 
-            return string.Format("x:{0:0.000},y:{1:0.000},z:{2:0.000}", position.X, position.Y, position.Z);
+            return string.Format(CultureInfo.InvariantCulture, "x:{0:0.000},y:{1:0.000},z:{2:0.000}", position.X, position.Y, position.Z);
         }
 
         internal virtual string FormatOrientation(PathNode point, CbtNode operationNode)
@@ -231,7 +232,7 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
             // Get euler angle from complete point matrix
             Vector3 eulerAngle = RobotFormatter.MatrixToEuler(pointFrameInUserFrame);
 
-            return string.Format("rx:{0:0.000},ry:{1:0.000},rz:{2:0.000}", eulerAngle.X, eulerAngle.Y, eulerAngle.Z);
+            return string.Format(CultureInfo.InvariantCulture, "rx:{0:0.000},ry:{1:0.000},rz:{2:0.000}", eulerAngle.X, eulerAngle.Y, eulerAngle.Z);
         }
 
         /// <summary>
@@ -240,12 +241,12 @@ namespace Raltevio.Processor.Hanwha.Default.PostProcessor
         /// </summary>
         internal virtual string FormatJointValues(PathNode point)
         {
-            return $"[{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000}," +
-                   $"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000}," +
-                   $"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000}," +
-                   $"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000}," +
-                   $"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000}," +
-                   $"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}]";
+            return FormattableString.Invariant($"[{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000},") +
+                   FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000},") +
+                   FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000},") +
+                   FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000},") +
+                   FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000},") +
+                   FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}]");
         }
     }
 }

@@ -150,12 +150,12 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
             Vector3 anglesReordered = new Vector3(angles.Z, angles.Y, angles.X);
 
             return $"FRAME rmBASE_{userFrame.Number}\r\n" +
-                   $"rmBASE_{userFrame.Number}.X = {userFrameInReferenceFrame.Position.X:0.000}\r\n" +
-                   $"rmBASE_{userFrame.Number}.Y = {userFrameInReferenceFrame.Position.Y:0.000}\r\n" +
-                   $"rmBASE_{userFrame.Number}.Z = {userFrameInReferenceFrame.Position.Z:0.000}\r\n" +
-                   $"rmBASE_{userFrame.Number}.A = {anglesReordered.X:0.000}\r\n" +
-                   $"rmBASE_{userFrame.Number}.B = {anglesReordered.Y:0.000}\r\n" +
-                   $"rmBASE_{userFrame.Number}.C = {anglesReordered.Z:0.000}\r\n" +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.X = {userFrameInReferenceFrame.Position.X:0.000}\r\n") +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.Y = {userFrameInReferenceFrame.Position.Y:0.000}\r\n") +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.Z = {userFrameInReferenceFrame.Position.Z:0.000}\r\n") +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.A = {anglesReordered.X:0.000}\r\n") +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.B = {anglesReordered.Y:0.000}\r\n") +
+                   FormattableString.Invariant($"rmBASE_{userFrame.Number}.C = {anglesReordered.Z:0.000}\r\n") +
                    $"SET_BASE {userFrame.Number}\r\n" +
                    $"SET_BASE rmBASE_{userFrame.Number}";
         }
@@ -180,12 +180,12 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
             Vector3 anglesReordered = new Vector3(angles.Z, angles.Y, angles.X);
 
             return $"FRAME rmTOOL_{toolFrameNumber}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.X = {toolInUserFrame.Position.X:0.000}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.Y = {toolInUserFrame.Position.Y:0.000}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.Z = {toolInUserFrame.Position.Z:0.000}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.A = {anglesReordered.X:0.000}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.B = {anglesReordered.Y:0.000}\r\n" +
-                   $"rmTOOL_{toolFrameNumber}.C = {anglesReordered.Z:0.000}\r\n" +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.X = {toolInUserFrame.Position.X:0.000}\r\n") +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.Y = {toolInUserFrame.Position.Y:0.000}\r\n") +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.Z = {toolInUserFrame.Position.Z:0.000}\r\n") +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.A = {anglesReordered.X:0.000}\r\n") +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.B = {anglesReordered.Y:0.000}\r\n") +
+                   FormattableString.Invariant($"rmTOOL_{toolFrameNumber}.C = {anglesReordered.Z:0.000}\r\n") +
                    $"SET_TOOL {toolFrameNumber}\r\n" +
                    $"SET_TOOL rmTOOL_{toolFrameNumber}";
         }
@@ -270,8 +270,8 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
 
             // RobotJoints.Single throws unless exactly one joint name contains each of "J1" to
             // "J6". A name such as "J10" would also match "J1".
-            return $@"DECL E6POINT P{PointNumberInProgram}={{A1 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000}, A2 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000}, A3 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000}, A4 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000}, A5 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000}, A6 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}, X {position.X:0.000}, Y {position.Y:0.000}, Z {position.Z:0.000}, A {angles.Z:0.000}, B {angles.Y:0.000}, C {angles.X:0.000}{FormatExternalAxesValues(point)}}}
-;NULL; Tool={OperationManager.GetTcpId(operationNode)}; Base={OperationManager.GetUserFrame(operationNode).Number}";
+            return FormattableString.Invariant($@"DECL E6POINT P{PointNumberInProgram}={{A1 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000}, A2 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000}, A3 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000}, A4 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000}, A5 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000}, A6 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}, X {position.X:0.000}, Y {position.Y:0.000}, Z {position.Z:0.000}, A {angles.Z:0.000}, B {angles.Y:0.000}, C {angles.X:0.000}{FormatExternalAxesValues(point)}}}
+;NULL; Tool={OperationManager.GetTcpId(operationNode)}; Base={OperationManager.GetUserFrame(operationNode).Number}");
         }
 
         // Values can be directly declared in a PTP or LIN command
@@ -279,7 +279,7 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
         {
             // Joint-space points go to their own subsection and carry only axis values with no
             // Cartesian pose.
-            return $@"E6AXIS P{PointNumberInProgram:0}={{A1 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000}, A2 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000}, A3 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000}, A4 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000}, A5 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000}, A6 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}{FormatExternalAxesValues(point)}}}";
+            return FormattableString.Invariant($@"E6AXIS P{PointNumberInProgram:0}={{A1 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J1")).Name]):0.000}, A2 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J2")).Name]):0.000}, A3 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J3")).Name]):0.000}, A4 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J4")).Name]):0.000}, A5 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J5")).Name]):0.000}, A6 {PointManager.JointValue(point, JointFormat[RobotJoints.Single(j => j.Name.Contains("J6")).Name]):0.000}{FormatExternalAxesValues(point)}}}");
         }
 
         internal virtual string FormatMoveOutput(PathNode point, CbtNode operationNode)
@@ -323,7 +323,7 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
             // select FINE.
             string termType = continuousMotionNumber < 0 ? "FINE" : $"CONT={continuousMotionNumber}%";
 
-            string feedType = PointManager.MoveType(point) == MoveType.Joint ? $"{feedrate}%" : $"{feedrate}mm/s";
+            string feedType = PointManager.MoveType(point) == MoveType.Joint ? FormattableString.Invariant($"{feedrate}%") : FormattableString.Invariant($"{feedrate}mm/s");
 
             string accOutput = acceleration <= 0 ? String.Empty : $" Acc={acceleration}%";
 
@@ -338,7 +338,7 @@ namespace Raltevio.Processor.Hiwin.Default.PostProcessor
             for (int i = 1; i <= 5; i++)
             {
                 formattedJoints += JointFormat.TryGetValue($"E{i}", out int axis)
-                                       ? $", E{i} {PointManager.JointValue(point, axis):0.000}"
+                                       ? FormattableString.Invariant($", E{i} {PointManager.JointValue(point, axis):0.000}")
                                        : string.Empty;
             }
             return formattedJoints;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
@@ -146,13 +147,13 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             // Each step uses its StepCounter number, JOG or WORK, and motion type NL for joint, A
             // for circular via, L otherwise. The pass point suffix is P for joint and PP for other
             // moves.
-            string pointData = string.Format("#{0}.0.0\r\n{1} {{\r\n P {2}{3}\r\n V {4:0.00}\r\n{5}{6} COO {{\r\n  WC {7}\r\n  XYZ {8}\r\n{9}\r\n{10} }}\r\n}}",
+            string pointData = string.Format(CultureInfo.InvariantCulture, "#{0}.0.0\r\n{1} {{\r\n P {2}{3}\r\n V {4:0.00}\r\n{5}{6} COO {{\r\n  WC {7}\r\n  XYZ {8}\r\n{9}\r\n{10} }}\r\n}}",
                 StepCounter,
                 IsWorkStep ? "WORK" : "JOG",
                 PointManager.MoveType(point) == MoveType.Joint ? "NL" : PointManager.MoveType(point) == MoveType.CircularVia ? "A" : "L",
                 GetPasspoint(point, operationNode) != 0 ? PointManager.MoveType(point) == MoveType.Joint ? "P" : "PP": string.Empty,
                 PointManager.MoveType(point) == MoveType.Joint ? IgmMotionSettings.GetNonLinearMaximumSpeed(operationNode, true) : IsWorkStep ? PointManager.Feedrate(point).LinearFeedrate : PointManager.Feedrate(point).LinearFeedrate / 100,
-                GetPasspoint(point, operationNode) != 0 ? string.Format(" PP {0:0.00}\r\n", GetPasspoint(point, operationNode)) : string.Empty,
+                GetPasspoint(point, operationNode) != 0 ? string.Format(CultureInfo.InvariantCulture, " PP {0:0.00}\r\n", GetPasspoint(point, operationNode)) : string.Empty,
                 AdditionalPointData,
                 OperationManager.GetUserFrame(operationNode).Number,
                 FormatCartesianPointValues(point, operationNode),
@@ -203,7 +204,7 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             Vector3 eulerAngles = RobotFormatter.MatrixToEuler(pathPointFrameInFrameNumber);
 
             // Return formatted string.
-            string pointValues = string.Format("{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000}", xyz.X, xyz.Y, xyz.Z, eulerAngles.X, eulerAngles.Y, eulerAngles.Z);
+            string pointValues = string.Format(CultureInfo.InvariantCulture, "{0:0.000} {1:0.000} {2:0.000} {3:0.000} {4:0.000} {5:0.000}", xyz.X, xyz.Y, xyz.Z, eulerAngles.X, eulerAngles.Y, eulerAngles.Z);
 
             return pointValues;
         }
@@ -216,7 +217,7 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             // nothing.
             for (int i = 1; i <= 5; i++)
             {
-                externalAxes += JointFormat.TryGetValue(string.Format("A{0}", i), out int index) ? string.Format("  A{0} {1:0.000}", i, PointManager.JointValue(point, index)) + "\r\n" : string.Empty;
+                externalAxes += JointFormat.TryGetValue(string.Format("A{0}", i), out int index) ? string.Format(CultureInfo.InvariantCulture, "  A{0} {1:0.000}", i, PointManager.JointValue(point, index)) + "\r\n" : string.Empty;
             }
 
             return externalAxes;
@@ -258,12 +259,12 @@ namespace Raltevio.Processor.Igm.Default.PostProcessor
             // Position uses 3 decimals and angles use 6.
             return string.Format("#1.{0}.0", operationUserFrame.Number) + "\r\nWRKCOO {\r\n" +
                    string.Format(" Name WRKCOO{0}", operationUserFrame.Number) + "\r\n Type 16\r\n ConnTo -1\r\n" +
-                   string.Format(" X {0:0.000}", frameMatrix.Position.X) + "\r\n" +
-                   string.Format(" Y {0:0.000}", frameMatrix.Position.Y) + "\r\n" +
-                   string.Format(" Z {0:0.000}", frameMatrix.Position.Z) + "\r\n" +
-                   string.Format(" PHI {0:0.000000}", eulerAngles.X) + "\r\n" +
-                   string.Format(" Theta {0:0.000000}", eulerAngles.Y) + "\r\n" +
-                   string.Format(" PSI {0:0.000000}", eulerAngles.Z) + "\r\n}\r\n";
+                   string.Format(CultureInfo.InvariantCulture, " X {0:0.000}", frameMatrix.Position.X) + "\r\n" +
+                   string.Format(CultureInfo.InvariantCulture, " Y {0:0.000}", frameMatrix.Position.Y) + "\r\n" +
+                   string.Format(CultureInfo.InvariantCulture, " Z {0:0.000}", frameMatrix.Position.Z) + "\r\n" +
+                   string.Format(CultureInfo.InvariantCulture, " PHI {0:0.000000}", eulerAngles.X) + "\r\n" +
+                   string.Format(CultureInfo.InvariantCulture, " Theta {0:0.000000}", eulerAngles.Y) + "\r\n" +
+                   string.Format(CultureInfo.InvariantCulture, " PSI {0:0.000000}", eulerAngles.Z) + "\r\n}\r\n";
         }
         #endregion
 

@@ -5,6 +5,7 @@ using Raltevio.Processor.Kawasaki.Welding.Processes.Events;
 using ProcessMenus = Raltevio.Processor.Kawasaki.Welding.Processes.ProcessMenus;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Raltevio.Processor.Kawasaki.Welding.PostProcessor
 {
@@ -122,7 +123,7 @@ namespace Raltevio.Processor.Kawasaki.Welding.PostProcessor
 			// Appends to the section header and writes W1SET and W2SET lines, e.g. "W1SET 3  =
 			// speed, current, ..." for condition number 3.
 			WeldConditions +=
-			string.Format("\r\n" +
+			string.Format(CultureInfo.InvariantCulture, "\r\n" +
 				"  W1SET {0}  =  {1}, {2}, {3}, {4}, {5}, {6}, {7}\r\n" +
 				"  W2SET {0}  =  {8}, {9}, {10}, {11}\r\n",
 				weldConditionNumber,

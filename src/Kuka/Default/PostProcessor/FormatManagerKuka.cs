@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -28,24 +29,24 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
         /// </summary>
         private static string velcpFormat = "{0:0.00##}";
         /// <summary>
-        /// string.Format uses the current culture, so the decimal separator can become ','. Version
+        /// string.Format uses the invariant culture, so the decimal separator is always '.'. Version
         /// 0 CSV fields are ';'-separated, which avoids a clash.
         /// </summary>
         private static string genericFormat = "{0:0.0000}";
 
         public static string Formatted(this int value)
         {
-            return string.Format(genericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, genericFormat, value);
         }
 
         public static string Formatted(this double value)
         {
-            return string.Format(genericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, genericFormat, value);
         }
 
         public static string Formatted(this float value)
         {
-            return string.Format(genericFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, genericFormat, value);
         }
 
         public static string FeedFormatted(this int value)
@@ -55,29 +56,29 @@ namespace Raltevio.Processor.Kuka.Default.PostProcessor
 
         public static string FeedFormatted(this double value)
         {
-            return string.Format(feedFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, feedFormat, value);
         }
 
         public static string FeedFormatted(this float value)
         {
-            return string.Format(feedFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, feedFormat, value);
         }
 
         public static string VelCpFormatted(this int value)
         {
-            return string.Format(velcpFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, velcpFormat, value);
         }
 
         public static string VelCpFormatted(this double value)
         {
-            return string.Format(velcpFormat, value);
+            return string.Format(CultureInfo.InvariantCulture, velcpFormat, value);
         }
 
         public static string VelCpFormatted(this float value)
         {
             // Only the float overload divides by 1000, e.g. 1500f gives "1.50"; the int and double
             // overloads leave the value unscaled.
-            return string.Format(velcpFormat, value / 1000.0f);
+            return string.Format(CultureInfo.InvariantCulture, velcpFormat, value / 1000.0f);
         }
 
         public static string WithSpeedUnits(this int value)

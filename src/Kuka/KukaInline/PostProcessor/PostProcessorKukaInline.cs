@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Raltevio.ComponentBasedTree;
@@ -367,8 +368,8 @@ namespace Raltevio.Processor.Kuka.KukaInline.PostProcessor
                 case KukaSystemSoftware.V_8_3_29:
                     return $"DECL LDAT LCPDAT{LdatNumber}={{" +
                            $"VEL {FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)}," +
-                           $"ACC {KukaInlineMotionSettings.GetTcpPathAcceleration(operation)}," +
-                           $"APO_DIST {KukaInlineMotionSettings.GetApproximationDistanceForLinearAndCircularMove(operation)}," +
+                           FormattableString.Invariant($"ACC {KukaInlineMotionSettings.GetTcpPathAcceleration(operation)},") +
+                           FormattableString.Invariant($"APO_DIST {KukaInlineMotionSettings.GetApproximationDistanceForLinearAndCircularMove(operation)},") +
                            "APO_FAC 50," +
                            $"ORI_TYP {GetOrientationControlTypeForLinearAndCircularMove(operation)}," +
                            "CIRC_TYP #BASE," +
@@ -376,8 +377,8 @@ namespace Raltevio.Processor.Kuka.KukaInline.PostProcessor
                 case KukaSystemSoftware.V_8_5_58:
                     return $"DECL LDAT LCPDAT{LdatNumber}={{" +
                            $"VEL {FormatManagerKuka.VelCpFormatted(PointManager.Feedrate(point).LinearFeedrate)}," +
-                           $"ACC {KukaInlineMotionSettings.GetTcpPathAcceleration(operation)}," +
-                           $"APO_DIST {KukaInlineMotionSettings.GetApproximationDistanceForLinearAndCircularMove(operation)}," +
+                           FormattableString.Invariant($"ACC {KukaInlineMotionSettings.GetTcpPathAcceleration(operation)},") +
+                           FormattableString.Invariant($"APO_DIST {KukaInlineMotionSettings.GetApproximationDistanceForLinearAndCircularMove(operation)},") +
                            "APO_FAC 50," +
                            $"AXIS_VEL {KukaInlineMotionSettings.GetJointAxisVelocityForLinearAndCircularMove(operation)}," +
                            $"AXIS_ACC {KukaInlineMotionSettings.GetJointAxisAccelerationForLinearAndCircularMove(operation)}," +

@@ -2,6 +2,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
 {
   using System;
   using System.Collections.Generic;
+  using System.Globalization;
   using System.Linq;
   using Default.DeviceMenus.ProcessorSwitches;
   using Default.PostProcessor;
@@ -312,7 +313,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
       {
         // ArcTech Analog
         case 0:
-          return "DECL " + KukaInlineWeldingArcStartEndData.GetArcStartDataTypeCommand(this.ProgramNode) + " A10BS={" + string.Format("GAS_PRE_T {0},", KukaInlineWeldingArcStartEndData.GetArcStartPreGasTime(this.ProgramNode)) + string.Format("START_T {0},", KukaInlineWeldingArcStartEndData.GetArcStartTime(this.ProgramNode)) + string.Format("ANA1 {0},", KukaInlineWeldingArcStartEndData.GetArcStartWeldVoltage(this.ProgramNode)) + string.Format("ANA2 {0},", KukaInlineWeldingArcStartEndData.GetArcStartWireVelocity(this.ProgramNode)) + "ANA3 0.0,ANA4 0.0,ANA5 0.0,ANA6 0.0,ANA7 0.0,ANA8 0.0}";
+          return "DECL " + KukaInlineWeldingArcStartEndData.GetArcStartDataTypeCommand(this.ProgramNode) + " A10BS={" + string.Format(CultureInfo.InvariantCulture, "GAS_PRE_T {0},", KukaInlineWeldingArcStartEndData.GetArcStartPreGasTime(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "START_T {0},", KukaInlineWeldingArcStartEndData.GetArcStartTime(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "ANA1 {0},", KukaInlineWeldingArcStartEndData.GetArcStartWeldVoltage(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "ANA2 {0},", KukaInlineWeldingArcStartEndData.GetArcStartWireVelocity(this.ProgramNode)) + "ANA3 0.0,ANA4 0.0,ANA5 0.0,ANA6 0.0,ANA7 0.0,ANA8 0.0}";
         case 1:
           return string.Empty;
       }
@@ -332,7 +333,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
       {
         // ArcTech Analog
         case 0:
-          return "DECL " + KukaInlineWeldingArcStartEndData.GetArcEndDataTypeCommand(this.ProgramNode) + " A10EE={" + string.Format("END_TI {0},", KukaInlineWeldingArcStartEndData.GetArcEndTime(this.ProgramNode)) + string.Format("BURNBACK_T {0},", KukaInlineWeldingArcStartEndData.GetArcEndBurnbackTime(this.ProgramNode)) + string.Format("GAS_POST_T 1.5,ANA1_E {0},", KukaInlineWeldingArcStartEndData.GetArcEndWeldVoltage(this.ProgramNode)) + string.Format("ANA2_E {0},", KukaInlineWeldingArcStartEndData.GetArcEndWireVelocity(this.ProgramNode)) + "ANA3_E 0.0,ANA4_E 0.0,ANA5_E 0.0,ANA6_E 0.0,ANA7_E 0.0,ANA8_E 0.0}";
+          return "DECL " + KukaInlineWeldingArcStartEndData.GetArcEndDataTypeCommand(this.ProgramNode) + " A10EE={" + string.Format(CultureInfo.InvariantCulture, "END_TI {0},", KukaInlineWeldingArcStartEndData.GetArcEndTime(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "BURNBACK_T {0},", KukaInlineWeldingArcStartEndData.GetArcEndBurnbackTime(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "GAS_POST_T 1.5,ANA1_E {0},", KukaInlineWeldingArcStartEndData.GetArcEndWeldVoltage(this.ProgramNode)) + string.Format(CultureInfo.InvariantCulture, "ANA2_E {0},", KukaInlineWeldingArcStartEndData.GetArcEndWireVelocity(this.ProgramNode)) + "ANA3_E 0.0,ANA4_E 0.0,ANA5_E 0.0,ANA6_E 0.0,ANA7_E 0.0,ANA8_E 0.0}";
         case 1:
           return string.Empty;
       }
@@ -355,7 +356,7 @@ namespace Raltevio.Processor.Kuka.KukaInlineWelding.PostProcessor
         case 0:
           // Only speed, voltage, wire speed and weave settings come from the operation; the other
           // channels and burnback values are fixed.
-          return string.Format("DECL {0} A10WW{1}={{", KukaInlineWeldingArcWeldData.GetArcWeldDataTypeCommand(operationNode), this.WeldDataNumber) + string.Format("VEL {0},", KukaInlineWeldingArcWeldData.GetArcWeldVelocity(operationNode)) + string.Format("ANA1 {0},", KukaInlineWeldingArcWeldData.GetArcWeldVoltage(operationNode)) + string.Format("ANA2 {0},", KukaInlineWeldingArcWeldData.GetArcWeldWireVelocity(operationNode)) + "ANA3 0.0,ANA4 0.0,ANA5 0.0,ANA6 0.0,ANA7 0.0,ANA8 5.0," + string.Format("WEAVFIG_MECH {0},", Convert.ToInt32(KukaInlineWeldingArcWeldData.GetWeaveFigure(operationNode))) + string.Format("WEAVLEN_MECH {0},", KukaInlineWeldingArcWeldData.GetWeaveLength(operationNode)) + string.Format("WEAVAMP_MECH {0},", KukaInlineWeldingArcWeldData.GetWeaveAmplitude(operationNode)) + string.Format("WEAVANG_MECH {0},", KukaInlineWeldingArcWeldData.GetWeavePlane(operationNode)) + "WEAVFIG_THER 0,ANA1_THERM 0.0,ANA2_THERM 0.0,WEAVLEN_THER 4.0,BURNBACK_T 0.0,ANA1_BB 24.0,ANA2_BB 400.0,ANA3_BB 0.0,ANA4_BB 0.0,ANA5_BB 0.0,ANA6_BB 0.0,ANA7_BB 0.0,ANA8_BB 0.0}";
+          return string.Format("DECL {0} A10WW{1}={{", KukaInlineWeldingArcWeldData.GetArcWeldDataTypeCommand(operationNode), this.WeldDataNumber) + string.Format(CultureInfo.InvariantCulture, "VEL {0},", KukaInlineWeldingArcWeldData.GetArcWeldVelocity(operationNode)) + string.Format(CultureInfo.InvariantCulture, "ANA1 {0},", KukaInlineWeldingArcWeldData.GetArcWeldVoltage(operationNode)) + string.Format(CultureInfo.InvariantCulture, "ANA2 {0},", KukaInlineWeldingArcWeldData.GetArcWeldWireVelocity(operationNode)) + "ANA3 0.0,ANA4 0.0,ANA5 0.0,ANA6 0.0,ANA7 0.0,ANA8 5.0," + string.Format("WEAVFIG_MECH {0},", Convert.ToInt32(KukaInlineWeldingArcWeldData.GetWeaveFigure(operationNode))) + string.Format(CultureInfo.InvariantCulture, "WEAVLEN_MECH {0},", KukaInlineWeldingArcWeldData.GetWeaveLength(operationNode)) + string.Format(CultureInfo.InvariantCulture, "WEAVAMP_MECH {0},", KukaInlineWeldingArcWeldData.GetWeaveAmplitude(operationNode)) + string.Format(CultureInfo.InvariantCulture, "WEAVANG_MECH {0},", KukaInlineWeldingArcWeldData.GetWeavePlane(operationNode)) + "WEAVFIG_THER 0,ANA1_THERM 0.0,ANA2_THERM 0.0,WEAVLEN_THER 4.0,BURNBACK_T 0.0,ANA1_BB 24.0,ANA2_BB 400.0,ANA3_BB 0.0,ANA4_BB 0.0,ANA5_BB 0.0,ANA6_BB 0.0,ANA7_BB 0.0,ANA8_BB 0.0}";
         case 1:
           return string.Empty;
       }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Raltevio.ComponentBasedTree;
 using Raltevio.Processor.Kuka.Default.DeviceMenus.ProcessorSwitches;
@@ -225,10 +226,10 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.KrC:
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.Vkrc:
                     return "DECL " + KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartDataTypeCommand(ProgramNode) +
-                           " A10BS={" + $"GAS_PRE_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartPreGasTime(ProgramNode)}," +
-                           $"START_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartTime(ProgramNode)}," +
-                           $"ANA1 {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartWeldVoltage(ProgramNode)}," +
-                           $"ANA2 {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartWireVelocity(ProgramNode)}" + "}";
+                           " A10BS={" + FormattableString.Invariant($"GAS_PRE_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartPreGasTime(ProgramNode)},") +
+                           FormattableString.Invariant($"START_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartTime(ProgramNode)},") +
+                           FormattableString.Invariant($"ANA1 {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartWeldVoltage(ProgramNode)},") +
+                           FormattableString.Invariant($"ANA2 {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcStartWireVelocity(ProgramNode)}") + "}";
                 default:
                     return string.Empty;
             }
@@ -245,11 +246,11 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.KrC:
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.Vkrc:
                     return "DECL " + KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndDataTypeCommand(ProgramNode) +
-                           " A10EE={" + $"END_TI {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndTime(ProgramNode)}," +
-                           $"BURNBACK_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndBurnbackTime(ProgramNode)}," +
+                           " A10EE={" + FormattableString.Invariant($"END_TI {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndTime(ProgramNode)},") +
+                           FormattableString.Invariant($"BURNBACK_T {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndBurnbackTime(ProgramNode)},") +
                            "GAS_POST_T 1.5," +
-                           $"ANA1_E {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndWeldVoltage(ProgramNode)}," +
-                           $"ANA2_E {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndWireVelocity(ProgramNode)}" + "}";
+                           FormattableString.Invariant($"ANA1_E {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndWeldVoltage(ProgramNode)},") +
+                           FormattableString.Invariant($"ANA2_E {KukaWireArcAdditiveManufacturingArcStartEndData.GetArcEndWireVelocity(ProgramNode)}") + "}";
                 default:
                     return string.Empty;
             }
@@ -267,9 +268,9 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.KrC:
                 case KukaInlineProcessorSwitches.KukaSystemSoftware.Vkrc:
                     return string.Format("DECL {0} A10WW{1}=", KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldDataTypeCommand(operationNode), WeldDataNumber) + "{" +
-                        $"VEL {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldVelocity(operationNode)}," +
-                        $"ANA1 {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldVoltage(operationNode)}," +
-                        $"ANA2 {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldWireVelocity(operationNode)}" + "}";
+                        FormattableString.Invariant($"VEL {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldVelocity(operationNode)},") +
+                        FormattableString.Invariant($"ANA1 {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldVoltage(operationNode)},") +
+                        FormattableString.Invariant($"ANA2 {KukaWireArcAdditiveManufacturingArcWeldData.GetArcWeldWireVelocity(operationNode)}") + "}";
                 default:
                     return string.Empty;
             }

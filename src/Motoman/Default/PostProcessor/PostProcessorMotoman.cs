@@ -1619,7 +1619,7 @@ namespace Raltevio.Processor.Motoman.Default.PostProcessor
                 {
                     CachedPositionDistance = MotomanMotionSettings.GetLinearPositionDistance(operation);
 
-                    return $@" PD={($@"{MotomanMotionSettings.GetLinearPositionDistance(operation):0.0}")}";
+                    return $@" PD={(FormattableString.Invariant($@"{MotomanMotionSettings.GetLinearPositionDistance(operation):0.0}"))}";
                 }
             }
             return string.Empty;

@@ -9,6 +9,7 @@ using Raltevio.Processor.Panasonic.Default.DeviceMenus.ProcessorSwitches;
 using Raltevio.Rise.ApplicationLayer.Managers;
 using Raltevio.Rise.BaseClasses.Settings;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Raltevio.Math.Algebra;
@@ -399,7 +400,7 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
                                 FormatOrientation(point, operation));
 
             // Speed is written with two decimals in m/min.
-            CommandMoves.WriteLine(string.Format(@"{0}, {1}, {2:0.00}, m/min, 0, N",
+            CommandMoves.WriteLine(string.Format(CultureInfo.InvariantCulture, @"{0}, {1}, {2:0.00}, m/min, 0, N",
                 FormatCommandMotionType(point),
                 FormatManagerPanasonic.FormatPointCounter(PointNumberInPostFile),
                 PointManager.Feedrate(point).LinearFeedrate));
@@ -445,7 +446,7 @@ namespace Raltevio.Processor.Panasonic.Default.PostProcessor
                                 FormatPosition(point, operation) + @", " +
                                 FormatOrientation(point, operation));
 
-            CommandMoves.WriteLine(string.Format(@"{0}, {1}, {2:0.00}, m/min, 0, N",
+            CommandMoves.WriteLine(string.Format(CultureInfo.InvariantCulture, @"{0}, {1}, {2:0.00}, m/min, 0, N",
                 FormatCommandMotionType(point),
                 FormatManagerPanasonic.FormatPointCounter(PointNumberInPostFile),
                 PointManager.Feedrate(point).LinearFeedrate));

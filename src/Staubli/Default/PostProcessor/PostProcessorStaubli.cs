@@ -677,16 +677,16 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
       xElement.Add(new XAttribute("key", key));
       // Values keep at most three decimals with trailing zeros dropped. For example, 12.34567
       // becomes "12.346" and 50 becomes "50".
-      xElement.Add(new XAttribute("accel", $"{blend.Acceleration:0.###}"));
-      xElement.Add(new XAttribute("vel", $"{blend.Velocity:0.###}"));
-      xElement.Add(new XAttribute("decel", $"{blend.Deceleration:0.###}"));
-      xElement.Add(new XAttribute("tmax", $"{blend.MaximumTranslationalSpeedOfTcp:0.###}"));
-      xElement.Add(new XAttribute("rmax", $"{blend.MaximumRotationalSpeedOfTool:0.###}"));
+      xElement.Add(new XAttribute("accel", FormatManagerStaubli.Formatted(blend.Acceleration)));
+      xElement.Add(new XAttribute("vel", FormatManagerStaubli.Formatted(blend.Velocity)));
+      xElement.Add(new XAttribute("decel", FormatManagerStaubli.Formatted(blend.Deceleration)));
+      xElement.Add(new XAttribute("tmax", FormatManagerStaubli.Formatted(blend.MaximumTranslationalSpeedOfTcp)));
+      xElement.Add(new XAttribute("rmax", FormatManagerStaubli.Formatted(blend.MaximumRotationalSpeedOfTool)));
       // The blend is written as either "joint" or "off". RTCP mode overrides it to Cartesian at
       // runtime through the lines added in RunAfterProgramOutput.
       xElement.Add(new XAttribute("blend", blend.IsJointBlending ? "joint" : "off"));
-      xElement.Add(new XAttribute("leave", $"{blend.Leave:0.###}"));
-      xElement.Add(new XAttribute("reach", $"{blend.Reach:0.###}"));
+      xElement.Add(new XAttribute("leave", FormatManagerStaubli.Formatted(blend.Leave)));
+      xElement.Add(new XAttribute("reach", FormatManagerStaubli.Formatted(blend.Reach)));
 
       return xElement;
     }
@@ -824,7 +824,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
         xElemValue.SetAttributeValue("key", iExternalAxesInDtx);
         // Each rail (E1, E2, E3) and rotary (R1, R2) is read by its own name. Keys continue across
         // both loops, so rotaries come after rails.
-        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[rail.Name]):0.000}");
+        xElemValue.SetAttributeValue("value", FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[rail.Name]):0.000}"));
         xElemData.Add(xElemValue);
         externalAxesFormattedStringToAdd += $",{xElemData.Attribute("name").Value}[{iExternalAxesInDtx}]";
         iExternalAxesInDtx++;
@@ -834,7 +834,7 @@ namespace Raltevio.Processor.Staubli.Default.PostProcessor
       {
         xElemValue = new XElement(NameSpaceDtx + "Value");
         xElemValue.SetAttributeValue("key", iExternalAxesInDtx);
-        xElemValue.SetAttributeValue("value", $"{PointManager.JointValue(point, JointFormat[rotary.Name]):0.000}");
+        xElemValue.SetAttributeValue("value", FormattableString.Invariant($"{PointManager.JointValue(point, JointFormat[rotary.Name]):0.000}"));
         xElemData.Add(xElemValue);
         externalAxesFormattedStringToAdd += $",{xElemData.Attribute("name").Value}[{iExternalAxesInDtx}]";
         iExternalAxesInDtx++;

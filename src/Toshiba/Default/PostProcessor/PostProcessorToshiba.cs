@@ -75,7 +75,7 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
                 Vector3 tcpEuler = RobotFormatter.MatrixToEuler(tcpVal);
                 // The custom format "TRANS TL0" turns key 3 into "TRANS TL3", left-padded to 28
                 // characters; each value is right-aligned in 10 characters with three decimals.
-                var s0 = $"{usedTcpKeyVal.Key,-28:TRANS TL0}={tcpVal.Position.X,10:0.000},{tcpVal.Position.Y,10:0.000},{tcpVal.Position.Z,10:0.000},{tcpEuler.X,10:0.000},{tcpEuler.Y,10:0.000},{tcpEuler.Z,10:0.000}";
+                var s0 = FormattableString.Invariant($"{usedTcpKeyVal.Key,-28:TRANS TL0}={tcpVal.Position.X,10:0.000},{tcpVal.Position.Y,10:0.000},{tcpVal.Position.Z,10:0.000},{tcpEuler.X,10:0.000},{tcpEuler.Y,10:0.000},{tcpEuler.Z,10:0.000}");
                 DataSection.StreamWriter.WriteLine(s0);
             }
         }
@@ -93,7 +93,7 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
                 var userFrameEuler = RobotFormatter.MatrixToEuler(userFrameVal);
                 // Same layout as the tool lines, for example "TRANS WK1" followed by position and
                 // Euler angles.
-                var s0 = $"{userFrame.Number,-28:TRANS WK0}={userFrameVal.Position.X,10:0.000},{userFrameVal.Position.Y,10:0.000},{userFrameVal.Position.Z,10:0.000},{userFrameEuler.X,10:0.000},{userFrameEuler.Y,10:0.000},{userFrameEuler.Z,10:0.000}";
+                var s0 = FormattableString.Invariant($"{userFrame.Number,-28:TRANS WK0}={userFrameVal.Position.X,10:0.000},{userFrameVal.Position.Y,10:0.000},{userFrameVal.Position.Z,10:0.000},{userFrameEuler.X,10:0.000},{userFrameEuler.Y,10:0.000},{userFrameEuler.Z,10:0.000}");
                 DataSection.StreamWriter.WriteLine(s0);
             }
         }
@@ -141,7 +141,7 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
 
             // "POINT P(0)" formats point 12 as "POINT P(12)"; the two fixed zeros fill the extra
             // value slots before the configuration after the slash.
-            string s0 = $"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}";
+            string s0 = FormattableString.Invariant($"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}");
 
             DataSection.StreamWriter.WriteLine(s0);
         }
@@ -177,7 +177,7 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
 
             Vector3 euler = RobotFormatter.MatrixToEuler(poseMatrix);
 
-            string s0 = $"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}";
+            string s0 = FormattableString.Invariant($"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}");
 
             DataSection.StreamWriter.WriteLine(s0);
         }
@@ -195,7 +195,7 @@ namespace Raltevio.Processor.Toshiba.Default.PostProcessor
 
             Vector3 euler = RobotFormatter.MatrixToEuler(poseMatrix);
 
-            string s0 = $"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}";
+            string s0 = FormattableString.Invariant($"{PointNumberInProgram,-28:POINT P(0)}={poseMatrix.Position.X,10:0.000},{poseMatrix.Position.Y,10:0.000},{poseMatrix.Position.Z,10:0.000},{euler.X,10:0.000},{euler.Y,10:0.000},{euler.Z,10:0.000},{0,10:0.000},{0,10:0.000} / {FormatRobotConfiguration(point, operation)}");
 
             DataSection.StreamWriter.WriteLine(s0);
         }

@@ -219,7 +219,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
                 {
                     UsedUserFrameList.Add(userFrame.Number);
 
-                    return String.Format("            Frame_{0} = p[{1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}, {6:0.000000}]\r\n",
+                    return String.Format(CultureInfo.InvariantCulture, "            Frame_{0} = p[{1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}, {6:0.000000}]\r\n",
                                      userFrame.Number,
                                      ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z),
                                      ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
@@ -227,7 +227,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
             }
             else
             {
-                return String.Format("            set_tcp(p[{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}])\r\n",
+                return String.Format(CultureInfo.InvariantCulture, "            set_tcp(p[{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}])\r\n",
                                      ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z),
                                      ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
             }
@@ -250,7 +250,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
 
             if (!IsRtcp)
             {
-                return String.Format("            set_tcp(p[{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}])\r\n", 
+                return String.Format(CultureInfo.InvariantCulture, "            set_tcp(p[{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}])\r\n", 
                                      ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z),
                                      ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
             }
@@ -262,7 +262,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
                 {
                     UsedUserFrameList.Add(OperationManager.GetTcpId(operationNode));
 
-                    return String.Format("            Frame_{0} = p[{1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}, {6:0.000000}]\r\n",
+                    return String.Format(CultureInfo.InvariantCulture, "            Frame_{0} = p[{1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}, {6:0.000000}]\r\n",
                                      OperationManager.GetTcpId(operationNode),
                                      ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z),
                                      ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
@@ -288,7 +288,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
                 frame = frame.GetInverse();
             }
 
-            return String.Format("{0:0.000000}, {1:0.000000}, {2:0.000000}, ", ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z));
+            return String.Format(CultureInfo.InvariantCulture, "{0:0.000000}, {1:0.000000}, {2:0.000000}, ", ToMeters(frame.Position.X), ToMeters(frame.Position.Y), ToMeters(frame.Position.Z));
         }
 
         internal virtual string FormatOrientation(PathNode point, CbtNode operationNode)
@@ -309,14 +309,14 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
 
             Vector4 abcRotations = ConvertRotationRepresentation.RotationMatrixtoLinearInvariants(frame.Orientation);
 
-            return String.Format("{0:0.000000}, {1:0.000000}, {2:0.000000}", ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
+            return String.Format(CultureInfo.InvariantCulture, "{0:0.000000}, {1:0.000000}, {2:0.000000}", ToRad(abcRotations.X) * abcRotations.Y, ToRad(abcRotations.X) * abcRotations.Z, ToRad(abcRotations.X) * abcRotations.W);
         }
 
         internal virtual string FormatJointValues(PathNode point)
         {
             // Single throws if no joint, or more than one joint, has a name containing the given
             // text.
-            return String.Format("{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}",
+            return String.Format(CultureInfo.InvariantCulture, "{0:0.000000}, {1:0.000000}, {2:0.000000}, {3:0.000000}, {4:0.000000}, {5:0.000000}",
                                   ToRad(PointManager.JointValue(point, JointFormat[RobotJoints.Single((Joint j) => j.Name.Contains("J1")).Name])),
                                   ToRad(PointManager.JointValue(point, JointFormat[RobotJoints.Single((Joint j) => j.Name.Contains("J2")).Name])),
                                   ToRad(PointManager.JointValue(point, JointFormat[RobotJoints.Single((Joint j) => j.Name.Contains("J3")).Name])),
@@ -334,7 +334,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
             // radians.
             if (PointManager.MoveType(point) is Device.Path.Types.MoveType.Linear or Device.Path.Types.MoveType.Circular) //If the point move type is CARTESIAN, then we are in "lin" and "circ" move:
             {
-                motionParameters = String.Format("a={0}, v={1:0.#####}, r={2}",
+                motionParameters = String.Format(CultureInfo.InvariantCulture, "a={0}, v={1:0.#####}, r={2}",
                     UniversalRobotsMotionSettings.GetTcpPathAcceleration(operationNode, true),
                     ToMeters(PointManager.Feedrate(point).LinearFeedrate),
                     IsPlungeOrRetract && 
@@ -344,7 +344,7 @@ namespace Raltevio.Processor.UniversalRobots.Default.PostProcessor
             }
             else //Or if the point move type is HOMOGENEOUS, then we are in "movej" move:
             {
-                motionParameters = String.Format("a={0:0.#####}, v={1:0.#####}, r={2}",
+                motionParameters = String.Format(CultureInfo.InvariantCulture, "a={0:0.#####}, v={1:0.#####}, r={2}",
                     ToRad(UniversalRobotsMotionSettings.GetJointAcceleration(operationNode, true)),
                     ToRad(UniversalRobotsMotionSettings.GetJointSpeed(operationNode, true)),
                     IsPlungeOrRetract && 

@@ -37,7 +37,7 @@ namespace Raltevio.Processor.Fanuc.Welding.Processes.Events
 
         public override String ToString()
         {
-            return $"{SeamTrackingOnCommand} TAST[{SeamTrackingNumber}] {RootPassMemorizationCommand}[{RootPassMemorizationNumber}]";
+            return FormattableString.Invariant($"{SeamTrackingOnCommand} TAST[{SeamTrackingNumber}] {RootPassMemorizationCommand}[{RootPassMemorizationNumber}]");
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Raltevio.Processor.Fanuc.Welding.Processes.Events
         public override String ToString()
         {
             // The pattern prints by its enum name, e.g. the defaults give "Weave Sine[1]".
-            return $"{WeaveOnCommand} {WeavePattern}[{WeaveSchedule}]";
+            return FormattableString.Invariant($"{WeaveOnCommand} {WeavePattern}[{WeaveSchedule}]");
         }
     }
 }

@@ -1,4 +1,5 @@
 using Raltevio.Rise.Event;
+using System.Globalization;
 using System.Runtime.Serialization;
 using Raltevio.Rise;
 using Raltevio.Math;
@@ -33,9 +34,9 @@ namespace Raltevio.Processor.UniversalRobots.Default.Processes.Events
 
         public override string ToString()
         {
-            // Uses the current culture, so 2.5 prints as "Blend = 2.5" or "Blend = 2,5" depending
-            // on the machine.
-            return "Blend = " + BlendValue.ToString();
+            // Uses the invariant culture, so 2.5 prints as "Blend = 2.5" whatever the culture of
+            // the machine.
+            return "Blend = " + BlendValue.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
