@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -59,8 +60,10 @@ namespace Processor.Tests
         [InlineData("UniversalRobots.xml")]
         public void AMachineWithACommaAsItsDecimalMarkWritesTheSameFiles(string scene)
         {
-            var invariant = SceneRun.Run(scene);
-            var comma = SceneRun.Run(scene, culture: "de-DE");
+            // Both runs stamp the same time: the package's own setting for that, off.
+            Action<XElement> fixedTime = xml => xml.Element("Options").Add(new XElement("Setting", new XAttribute("name", "UseActualDateTime"), new XAttribute("value", "False")));
+            var invariant = SceneRun.Run(scene, fixedTime);
+            var comma = SceneRun.Run(scene, fixedTime, culture: "de-DE");
 
             Assert.Equal(invariant.Result.Files, comma.Result.Files);
             foreach (var file in invariant.Result.Files)
