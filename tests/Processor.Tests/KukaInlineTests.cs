@@ -121,8 +121,8 @@ namespace Processor.Tests
                 "; Arc Off", "LDAT_ACT=LCPDAT2", "LIN XP3", "A10(#ARC_OFF)",
                 "LDAT_ACT=LCPDAT3", "LIN XP4",
                 "; Arc On", "LDAT_ACT=LCPDAT3", "LIN XP5", "A10(#ARC_STRT)",
-                "LDAT_ACT=LCPDAT4", "CIRC XP6,XP7",
-                "; Arc Off", "LDAT_ACT=LCPDAT5", "LIN XP8", "A10(#ARC_OFF)",
+                "; Arc Off", "LDAT_ACT=LCPDAT4", "CIRC XP6,XP7", "A10(#ARC_OFF)",
+                "LDAT_ACT=LCPDAT5", "LIN XP8",
             }, Moves(Lines(run, "Wall.SRC")));
             var dat = Lines(run, "Wall.DAT");
             Assert.Equal(new[]

@@ -252,6 +252,15 @@ namespace Processor.Tests
         }
 
         [Fact]
+        public void AUserPlacesTheAdditiveProcessArcOnEvent()
+        {
+            var job = Job(SceneRun.Run("MotomanWaam.xml", xml => Operation(xml, "Move").Elements("Point").Last().Add(
+                new XElement("Event", new XAttribute("type", "ArcOn"), new XAttribute("index", "Enter"), new XAttribute("ArcOnCommand", "ARCON ASF#(2)")))), "Part1.JBI");
+
+            Assert.Equal(new[] { "'Move", "MOVL C00007 V=20.0", "MOVL C00008 V=20.0", "ARCON ASF#(2)", "END" }, Moves(job).SkipWhile(l => l != "'Move"));
+        }
+
+        [Fact]
         public void WithoutTheAbcConventionTheAdditivePostWritesTheBaseAngles()
         {
             var job = Job(SceneRun.Run("MotomanWaam.xml", Menu("Setup1", "MotomanWireArcAdditiveManufacturingProcessMenu", "EulerOutputConvention=0")), "Part1.JBI");

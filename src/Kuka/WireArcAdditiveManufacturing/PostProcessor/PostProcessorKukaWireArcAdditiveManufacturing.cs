@@ -419,6 +419,9 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
             }
             else
             {
+                // As for a linear move, before-point events come first, so an ArcOn or ArcOff on
+                // the end point shapes this circle.
+                OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.BeforePoint);
                 // Only the end point writes frame and motion data, so FDAT_ACT names the end
                 // point's FP.
                 DatOut.WriteLine($"DECL E6POS XP{PointNumber}=" + "{" + FormatPosition(point, operation) + "," +
@@ -490,9 +493,8 @@ namespace Raltevio.Processor.Kuka.WireArcAdditiveManufacturing.PostProcessor
                         break;
                 }
 
-                // The end point's events are written after its move, unlike linear moves. An event
-                // on a circle end point, even a before-point event, only affects the next move.
-                OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.BeforePoint);
+                // After-point events come after the move, so a status change here applies to the
+                // next move.
                 OutputAllSelectedEvents(point, operation, Rise.Event.EventIndex.AfterPoint);
             }
             

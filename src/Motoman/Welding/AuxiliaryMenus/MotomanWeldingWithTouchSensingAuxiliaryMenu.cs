@@ -507,12 +507,10 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>Weave On File Number.</returns>
         internal static int GetWeaveOnFileNumber(Raltevio.ComponentBasedTree.CbtNode node, bool useCache = true)
         {
-            // This getter reads and caches under the same key as GetArcOnFileNumber, so both
-            // return the same value for a node.
             if (useCache)
             {
                 // Retrieve value from the cache.
-                var cachedValue = Cache.GetValueFromCache("{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", node);
+                var cachedValue = Cache.GetValueFromCache("{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", node);
 
                 // A null result means a cache miss, and the stored text is parsed with int.Parse.
                 if (cachedValue != null)
@@ -523,9 +521,9 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
                 else
                 {
                     // If the value isn't available in the cache, retrieve the value.
-                    int value = int.Parse(ExternalMenuManager.GetUserValueForProcessor("{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", node));
+                    int value = int.Parse(ExternalMenuManager.GetUserValueForProcessor("{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", node));
                     // Set value in cache.
-                    Cache.SetValueInCache("{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", node, value);
+                    Cache.SetValueInCache("{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", node, value);
                     // Return value.
                     return value;
                 }
@@ -533,7 +531,7 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
             else
             {
                 // Just return the value from the node.
-                return int.Parse(ExternalMenuManager.GetUserValueForProcessor("{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", node));
+                return int.Parse(ExternalMenuManager.GetUserValueForProcessor("{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", node));
             }
         }
 
@@ -545,14 +543,12 @@ namespace Raltevio.Processor.Motoman.Welding.AuxiliaryMenus
         /// <returns>Weave On File Number</returns>
         internal static void SetWeaveOnFileNumber(Raltevio.ComponentBasedTree.CbtNode node, int value, bool useCache = true)
         {
-            // Writing here also changes what GetArcOnFileNumber returns, because both use the same
-            // key.
-            ExternalMenuManager.SetUserValueForProcessor(node, "{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", value.ToString());
+            ExternalMenuManager.SetUserValueForProcessor(node, "{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", value.ToString());
 
-            // If the cache is skipped, the shared cached int stays as it was.
+            // If the cache is skipped, the cached int stays as it was.
             if (useCache)
             {
-                Cache.SetValueInCache("{53034633-A333-4EF2-ABE4-FCC5B7FFF738}", node, value);
+                Cache.SetValueInCache("{0C6B4B86-1F7A-4657-B8EB-5861213BA305}", node, value);
             }
         }
         /// <summary>

@@ -1,7 +1,7 @@
 using Raltevio.Processor.Common.Default.Processes;
 using Raltevio.Processor.Common.Default.Processes.IBrandProcess;
 using Raltevio.Processor.Motoman.Default.Processes.Events;
-using Raltevio.Processor.Motoman.Welding.Processes.Events;
+using Raltevio.Processor.Motoman.WireArcAdditiveManufacturing.Processes.Events;
 using Raltevio.Processor.Motoman.WireArcAdditiveManufacturing.MainProcessor;
 using Raltevio.Processor.Motoman.WireArcAdditiveManufacturing.PostProcessor;
 
@@ -28,8 +28,8 @@ namespace Raltevio.Processor.Motoman.WireArcAdditiveManufacturing.Processes
             MainProcessorType = typeof(MainProcessorMotomanWireArcAdditiveManufacturing);
             ProcessMenuFileNames.Add("MotomanWireArcAdditiveManufacturingProcessMenu");
             // Limits this process to these four event types.
-            AddEventToMet(typeof(WeldOff));
-            AddEventToMet(typeof(WeldOn));
+            AddEventToMet(typeof(ArcOff));
+            AddEventToMet(typeof(ArcOn));
             AddEventToMet(typeof(Comment));
             AddEventToMet(typeof(Command));
         }

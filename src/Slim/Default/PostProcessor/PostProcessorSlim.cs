@@ -60,6 +60,7 @@ namespace Raltevio.Processor.Slim.Default.PostProcessor
             // cleared, so the first point always writes LEFTY/RIGHTY, ABOVE/BELOW and the wrist
             // line.
             CartesianPointNumberInProgram = 1;
+            PointNumberOfCurrentFile = 0;
             SetSplitMotionInstructionVariable();
             CachedIsJ1Positive = null;
             CachedElbowConfig = null;

@@ -82,6 +82,10 @@ namespace Raltevio.Processor.TechmanRobot.Default.PostProcessor
 
             PathXDocumentList = new List<XDocument>();
 
+            OutputPathNodes = false;
+
+            OutputPathNodeInFlowFile = false;
+
             // Spaces become underscores in file and folder names. IsProgramOutputValid allows only
             // word characters and spaces, so the result contains only word characters.
             ProgPostFile = new PostFile { FileName = ProgramName.Replace(" ", "_"), FileExtension = ".prog" };
